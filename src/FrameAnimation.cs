@@ -1,10 +1,5 @@
 using UnityEngine;
 
-public enum eAnimationLoop{
-	LOOP_CIRCEL,
-	LOOP_PINGPONG
-};
-
 /// <summary>
 /// Plays a sprite sheet laid out in rows on the _MainTex material by shifting the texture offset,
 /// optionally moving the object as well.

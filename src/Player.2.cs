@@ -229,7 +229,7 @@ public partial class Player : MonoBehaviour
                             // An item lying on the ground is fetched with a jump toward it. The
                             // jump is followed by a jump attack on the way down, as
                             // m_bJumpAtkTouch is read in JUMP.
-                            if (weapon.WeaponState == Weapon.eWeaponState.WS_GROUND)
+                            if (weapon.WeaponState == Weapon.eWeaponState.WS_IDLE)
                             {
                                 m_tfTouchTarget.localPosition = new Vector3(m_rhHit.transform.position.x, m_rhHit.transform.position.y, -4.9f);
                                 if (m_tfTouchTarget.gameObject.activeSelf == true)
@@ -436,7 +436,7 @@ public partial class Player : MonoBehaviour
                         {
                             Weapon weapon = m_rhHit.transform.GetComponent<Weapon>();
 
-                            if (weapon.WeaponState == Weapon.eWeaponState.WS_GROUND)
+                            if (weapon.WeaponState == Weapon.eWeaponState.WS_IDLE)
                             {
                                 m_tfTouchTarget.localPosition = new Vector3(m_rhHit.transform.position.x, m_rhHit.transform.position.y, -4.9f);
                                 if (m_tfTouchTarget.gameObject.activeSelf == true)
@@ -612,7 +612,7 @@ public partial class Player : MonoBehaviour
                         {
                             Weapon weapon = m_rhHit.transform.GetComponent<Weapon>();
 
-                            if (weapon.WeaponState == Weapon.eWeaponState.WS_GROUND)
+                            if (weapon.WeaponState == Weapon.eWeaponState.WS_IDLE)
                             {
                                 m_tfTouchTarget.localPosition = new Vector3(m_rhHit.transform.position.x, m_rhHit.transform.position.y, -4.9f);
                                 if (m_tfTouchTarget.gameObject.activeSelf == true)
@@ -926,7 +926,7 @@ public partial class Player : MonoBehaviour
                         {
                             Weapon weapon = m_rhHit.transform.GetComponent<Weapon>();
 
-                            if (weapon.WeaponState == Weapon.eWeaponState.WS_GROUND)
+                            if (weapon.WeaponState == Weapon.eWeaponState.WS_IDLE)
                             {
                                 m_tfTouchTarget.localPosition = new Vector3(m_rhHit.transform.position.x, m_rhHit.transform.position.y, -4.9f);
                                 if (m_tfTouchTarget.gameObject.activeSelf == true)
@@ -1150,7 +1150,7 @@ public partial class Player : MonoBehaviour
                         {
                             Weapon weapon = m_rhHit.transform.GetComponent<Weapon>();
 
-                            if (weapon.WeaponState == Weapon.eWeaponState.WS_GROUND)
+                            if (weapon.WeaponState == Weapon.eWeaponState.WS_IDLE)
                             {
                                 m_tfTouchTarget.localPosition = new Vector3(m_rhHit.transform.position.x, m_rhHit.transform.position.y, -4.9f);
                                 if (m_tfTouchTarget.gameObject.activeSelf == true)

@@ -11,7 +11,7 @@ public partial class Player : MonoBehaviour
         if (collider.tag == "tag_EdibleFlower" && m_ePSState != ePlayerState.EATEN)
         {
             EdibleFlower edibleFlower = collider.transform.GetComponent<EdibleFlower>();
-            if(edibleFlower.State == EdibleFlower.eEFState.ES_INIT)
+            if(edibleFlower.State == EdibleFlower.eEFState.ES_NORMAL)
             {
                 edibleFlower.SetState(EdibleFlower.eEFState.ES_EAT);
                 s_bEaten = true;                
@@ -212,7 +212,7 @@ public partial class Player : MonoBehaviour
         if(collider.tag == "tag_EdibleFlower" && m_ePSState != ePlayerState.EATEN)
         {
             EdibleFlower edibleFlower = collider.transform.GetComponent<EdibleFlower>();
-            if(edibleFlower.State == EdibleFlower.eEFState.ES_INIT)
+            if(edibleFlower.State == EdibleFlower.eEFState.ES_NORMAL)
             {
                 edibleFlower.SetState(EdibleFlower.eEFState.ES_EAT);
                 s_bEaten = true;

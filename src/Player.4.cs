@@ -66,7 +66,7 @@ public partial class Player : MonoBehaviour {
 			// The tag sits on a child of the flower, so the component is read from the parent. A
 			// dead flower does not change the footsteps or the trail.
 			EdibleFlower edibleFlower = hit.transform.parent.GetComponent<EdibleFlower>();
-			if( edibleFlower.State != EdibleFlower.eEdibleState.EditDead )
+			if( edibleFlower.State != EdibleFlower.eEFState.ES_NORMAL )
 			{
 				m_asWalk = m_asWalkLand;
 				// Each branch checks the current tail before calling SetTail, so the trail is not
@@ -274,7 +274,7 @@ public partial class Player : MonoBehaviour {
 				if( hit.transform.tag == "tag_EFBody" )
 				{
 					EdibleFlower edibleFlower = hit.transform.parent.GetComponent<EdibleFlower>();
-					if( edibleFlower.State != EdibleFlower.eEdibleState.EditDead )
+					if( edibleFlower.State != EdibleFlower.eEFState.ES_NORMAL )
 					{
 						// The horizontal hit effect is put half the hero's width to the front in
 						// facing direction s_nDir. With scale x 1 and s_nDir 1 it sits 0.5 ahead,
@@ -406,7 +406,7 @@ public partial class Player : MonoBehaviour {
 				if( hit.transform.tag == "tag_EFBody" )
 				{
 					EdibleFlower edibleFlower = hit.transform.parent.GetComponent<EdibleFlower>();
-					if( edibleFlower.State != EdibleFlower.eEdibleState.EditDead )
+					if( edibleFlower.State != EdibleFlower.eEFState.ES_NORMAL )
 					{
 						// The vertical effect sits 0.75 above the hero's pivot, and the ground
 						// burst is moved to the contact point's height.
@@ -690,7 +690,7 @@ public partial class Player : MonoBehaviour {
 					if( hit.transform.tag == "tag_EFBody" )
 					{
 						EdibleFlower edibleFlower = hit.transform.parent.GetComponent<EdibleFlower>();
-						if( edibleFlower.State != EdibleFlower.eEdibleState.EditDead )
+						if( edibleFlower.State != EdibleFlower.eEFState.ES_NORMAL )
 						{
 							if( GameData.g_bSound ){ m_asOnLand.Play(); }
 

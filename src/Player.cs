@@ -3,20 +3,6 @@ using UnityEngine;
 public partial class Player : MonoBehaviour
 {
 	//动作状态
-	public enum ePlayerState
-	{
-		Stand,
-		Jump,
-		Win,
-		Touch,
-		Attack,
-		Hurt,
-		Countenance,
-		Die,
-		SuperJump,
-		WaterAtk,
-	};
-	//动作状态
 	[HideInInspector]
 	public ePlayerState m_ePSState;
 	//贴图

@@ -174,11 +174,11 @@ public class Teacher : MonoBehaviour
 				{
 	    		// && binds tighter than ||, so this reads: player has a weapon, or the weapon is
 	    		// neither standing nor hidden.
-	    		if(Player.s_bWeapon || m_weapon.WeaponState != Weapon.eWeaponState.WS_STAND && m_weapon.WeaponState != Weapon.eWeaponState.WS_HIDE)//如果当前已经佩戴了武器 或者 武器不在待收回状态时
+	    		if(Player.s_bWeapon || m_weapon.WeaponState != Weapon.eWeaponState.WS_STAND && m_weapon.WeaponState != Weapon.eWeaponState.WS_IDLE)//如果当前已经佩戴了武器 或者 武器不在待收回状态时
 	    		{
 	    			m_tfAniTip.gameObject.SetActive(false);
 	    		}
-		  		else if(!Player.s_bWeapon && m_weapon.WeaponState == Weapon.eWeaponState.WS_HIDE)//如果当前未佩戴武器 且 武器处于隐藏状态
+		  		else if(!Player.s_bWeapon && m_weapon.WeaponState == Weapon.eWeaponState.WS_IDLE)//如果当前未佩戴武器 且 武器处于隐藏状态
 		  		{
 		  			m_tfAniTip.gameObject.SetActive(true);
 		  		}

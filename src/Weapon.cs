@@ -475,7 +475,7 @@ public class Weapon : MonoBehaviour
 			}
 			
 			EdibleFlower ef = collision.transform.parent.GetComponent<EdibleFlower>();
-			if (ef.State != EdibleFlower.eEFState.ES_UNLOCK)
+			if (ef.State != EdibleFlower.eEFState.ES_NORMAL)
 			{
 				if (GameData.g_bSound)
 				{
@@ -786,7 +786,7 @@ public class Weapon : MonoBehaviour
 		if (collider.tag == "tag_EdibleFlower")
 		{
 			EdibleFlower ef = collider.transform.GetComponent<EdibleFlower>();
-			if (ef.State == EdibleFlower.eEFState.ES_UNLOCK)
+			if (ef.State == EdibleFlower.eEFState.ES_NORMAL)
 			{
 				m_fEatenTime = Time.timeSinceLevelLoad;
 				m_tfSelf.rigidbody.useGravity = false;
@@ -965,7 +965,7 @@ public class Weapon : MonoBehaviour
 		if (collider.tag == "tag_EdibleFlower")
 		{
 			EdibleFlower ef = collider.transform.GetComponent<EdibleFlower>();
-			if (ef.State == EdibleFlower.eEFState.ES_UNLOCK)
+			if (ef.State == EdibleFlower.eEFState.ES_NORMAL)
 			{
 				m_fEatenTime = Time.timeSinceLevelLoad;
 				m_tfSelf.rigidbody.useGravity = false;

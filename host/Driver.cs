@@ -92,7 +92,7 @@ namespace Host
 
         static string R(Rect r) { return string.Format(CultureInfo.InvariantCulture, "({0:0},{1:0} {2:0}x{3:0})", r.x, r.y, r.width, r.height); }
 
-        /// <summary>The scene's name, this frame's OnGUI draws by depth, the stage's GUI buttons, TextMesh texts.</summary>
+        /// <summary>The scene's name, this frame's OnGUI draws by depth, the stage's GUI buttons, TextMesh texts, GUITextures.</summary>
         public static string DescribeScreen()
         {
             StringBuilder sb = new StringBuilder();
@@ -104,6 +104,8 @@ namespace Host
             {
                 TextMesh tm = go.GetComponent<TextMesh>();
                 if (tm != null && go.activeInHierarchy) sb.AppendLine("  text " + go.name + " \"" + tm.text + "\"");
+                GUITexture gt = go.GetComponent<GUITexture>();
+                if (gt != null && go.activeInHierarchy) sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  guitexture {0} {1} alpha {2:0.00}", go.name, gt.texture == null ? null : gt.texture.name, gt.color.a));
             }
             return sb.ToString();
         }

@@ -75,8 +75,8 @@ namespace UnityEngine
         /// <summary>At once: a kinematic body goes there; another one moves axis by axis up to the first solid box.</summary>
         public void MovePosition(Vector3 position)
         {
-            if (isKinematic) { transform.position = position; return; }
-            for (int a = 0; a < 3; a++) Physics.MoveBody(this, a, Physics.Get(position, a) - Physics.Get(transform.position, a));
+            if (isKinematic) transform.position = position;
+            else Physics.MovePosition(this, position);
         }
     }
 
@@ -111,23 +111,38 @@ namespace UnityEngine
     {
         const float Eps = 1e-3f, Gravity = -9.81f;
 
+        /// <summary>A live collider with its box as it stands, read once per pass.</summary>
+        class Shape
+        {
+            public Collider c;
+            public GameObject go;
+            public Vector3 lo, hi;
+            public bool trigger, dyn, moving;
+        }
         /// <summary>Two colliders in touch (collisions) or overlapping (triggers), kept from step to step.</summary>
         class Pair { public Collider a, b; }
         static readonly Dictionary<long, Pair> s_contacts = new Dictionary<long, Pair>(), s_triggers = new Dictionary<long, Pair>();
 
         internal static void Reset() { s_contacts.Clear(); s_triggers.Clear(); }
 
-        internal static float Get(Vector3 v, int a) { return a == 0 ? v.x : a == 1 ? v.y : v.z; }
+        static float Get(Vector3 v, int a) { return a == 0 ? v.x : a == 1 ? v.y : v.z; }
         static Vector3 Along(int a, float d) { return a == 0 ? new Vector3(d, 0, 0) : a == 1 ? new Vector3(0, d, 0) : new Vector3(0, 0, d); }
         static bool Live(Collider c) { return !Object.IsNull(c) && c.enabled && c.gameObject.activeInHierarchy; }
 
-        /// <summary>Enabled colliders of active objects.</summary>
-        static List<Collider> Colliders()
+        /// <summary>Enabled colliders of active objects, with their boxes (and with what bodies they belong to if asked).</summary>
+        static List<Shape> Shapes(bool kinds = true)
         {
-            List<Collider> l = new List<Collider>();
+            List<Shape> l = new List<Shape>();
             foreach (GameObject go in GameObject.s_all)
                 if (go.activeInHierarchy)
-                    foreach (Component c in go.m_components) if (c is Collider col && !col.m_destroyed && col.enabled) l.Add(col);
+                    foreach (Component c in go.m_components)
+                        if (c is Collider col && !col.m_destroyed && col.enabled)
+                        {
+                            Bounds b = col.bounds;
+                            Rigidbody rb = kinds ? Body(col) : null;
+                            l.Add(new Shape { c = col, go = go, lo = b.min, hi = b.max, trigger = col.isTrigger,
+                                dyn = rb != null || (kinds && go.GetComponent<CharacterController>() != null), moving = !col.isTrigger && rb != null && !rb.isKinematic });
+                        }
             return l;
         }
 
@@ -136,14 +151,14 @@ namespace UnityEngine
         {
             for (Transform t = c.transform; t != null; t = t.m_parent)
             {
-                Rigidbody rb = t.gameObject.GetComponent<Rigidbody>();
+                Rigidbody rb = t.m_go.GetComponent<Rigidbody>();
                 if (rb != null) return rb;
             }
             return null;
         }
         static bool Under(GameObject go, GameObject root)
         {
-            for (Transform t = go.transform; t != null; t = t.m_parent) if (t.gameObject == root) return true;
+            for (Transform t = go.transform; t != null; t = t.m_parent) if (ReferenceEquals(t.m_go, root)) return true;
             return false;
         }
         /// <summary>Colliders of one object, of an object and its children, or of one rigidbody never meet.</summary>
@@ -153,38 +168,69 @@ namespace UnityEngine
             Rigidbody ra = Body(a);
             return ra != null && ra == Body(b);
         }
-        static bool Dynamic(Collider c) { return Body(c) != null || c.gameObject.GetComponent<CharacterController>() != null; }
 
         /// <summary>How far two boxes overlap along an axis (negative: the gap between them).</summary>
-        static float Overlap(Bounds p, Bounds q, int a) { return Math.Min(Get(p.max, a), Get(q.max, a)) - Math.Max(Get(p.min, a), Get(q.min, a)); }
-        static float Overlap(Bounds p, Bounds q) { return Math.Min(Overlap(p, q, 0), Math.Min(Overlap(p, q, 1), Overlap(p, q, 2))); }
+        static float Overlap(Shape p, Shape q, int a) { return Math.Min(Get(p.hi, a), Get(q.hi, a)) - Math.Max(Get(p.lo, a), Get(q.lo, a)); }
+        /// <summary>The boxes overlap on every axis, or come within tol of it.</summary>
+        static bool Near(Shape p, Shape q, float tol)
+        {
+            return p.lo.x < q.hi.x + tol && q.lo.x < p.hi.x + tol && p.lo.y < q.hi.y + tol && q.lo.y < p.hi.y + tol
+                && p.lo.z < q.hi.z + tol && q.lo.z < p.hi.z + tol;
+        }
 
         /// <summary>
-        /// How far the boxes may go along axis a (d signed) before a solid collider not on self or its
-        /// children: one that overlaps them across the other two axes and lies ahead within reach, or
-        /// one they already sink into, ahead, less deeply along a than across (they go back out of
-        /// it). Adds the colliders met at the stop.
+        /// The mover's shapes (solid colliders of its object and its children) and the other solid ones
+        /// that lie within reach of its object's boxes moved by delta.
         /// </summary>
-        static float Sweep(GameObject self, List<Bounds> boxes, int a, float d, List<Collider> met)
+        static void Split(GameObject self, List<Shape> all, Vector3 delta, List<Shape> mine, List<Shape> others)
+        {
+            Shape reach = null;
+            foreach (Shape s in all)
+                if (!s.trigger && s.go == self)
+                {
+                    mine.Add(s);
+                    if (reach == null) reach = new Shape { lo = s.lo, hi = s.hi };
+                    reach.lo = new Vector3(Math.Min(reach.lo.x, s.lo.x), Math.Min(reach.lo.y, s.lo.y), Math.Min(reach.lo.z, s.lo.z));
+                    reach.hi = new Vector3(Math.Max(reach.hi.x, s.hi.x), Math.Max(reach.hi.y, s.hi.y), Math.Max(reach.hi.z, s.hi.z));
+                }
+            if (reach == null) return;
+            reach.lo = reach.lo + new Vector3(Math.Min(delta.x, 0), Math.Min(delta.y, 0), Math.Min(delta.z, 0));
+            reach.hi = reach.hi + new Vector3(Math.Max(delta.x, 0), Math.Max(delta.y, 0), Math.Max(delta.z, 0));
+            foreach (Shape s in all)
+            {
+                if (s.trigger || s.go == self) continue;
+                bool near = Near(s, reach, Eps);
+                if ((near || s.go.transform.m_parent != null) && Under(s.go, self)) mine.Add(s);
+                else if (near) others.Add(s);
+            }
+        }
+
+        /// <summary>
+        /// Moves the object along axis a by d, stopping at the first solid box: one that overlaps the
+        /// mover's boxes across the other two axes and lies ahead within reach, or one they already sink
+        /// into, ahead, less deeply along a than across (they go back out of it). Boxes of the mover go
+        /// along; adds the colliders met at the stop.
+        /// </summary>
+        static void Sweep(GameObject self, List<Shape> mine, List<Shape> others, int a, float d, List<Collider> met)
         {
             float s = Math.Sign(d), reach = Math.Abs(d), allowed = reach;
             List<KeyValuePair<Collider, float>> near = new List<KeyValuePair<Collider, float>>();
-            foreach (Collider c in Colliders())
-            {
-                if (c.isTrigger || Under(c.gameObject, self)) continue;
-                Bounds o = c.bounds;
-                foreach (Bounds b in boxes)
-                {
-                    float across = Math.Min(Overlap(b, o, (a + 1) % 3), Overlap(b, o, (a + 2) % 3));
-                    float gap = s > 0 ? Get(o.min, a) - Get(b.max, a) : Get(b.min, a) - Get(o.max, a);
-                    if (across <= Eps || gap > reach) continue;
-                    if (gap < -Eps && (s * (Get(o.center, a) - Get(b.center, a)) <= 0 || Overlap(b, o, a) > across)) continue;
-                    near.Add(new KeyValuePair<Collider, float>(c, gap));
-                    allowed = Math.Min(allowed, gap);
-                }
-            }
+            foreach (Shape b in mine)
+                if (b.go == self)
+                    foreach (Shape o in others)
+                    {
+                        float across = Math.Min(Overlap(b, o, (a + 1) % 3), Overlap(b, o, (a + 2) % 3));
+                        if (across <= Eps) continue;
+                        float gap = s > 0 ? Get(o.lo, a) - Get(b.hi, a) : Get(b.lo, a) - Get(o.hi, a);
+                        if (gap > reach) continue;
+                        if (gap < -Eps && (s * (Get(o.lo, a) + Get(o.hi, a) - Get(b.lo, a) - Get(b.hi, a)) <= 0 || Overlap(b, o, a) > across)) continue;
+                        near.Add(new KeyValuePair<Collider, float>(o.c, gap));
+                        allowed = Math.Min(allowed, gap);
+                    }
             foreach (KeyValuePair<Collider, float> n in near) if (n.Value <= allowed + Eps && !met.Contains(n.Key)) met.Add(n.Key);
-            return s * allowed;
+            Vector3 step = Along(a, s * allowed);
+            self.transform.position = self.transform.position + step;
+            foreach (Shape m in mine) { m.lo = m.lo + step; m.hi = m.hi + step; }
         }
 
         /// <summary>The mover's face along a, across it the middle of the part the two boxes share.</summary>
@@ -203,12 +249,16 @@ namespace UnityEngine
             GameObject go = cc.gameObject;
             CollisionFlags flags = CollisionFlags.None;
             List<ControllerColliderHit> hits = new List<ControllerColliderHit>();
+            List<Shape> mine = new List<Shape>(), others = new List<Shape>();
+            Split(go, Shapes(false), motion, mine, others);
+            mine.RemoveAll(m => m.c != cc);
+            if (mine.Count == 0) { Bounds cb = cc.bounds; mine.Add(new Shape { c = cc, go = go, lo = cb.min, hi = cb.max }); }
             for (int a = 0; a < 3; a++)
             {
                 float d = Get(motion, a), s = Math.Sign(d);
                 if (d == 0) continue;
                 List<Collider> met = new List<Collider>();
-                cc.transform.position = cc.transform.position + Along(a, Sweep(go, new List<Bounds> { cc.bounds }, a, d, met));
+                Sweep(go, mine, others, a, d, met);
                 if (met.Count == 0) continue;
                 flags |= a != 1 ? CollisionFlags.Sides : s < 0 ? CollisionFlags.Below : CollisionFlags.Above;
                 Bounds b = cc.bounds;
@@ -221,22 +271,30 @@ namespace UnityEngine
             return flags;
         }
 
-        /// <summary>Moves a rigidbody along one axis up to the first solid collider; true when it met one.</summary>
-        internal static bool MoveBody(Rigidbody rb, int a, float d)
+        /// <summary>Moves a body axis by axis up to the first solid box; tells per axis whether it met one.</summary>
+        static bool[] MoveBody(Rigidbody rb, Vector3 delta, List<Shape> all)
         {
-            if (d == 0) return false;
-            List<Bounds> boxes = new List<Bounds>();
-            foreach (Component c in rb.gameObject.m_components)
-                if (c is Collider col && !col.m_destroyed && col.enabled && !col.isTrigger) boxes.Add(col.bounds);
-            List<Collider> met = new List<Collider>();
-            rb.transform.position = rb.transform.position + Along(a, boxes.Count == 0 ? d : Sweep(rb.gameObject, boxes, a, d, met));
-            return met.Count > 0;
+            GameObject go = rb.gameObject;
+            List<Shape> mine = new List<Shape>(), others = new List<Shape>();
+            Split(go, all, delta, mine, others);
+            bool[] stopped = new bool[3];
+            for (int a = 0; a < 3; a++)
+            {
+                float d = Get(delta, a);
+                if (d == 0) continue;
+                List<Collider> met = new List<Collider>();
+                Sweep(go, mine, others, a, d, met);
+                stopped[a] = met.Count > 0;
+            }
+            return stopped;
         }
+        internal static void MovePosition(Rigidbody rb, Vector3 position) { MoveBody(rb, position - rb.transform.position, Shapes(false)); }
 
         /// <summary>One fixed step: rigidbodies, then collisions, then triggers.</summary>
         internal static void FixedStep()
         {
             float dt = Time.fixedDeltaTime;
+            List<Shape> all = Shapes();
             foreach (GameObject go in GameObject.s_all.ToArray())
             {
                 Rigidbody rb = go.GetComponent<Rigidbody>();
@@ -245,55 +303,46 @@ namespace UnityEngine
                 rb.m_pending = Vector3.zero;
                 if (rb.isKinematic) continue;
                 if (rb.useGravity) v.y += Gravity * dt;
-                for (int a = 0; a < 3; a++)
-                    if (((int)rb.constraints & (2 << a)) != 0 || MoveBody(rb, a, Get(v, a) * dt)) v = v - Along(a, Get(v, a));
+                for (int a = 0; a < 3; a++) if (((int)rb.constraints & (2 << a)) != 0) v = v - Along(a, Get(v, a));
+                bool[] stopped = MoveBody(rb, v * dt, all);
+                for (int a = 0; a < 3; a++) if (stopped[a]) v = v - Along(a, Get(v, a));
                 rb.velocity = v;
             }
-            Collisions();
+            Collisions(all);
             Triggers(null);
         }
 
         /// <summary>Solid colliders in touch, at least one of a rigidbody that is not kinematic.</summary>
-        static void Collisions()
+        static void Collisions(List<Shape> all)
         {
-            List<Collider> all = Colliders();
-            Bounds[] box = new Bounds[all.Count];
-            bool[] moving = new bool[all.Count];
-            for (int i = 0; i < all.Count; i++)
-            {
-                box[i] = all[i].bounds;
-                Rigidbody rb = Body(all[i]);
-                moving[i] = !all[i].isTrigger && rb != null && !rb.isKinematic;
-            }
             List<Pair> now = new List<Pair>();
             for (int i = 0; i < all.Count; i++)
-                if (moving[i])
+                if (all[i].moving)
                     for (int j = 0; j < all.Count; j++)
-                        if (j != i && !all[j].isTrigger && !(moving[j] && j < i) && Overlap(box[i], box[j]) > -Eps && !Related(all[i], all[j]))
-                            now.Add(new Pair { a = all[i], b = all[j] });
+                    {
+                        Shape p = all[i], q = all[j];
+                        if (j != i && !q.trigger && !(q.moving && j < i) && Near(p, q, Eps) && !Related(p.c, q.c)) now.Add(new Pair { a = p.c, b = q.c });
+                    }
             Update(s_contacts, now, null, "Collision");
         }
 
         /// <summary>
         /// Overlaps of a trigger with another collider, one of them on an object with a rigidbody (its own
-        /// or a parent's) or a CharacterController; only those of the given object's colliders after a
-        /// Move (Enter and Exit only), all of them in a fixed step.
+        /// or a parent's) or a CharacterController; after a Move only those of the mover's colliders
+        /// (Enter and Exit), in a fixed step all of them.
         /// </summary>
         static void Triggers(GameObject only)
         {
-            List<Collider> all = Colliders();
-            Bounds[] box = new Bounds[all.Count];
-            bool[] dyn = new bool[all.Count];
-            for (int i = 0; i < all.Count; i++) { box[i] = all[i].bounds; dyn[i] = Dynamic(all[i]); }
+            List<Shape> all = Shapes();
             List<Pair> now = new List<Pair>();
             for (int i = 0; i < all.Count; i++)
-                if (dyn[i])
+                if (all[i].dyn)
                     for (int j = 0; j < all.Count; j++)
                     {
-                        Collider p = all[i], q = all[j];
-                        if (j == i || (dyn[j] && j < i) || (!p.isTrigger && !q.isTrigger)) continue;
-                        if (only != null && p.gameObject != only && q.gameObject != only) continue;
-                        if (Overlap(box[i], box[j]) > 0 && !Related(p, q)) now.Add(p.isTrigger ? new Pair { a = p, b = q } : new Pair { a = q, b = p });
+                        Shape p = all[i], q = all[j];
+                        if (j == i || (q.dyn && j < i) || (!p.trigger && !q.trigger)) continue;
+                        if (only != null && p.go != only && q.go != only) continue;
+                        if (Near(p, q, 0) && !Related(p.c, q.c)) now.Add(p.trigger ? new Pair { a = p.c, b = q.c } : new Pair { a = q.c, b = p.c });
                     }
             Update(s_triggers, now, only, "Trigger");
         }
@@ -343,25 +392,25 @@ namespace UnityEngine
             hitInfo = new RaycastHit();
             if (ray.direction.magnitude < 0.5f) return false;
             float best = float.MaxValue;
-            foreach (Collider c in Colliders())
+            foreach (Shape sh in Shapes())
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-                float t = Enter(ray, c.bounds);
+                if ((layerMask & (1 << sh.go.layer)) == 0) continue;
+                float t = Enter(ray, sh);
                 if (t < 0 || t > distance || t >= best) continue;
                 best = t;
-                Rigidbody rb = Body(c);
-                hitInfo = new RaycastHit { collider = c, transform = rb != null ? rb.transform : c.transform, point = ray.origin + ray.direction * t, distance = t };
+                Rigidbody rb = Body(sh.c);
+                hitInfo = new RaycastHit { collider = sh.c, transform = rb != null ? rb.transform : sh.c.transform, point = ray.origin + ray.direction * t, distance = t };
             }
             return best <= distance;
         }
 
         /// <summary>Where along the ray it enters the box; -1 when it misses or starts inside.</summary>
-        static float Enter(Ray r, Bounds b)
+        static float Enter(Ray r, Shape b)
         {
             float near = float.MinValue, far = float.MaxValue;
             for (int a = 0; a < 3; a++)
             {
-                float o = Get(r.origin, a), d = Get(r.direction, a), lo = Get(b.min, a), hi = Get(b.max, a);
+                float o = Get(r.origin, a), d = Get(r.direction, a), lo = Get(b.lo, a), hi = Get(b.hi, a);
                 if (Math.Abs(d) < 1e-8f) { if (o < lo || o > hi) return -1; continue; }
                 float t1 = (lo - o) / d, t2 = (hi - o) / d;
                 near = Math.Max(near, Math.Min(t1, t2));

@@ -177,7 +177,8 @@ public class LoadGameData : MonoBehaviour
                 GameData.g_sldSub[i][j] = new CSubLevelData();
                 // Both flags check only sub-slot 0 of this main level. SubCG{i}_0 marks the first
                 // slot as an opening cutscene. SubEndCG{i}_0 marks the last slot as an ending
-                // cutscene.
+                // cutscene, whose unlock is read under the next playable-stage number n, as
+                // ScoreUI writes it.
                 m_strTemp = "SubCG" + (i + 1).ToString() + "_" + 0.ToString();
                 b1 = PlayerPrefs.HasKey(m_strTemp);
                 m_strTemp = "SubEndCG" + (i + 1).ToString() + "_" + 0.ToString();
@@ -191,7 +192,7 @@ public class LoadGameData : MonoBehaviour
                 else if (j == GameData.g_mldMain[i].m_nSubCount - 1 && b2 != false)
                 {
                     GameData.g_sldSub[i][j].m_bEndCG = true;
-                    m_strTemp = "SubUnlock" + (i + 1).ToString() + "_" + j.ToString();
+                    m_strTemp = "SubUnlock" + (i + 1).ToString() + "_" + n.ToString();
                     GameData.g_sldSub[i][j].m_bUnlock = System.Convert.ToBoolean(PlayerPrefs.GetString(m_strTemp));
                 }
                 else

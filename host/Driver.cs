@@ -103,7 +103,7 @@ namespace Host
             foreach (GameObject go in StandIn.Objects)
             {
                 TextMesh tm = go.GetComponent<TextMesh>();
-                if (tm != null && go.activeInHierarchy) sb.AppendLine("  text " + go.name + " \"" + tm.text + "\"");
+                if (tm != null && go.activeInHierarchy && tm.offsetZ == 0) sb.AppendLine("  text " + go.name + " \"" + tm.text + "\"");   // offsetZ pushes a text out of view
                 GUITexture gt = go.GetComponent<GUITexture>();
                 if (gt != null && go.activeInHierarchy) sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  guitexture {0} {1} alpha {2:0.00}", go.name, gt.texture == null ? null : gt.texture.name, gt.color.a));
             }

@@ -306,6 +306,7 @@ namespace Host
             GameObject pauseRoot = Make.Obj("PauseUI", null, GuiX);
             PauseUI pu = pauseRoot.AddComponent<PauseUI>();
             pu.m_tfGameUI = hud;
+            ui.m_tfPauseUI = pauseRoot.transform;
             pu.m_tfBG = Graphic("PauseBG", pauseRoot.transform, 0, 0, 960, 640).transform;
             pu.m_tfBG.position += new Vector3(0, 10f, 1f);
             Transform resume = Button("Resume", pauseRoot.transform, 352, 150, 256, 72, 10f);

@@ -1,0 +1,178 @@
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// <summary>A stage's HUD, rules, pause, settings and hero movement (J9-J12), and the rules under them.</summary>
+public class StageTests : Play
+{
+    public StageTests() { ToMainMenu(); }
+
+    /// <summary>Starts world 1's first stage as stage select does (pad on unless told otherwise).</summary>
+    static void OpenStage(bool pad = true)
+    {
+        GameData.g_bVirtualDPad = pad;
+        GameData.g_nCurMainLevel = 0; GameData.g_nCurSubLevel = 1;
+        StandIn.LoadLevel("Level1_1UI");
+        Driver.Wait(30);
+    }
+
+    static Transform Hero { get { return GameObject.FindGameObjectWithTag("tag_Player").transform; } }
+    static Player.ePlayerState State { get { return Hero.GetComponent<Player>().PlayerState; } }
+    static GameObject Get(string name) { return StandIn.Objects.First(go => go.name == name); }
+    static string Text(string name) { return Get(name).GetComponent<TextMesh>().text; }
+    static bool Active(string name) { return Get(name).activeInHierarchy; }
+
+    // Screen points (960x640, top-left origin) of the stage's buttons.
+    const float LeftX = 85, RightX = 235, PadY = 545, JumpX = 875, PauseX = 912, PauseY = 48, MidX = 480;
+
+    [Fact]
+    public void J9_Hud_DeathLineCostsALife_GameOverTapRestarts_GoalWins()
+    {
+        OpenStage();
+        Assert.Equal(":0", Text("GPCount"));
+        Assert.Equal(":360", Text("LeftTime"));
+        Driver.Hold(LeftX, PadY, 90);   // off the left edge, into the death line
+        Driver.Wait(100);
+        Assert.Equal(5, GameUI.s_nLife);
+        Assert.Equal(-1085f, Get("Life6").transform.position.z);
+        Assert.Equal(0f, Hero.position.x, 2);
+        Assert.Equal(0.5f, Hero.position.y, 1);
+
+        GameUI.s_nLife = 1;
+        Driver.Hold(LeftX, PadY, 90);
+        Driver.Wait(100);
+        Assert.True(GameUI.s_bGameOver);
+        Assert.Equal(Player.ePlayerState.DIE, State);
+        Assert.Equal(0f, Get("GameOver").GetComponent<TextMesh>().offsetZ);
+        Driver.Tap(MidX, 320);
+        Driver.Wait(3);
+        Assert.Equal("Level1_1UI", StandIn.LoadedLevel);
+        Assert.True(GameUI.s_nLife == 6 && !GameUI.s_bGameOver);
+
+        Driver.Hold(RightX, PadY, 300);   // to the goal
+        Assert.Equal(Player.ePlayerState.WIN, State);
+        Assert.Equal("WIN", Text("WinEffect"));
+        Assert.True(Active("WinEffect"));
+        Driver.Wait(130);
+        Assert.Equal("ScoreUI", StandIn.LoadedLevel);
+        Assert.Empty(StandIn.Errors);
+    }
+
+    [Fact]
+    public void Respawn_IsAtTheLastCheckpointTouched()
+    {
+        OpenStage();
+        StandIn.Build(() => Make.Obj("Point2", null, -4f, 0.6f, 0, "tag_Point").Scale(1, 2).AddComponent<BoxCollider>().isTrigger = true);
+        Driver.Hold(LeftX, PadY, 90);
+        Driver.Wait(100);
+        Assert.Equal(-4f, Hero.position.x, 2);
+        Assert.Equal(Player.ePlayerState.STAND, State);
+    }
+
+    [Fact]
+    public void TimeOut_IsGameOver_ThenATapRestarts()
+    {
+        OpenStage();
+        GameUI.s_nLeftTime = 2;
+        Driver.Wait(130);
+        Assert.Equal(":0", Text("LeftTime"));
+        Assert.True(GameUI.s_bGameOver);
+        Assert.Equal(Player.ePlayerState.DIE, State);
+        Driver.Tap(MidX, 320);
+        Driver.Wait(3);
+        Assert.Equal(360, GameUI.s_nLeftTime);
+        Assert.False(GameUI.s_bGameOver);
+    }
+
+    [Fact]
+    public void J10_Pause_ResumeRetrySettingsMainMenu_TouchMode()
+    {
+        OpenStage(pad: false);
+        Driver.Tap(PauseX, PauseY);
+        Driver.Wait(40);
+        Assert.True(GameUI.s_bPause && Time.timeScale == 0 && Time.fixedDeltaTime == 0);
+        Assert.True(Active("PauseUI") && !Active("GameUI"));
+        Vector3 at = Hero.position;
+        Driver.Hold(800, 530, 30);   // the walk zone is hidden with the HUD; nothing moves
+        Assert.Equal(at, Hero.position);
+        Driver.Tap(MidX, 186);        // Resume
+        Assert.True(!GameUI.s_bPause && Time.timeScale == 1 && Active("GameUI") && !Active("PauseUI"));
+
+        Driver.Key(KeyCode.Menu);
+        Assert.True(GameUI.s_bPause);
+        Driver.Key(KeyCode.Escape);
+        Assert.False(GameUI.s_bPause);
+
+        Driver.Key(KeyCode.Menu);
+        Driver.Wait(40);
+        Driver.Tap(MidX, 366);        // Settings
+        Assert.True(Active("GameSettingUI") && !Active("PauseUI"));
+        Driver.Key(KeyCode.Escape);
+        Driver.Tap(MidX, 276);        // Retry
+        Driver.Wait(3);
+        Assert.Equal(2, StandIn.Events.Count(e => e == "load Level1_1UI"));
+        Assert.True(!GameUI.s_bPause && Time.timeScale == 1);
+
+        Driver.Tap(PauseX, PauseY);
+        Driver.Wait(40);
+        Driver.Tap(MidX, 456);        // Main menu
+        Driver.Wait(3);
+        Assert.Equal("MainUI", StandIn.LoadedLevel);
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void J11_StageSettings_SwitchesSaveAndMute_BackReturnsToPause()
+    {
+        OpenStage();
+        Driver.Key(KeyCode.Menu);
+        Driver.Key(KeyCode.Menu);     // pause, then its settings
+        Assert.True(Active("GameSettingUI"));
+        Driver.Tap(MidX, 216);        // Music
+        Driver.Tap(MidX, 316);        // Sound
+        Assert.Equal("False", PlayerPrefs.GetString("Music"));
+        Assert.Equal("False", PlayerPrefs.GetString("Sound"));
+        Assert.True(GameUI.s_asBGM.mute && GameData.g_asMscUI.mute && GameData.g_asBtnEnter.mute);
+        Assert.Equal("m_matSwitchOff", Get("MusicGraphic").GetComponent<Renderer>().material.name);
+        Driver.Tap(MidX, 456);        // Back
+        Assert.True(Active("PauseUI") && !Active("GameSettingUI"));
+        Driver.Key(KeyCode.Menu);
+        Driver.Key(KeyCode.Menu);
+        Assert.True(Active("PauseUI") && !Active("GameSettingUI"));
+    }
+
+    [Fact]
+    public void J12_HeroWalksJumpsLands_CameraFollowsAndZooms_PadAndTouchZones()
+    {
+        OpenStage();
+        Assert.Equal(Player.ePlayerState.STAND, State);
+        Driver.Hold(RightX, PadY, 20);
+        Assert.True(Hero.position.x > 1f && State == Player.ePlayerState.WALK);
+        Camera cam = Camera.mainCamera;
+        Assert.Equal(Hero.position.x, cam.transform.position.x, 2);
+        Driver.Wait(30);
+        Driver.Tap(JumpX, PadY);
+        Driver.Wait(20);
+        Assert.True(Hero.position.y > 2f && State == Player.ePlayerState.JUMP);
+        Driver.Wait(60);
+        Assert.Equal(0.5f, Hero.position.y, 2);
+        Assert.Equal(Player.ePlayerState.STAND, State);
+        Driver.Hold(RightX, PadY, 60);   // into the camera zone: it zooms out to a third of its width
+        Driver.Wait(30);
+        Assert.Equal(SmoothFollow.eSFType.ST_ZOOMIN, SmoothFollow.s_eSTMoveType);
+        Assert.Equal(6f, cam.orthographicSize, 2);
+
+        OpenStage(pad: false);
+        Driver.Hold(800, 530, 40);       // the right walk zone
+        Assert.True(Hero.position.x > 1f);
+        Driver.Wait(40);
+        float x = Hero.position.x;
+        Driver.Tap(100, 250);            // the left jump zone: a jump to the left
+        Driver.Wait(20);
+        Assert.True(Hero.position.y > 2f && Hero.position.x < x);
+        Driver.Wait(60);
+        Assert.Equal(0.5f, Hero.position.y, 2);
+        Assert.Empty(StandIn.Errors);
+    }
+}

@@ -175,4 +175,22 @@ public class StageTests : Play
         Assert.Equal(0.5f, Hero.position.y, 2);
         Assert.Empty(StandIn.Errors);
     }
+
+    [Fact]
+    public void CameraZone_PinnedOnX_HoldsTheCameraUntilTheHeroLeaves()
+    {
+        OpenStage();
+        CameraControl zone = Get("CameraZone").GetComponent<CameraControl>();
+        zone.m_bZoom = false; zone.m_bX = true;
+        Driver.Hold(RightX, PadY, 60);
+        Driver.Wait(30);
+        Assert.Equal(SmoothFollow.eSFType.ST_STOPX, SmoothFollow.s_eSTMoveType);
+        float x = Camera.mainCamera.transform.position.x;
+        Driver.Hold(RightX, PadY, 40);
+        Assert.Equal(x, Camera.mainCamera.transform.position.x, 2);
+        Driver.Hold(RightX, PadY, 120);   // out of the zone: back to following
+        Driver.Wait(90);
+        Assert.Equal(SmoothFollow.eSFType.ST_FOLLOW, SmoothFollow.s_eSTMoveType);
+        Assert.Equal(Hero.position.x, Camera.mainCamera.transform.position.x, 2);
+    }
 }

@@ -34,7 +34,8 @@ namespace Host
             switch (field.Split('[')[0])
             {
                 case "m_texBoard": return (450, 420);
-                case "m_texLevelBG": case "m_texLevelLockBG": case "m_texLockBoard": return (360, 250);
+                case "m_texLevelBG": case "m_texLevelLockBG": return (360, 250);
+                case "m_texLockBoard": return (360, 190);
                 case "m_texLock": return (100, 100);
                 case "m_texStartCG": case "m_texWin": return (300, 200);
                 case "m_texScoreBoard": return (300, 50);

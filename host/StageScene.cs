@@ -133,7 +133,7 @@ namespace Host
     {
         const float GuiX = -1000f, GuiZ = -985f, GuiPx = 64f;
 
-        /// <summary>The hero with its controller, art, effects, sounds and the nine GUI buttons (found on the HUD by name).</summary>
+        /// <summary>The hero with its controller, art, effects, sounds and the nine GUI buttons (found on the HUD by name), and the main camera following him.</summary>
         public static void Hero(Stage stage)
         {
             GameObject hero = Make.Obj("Hero", null, 0, 0.6f, 0, "tag_Player");
@@ -178,7 +178,7 @@ namespace Host
             p.m_tfTouchTarget = OneShot("TouchTarget", null);
 
             Sounds(p, "Sfx.");
-            Make.Fill(p, n => (Player_FrameWidth * 4, Player_FrameWidth));
+            Make.Fill(p, n => (PlayerFrame * 4, PlayerFrame));
 
             Func<string, GUIButton> btn = n => Find(n).GetComponent<GUIButton>();
             p.m_btnLeft = btn("Left"); p.m_btnRight = btn("Right"); p.m_btnAct = btn("Act"); p.m_btnJump = btn("Jump");
@@ -192,7 +192,8 @@ namespace Host
             stage.Follow.m_tfTarget = hero.transform;
         }
 
-        const int Player_FrameWidth = 88;
+        /// <summary>Player's sheets are strips of frames this wide.</summary>
+        const int PlayerFrame = 88;
 
         /// <summary>A hidden effect that plays its frames once and hides itself.</summary>
         static Transform OneShot(string name, Transform parent)

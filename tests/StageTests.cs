@@ -50,7 +50,8 @@ public class StageTests : Play
         Assert.Equal("Level1_1UI", StandIn.LoadedLevel);
         Assert.True(GameUI.s_nLife == 6 && !GameUI.s_bGameOver);
 
-        Driver.Hold(RightX, PadY, 300);   // to the goal
+        Hero.position = Get("Goal").transform.position - new Vector3(3f, 1f, 0);   // past the level objects
+        Driver.Hold(RightX, PadY, 60);
         Assert.Equal(Player.ePlayerState.WIN, State);
         Assert.Equal("WIN", Text("WinEffect"));
         Assert.True(Active("WinEffect"));

@@ -57,6 +57,7 @@ public class StageTests : Play
         Assert.True(Active("WinEffect"));
         Driver.Wait(130);
         Assert.Equal("ScoreUI", StandIn.LoadedLevel);
+        Assert.True(PlayerPrefs.GetInt("SubLeftTime1_1") > 350);   // the score screen saved this run's results
         Assert.Empty(StandIn.Errors);
     }
 

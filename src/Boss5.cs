@@ -909,6 +909,7 @@ public class Boss5 : MonoBehaviour
 		}
 		m_tfSelf.localEulerAngles	= new Vector3(0,0,0);
 		m_tfVictory.position		= m_tfPlayer.position ;
+		m_tfVictory.parent			= null;
 		m_tfSelf.gameObject.SetActive(false);
 	}
 

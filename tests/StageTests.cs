@@ -9,7 +9,7 @@ public class StageTests : Play
     public StageTests() { ToMainMenu(); }
 
     /// <summary>Starts world 1's first stage as stage select does (pad on unless told otherwise).</summary>
-    static void OpenStage(bool pad = true)
+    internal static void OpenStage(bool pad = true)
     {
         GameData.g_bVirtualDPad = pad;
         GameData.g_nCurMainLevel = 0; GameData.g_nCurSubLevel = 1;
@@ -17,9 +17,9 @@ public class StageTests : Play
         Driver.Wait(30);
     }
 
-    static Transform Hero { get { return GameObject.FindGameObjectWithTag("tag_Player").transform; } }
-    static Player.ePlayerState State { get { return Hero.GetComponent<Player>().PlayerState; } }
-    static GameObject Get(string name) { return StandIn.Objects.First(go => go.name == name); }
+    internal static Transform Hero { get { return GameObject.FindGameObjectWithTag("tag_Player").transform; } }
+    internal static Player.ePlayerState State { get { return Hero.GetComponent<Player>().PlayerState; } }
+    internal static GameObject Get(string name) { return StandIn.Objects.First(go => go.name == name); }
     static string Text(string name) { return Get(name).GetComponent<TextMesh>().text; }
     static bool Active(string name) { return Get(name).activeInHierarchy; }
 

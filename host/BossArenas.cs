@@ -15,12 +15,12 @@ namespace Host
     /// Boss M on the right with its children, effects, bullets and banner, and the weapon point
     /// where a boss hurt by thrown weapons needs one. The boss carries the stage's goal (Victory).
     /// </summary>
-    static class BossArena
+    public static class BossArena
     {
         /// <summary>The arena's width; the camera settles over it zoomed out to a third of it (orthographic size 8).</summary>
         public const float Width = 24f;
-        /// <summary>From the arena's left end: the boss point, the boss's range (m_fStart, m_fEnd) and its start.</summary>
-        public const float PointX = 2f, StartX = 6f, EndX = 21f, BossX = 18f;
+        /// <summary>From the arena's left end: the boss point, the boss's range (m_fStart, m_fEnd), where it starts at the right end.</summary>
+        public const float PointX = 2f, StartX = 6f, EndX = 21f;
         const float GuiX = -1000f;
 
         /// <summary>Frame sizes (width, height) of each boss's sheets, by field name; every sheet holds four frames but the item.</summary>
@@ -43,9 +43,11 @@ namespace Host
         public static void Build(Stage stage, int world)
         {
             stage.Goal = false;
-            float x0 = stage.Reserve(Width, world != 5);
-            if (world == 5) stage.Ground(x0, x0 + Width, 0f, "tag_MagicRock");   // Boss5 lands only on its magic rock
-            Make.Obj("ArenaWall", null, x0 + Width + 0.5f, 6f).Scale(1f, 14f).AddComponent<BoxCollider>();
+            // Ground and wall reach back in z past where a dead boss's box lies (its Die() shifts it to z 0.9);
+            // Boss5 lands only on its magic rock.
+            float x0 = stage.Reserve(Width, false);
+            stage.Ground(x0, x0 + Width, 0f, world == 5 ? "tag_MagicRock" : "tag_Land").Scale(Width, 2f, 3f);
+            Make.Obj("ArenaWall", null, x0 + Width + 0.5f, 6f).Scale(1f, 14f, 3f).AddComponent<BoxCollider>();
 
             // The HUD goes under a root at the origin: the boss point pushes that root out of the GUI
             // camera's reach and the boss puts it back at (0,0,0).
@@ -71,10 +73,14 @@ namespace Host
         {
             var idle = Frames[n - 1]["m_texIdle"];
             float w = idle.Item1 / 64f, h = idle.Item2 / 64f;
-            GameObject go = Make.Obj("Boss" + n, null, x0 + BossX, h * 0.5f, 0, "tag_Boss" + n, LayerMask.NameToLayer("Touch")).Scale(w, h);
-            go.AddComponent<Rigidbody>().mass = 400f;
-            // Thinner than the hero in z, so that once its Die() shifts the box back (center z 0.9) he walks through the item.
-            go.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 0.5f);
+            GameObject go = Make.Obj("Boss" + n, null, x0 + EndX, h * 0.5f, 0, "tag_Boss" + n, LayerMask.NameToLayer("Touch")).Scale(w, h);
+            // Heavy: there is no friction, so the pushes its script gives it (faint, death) would keep it sliding.
+            go.AddComponent<Rigidbody>().mass = 1000f;
+            // Its box reaches from z -0.5 (where thrown weapons fly) to 0.28: once its death shifts the box back
+            // (center z 0.9), it clears the hero's depth (-0.5 to 0.5) and he walks into the item.
+            BoxCollider body = go.AddComponent<BoxCollider>();
+            body.center = new Vector3(0, 0, -0.11f);
+            body.size = new Vector3(1f, 1f, 0.78f);
             Transform t = go.transform;
 
             Make.Obj("Animation", t, 0, 0, -0.01f).AddComponent<Renderer>().material.SetColor("_EmisColor", Color.white);
@@ -94,6 +100,35 @@ namespace Host
 
             switch (n)
             {
+                case 2:
+                    Shield<BossAtk2>(t);
+                    WeaponPoint wp2 = Point(stage, x0);
+                    Boss2 b2 = go.AddComponent<Boss2>();
+                    b2.m_tfPlayer = stage.Hero; b2.m_tfItemDropSmoke = smoke; b2.m_tfBanner = banner.transform; b2.m_tfGUI = gui;
+                    b2.m_goBullet = Bullets<BossBullet2>(n, 3, (b, i) =>
+                    {
+                        b.m_tfPlayer = stage.Hero; b.m_tfWeaponPoint = wp2.transform; b.m_tfWeapon = wp2.m_tfWeapon1;
+                        Make.Obj("Tail", b.transform).AddComponent<ParticleEmitter>();
+                    });
+                    Make.Fill(b2, size);
+                    break;
+                case 3:
+                    Shield<BossAtk3>(t);
+                    WeaponPoint wp3 = Point(stage, x0);
+                    Boss3 b3 = go.AddComponent<Boss3>();
+                    b3.m_tfPlayer = stage.Hero; b3.m_tfItemDropSmoke = smoke; b3.m_tfBanner = banner.transform; b3.m_tfGUI = gui;
+                    b3.m_fStart = start; b3.m_fEnd = end;
+                    b3.m_tfWeapon = wp3.m_tfWeapon1;
+                    b3.m_goBullet = Bullets<BossBullet3>(n, 3, (b, i) =>
+                    {
+                        b.m_tfPlayer = stage.Hero; b.m_tfWeapon = wp3.m_tfWeapon1;
+                        GameObject fx = Make.Obj("Boss3BulletSmoke" + i);
+                        fx.AddComponent<Renderer>();
+                        fx.AddComponent<FrameAnimation>();
+                        b.m_tfAnimation = fx.transform;
+                    });
+                    Make.Fill(b3, size);
+                    break;
                 case 1:
                     Shield<BossAtk1>(t);
                     Make.Obj("Shadow", t).AddComponent<ParticleSystem>();
@@ -115,7 +150,9 @@ namespace Host
                     Make.Fill(b4, size);
                     break;
                 case 5:
+                    // The swipe in front of it (it faces left until it turns), reaching the hero its rush stops short of.
                     GameObject atk = Trigger("Attack", t, "tag_Shield", 1.3f, 0.9f);
+                    atk.transform.localPosition = new Vector3(-1f, 0, 0);
                     atk.AddComponent<BossAtk5>();
                     atk.AddComponent<Renderer>();
                     atk.AddComponent<FrameAnimation>();
@@ -134,6 +171,45 @@ namespace Host
                     break;
             }
             return t;
+        }
+
+        /// <summary>
+        /// The weapon point on the hero's side of the arena. It also gets a trigger of its own, which
+        /// the boss's bullets (BossBullet2) fly into to free its parked weapon.
+        /// </summary>
+        static WeaponPoint Point(Stage stage, float x0)
+        {
+            WeaponPoint wp = LevelObjects.WeaponPoint(stage, x0 + StartX);
+            wp.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            return wp;
+        }
+
+        /// <summary>
+        /// A boss's bullets, hidden, in a container outside the boss that holds their "DieEffect":
+        /// each a rigidbody without gravity with a solid box and a wider trigger (so it meets the hero
+        /// before it bumps into him) and a renderer; tagged tag_BossBullet{N}.
+        /// </summary>
+        static GameObject[] Bullets<T>(int n, int count, Action<T, int> wire) where T : MonoBehaviour, new()
+        {
+            Transform box = Make.Obj("Boss" + n + "Bullets").transform;
+            Make.Obj("DieEffect", box).AddComponent<ParticleEmitter>().emit = false;
+            GameObject[] bullets = new GameObject[count];
+            for (int i = 0; i < count; i++)
+            {
+                GameObject go = Make.Obj("Boss" + n + "Bullet" + i, box, 0, 0, 0, "tag_BossBullet" + n).Scale(0.5f, 0.5f);
+                go.AddComponent<Rigidbody>().useGravity = false;
+                go.AddComponent<BoxCollider>();
+                BoxCollider trigger = go.AddComponent<BoxCollider>();
+                trigger.isTrigger = true;
+                trigger.size = new Vector3(1.6f, 1.6f, 1f);
+                go.AddComponent<Renderer>();
+                T b = go.AddComponent<T>();
+                wire(b, i);
+                Make.Fill(b);
+                go.SetActive(false);
+                bullets[i] = go;
+            }
+            return bullets;
         }
 
         /// <summary>A trigger child covering the given share of its parent.</summary>

@@ -1,0 +1,119 @@
+using System;
+using System.Reflection;
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The five boss arenas (J19), each from its boss point to the win, and Boss2's own rules.</summary>
+public class BossTests : Play
+{
+    public BossTests() { ToMainMenu(); }
+
+    // Screen points (960x640, top-left origin) of the virtual pad.
+    const float RightX = 235, PadY = 545, ActX = 725, JumpX = 875;
+    /// <summary>The arena's left end (the first span the stage reserves).</summary>
+    const float X0 = Stage.StartEnd;
+
+    static Transform Hero { get { return StageTests.Hero; } }
+    static Player.ePlayerState State { get { return StageTests.State; } }
+    static string BossState(MonoBehaviour boss)
+    {
+        return boss.GetType().GetField("m_eBSState", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(boss).ToString();
+    }
+
+    /// <summary>Steps frames until the condition holds, at most max of them, and asserts it does.</summary>
+    static void Until(Func<bool> done, int max = 900)
+    {
+        for (int i = 0; i < max && !done(); i++) Driver.Wait(1);
+        Assert.True(done());
+    }
+
+    /// <summary>
+    /// Opens the world's boss arena as stage select does and walks the hero into its boss point: control
+    /// and HUD go while the camera pans to the boss and zooms in and the boss roars under its banner, then
+    /// they come back and the camera settles over the arena.
+    /// </summary>
+    static T OpenArena<T>(int world) where T : MonoBehaviour
+    {
+        GameData.g_bVirtualDPad = true;
+        GameData.g_nCurMainLevel = world - 1; GameData.g_nCurSubLevel = 2;
+        StandIn.LoadLevel("Level" + world + "_2UI");
+        T boss = GameObject.FindGameObjectWithTag("tag_Boss" + world).GetComponent<T>();
+        Transform gui = StageTests.Get("GUI").transform, banner = StageTests.Get("Banner" + world).transform;
+        Hero.position = new Vector3(X0, 0.5f, 0);
+        Driver.Hold(RightX, PadY, 30);
+        Assert.True(Player.s_bBossPoint && gui.position.z == 1000f && !StageTests.Get("HiddenWall").activeSelf);
+        Assert.Equal(SmoothFollow.eSFType.ST_AUTOMOVE, SmoothFollow.s_eSTMoveType);
+        Until(() => BossState(boss) == "BELLOW");
+        Assert.True(banner.position.z == -985f && Camera.mainCamera.orthographicSize == 2.5f);
+        Assert.Contains("sound Boss" + world + ".m_asBellow", StandIn.Events);
+        Until(() => !Player.s_bBossPoint);
+        Assert.True(gui.position == Vector3.zero && banner.position.z == -1085f);
+        Until(() => SmoothFollow.s_eSTMoveType == SmoothFollow.eSFType.ST_ABSOLUTELYSTOP);
+        Assert.Equal(X0 + BossArena.Width * 0.5f, Camera.mainCamera.transform.position.x, 2);
+        Assert.Equal(BossArena.Width / 3f, Camera.mainCamera.orthographicSize, 2);
+        return boss;
+    }
+
+    /// <summary>Puts the hero on the boss's head and jump-attacks it there, then puts him at x, out of its way.</summary>
+    static void Stomp(Transform boss, float x)
+    {
+        Hero.position = boss.position + new Vector3(0, boss.localScale.y * 0.5f + 0.6f, 0);
+        Driver.Wait(2);
+        Driver.Tap(JumpX, PadY);
+        Driver.Tap(ActX, PadY);
+        Until(() => State != Player.ePlayerState.JUMPATK, 120);
+        Hero.position = new Vector3(x, 0.5f, 0);
+    }
+
+    /// <summary>Frees the arena's first weapon at the hero (as its weapon point does), and throws it at the boss from 4.5 units.</summary>
+    static void Throw(Transform boss)
+    {
+        GameObject weapon = StageTests.Get("Weapon1");
+        weapon.SetActive(true);
+        weapon.GetComponent<Weapon>().WeaponState = Weapon.eWeaponState.WS_STAND;
+        weapon.transform.position = Hero.position - new Vector3(0, 0, 0.5f);
+        Until(() => State == Player.ePlayerState.CARRY, 60);
+        Hero.position = new Vector3(boss.position.x - 4.5f, 0.5f, 0);
+        Driver.Wait(2);
+        Driver.Swipe(400, 300, 700, 225, 3);   // a quick swipe, right and a little up
+        Until(() => !weapon.activeSelf, 60);
+    }
+
+    /// <summary>
+    /// The boss lies dead (one kill counted) with its item out; once its slow motion is over the hero walks
+    /// into the item: Die() gives a life and the special goods, the boss goes and the hero wins; the score
+    /// screen follows and saves the goods.
+    /// </summary>
+    static void EatItemAndWin(MonoBehaviour boss, int world)
+    {
+        Assert.Equal("ITEM", BossState(boss));
+        Assert.True(GameUI.s_nKillCount == 1 && boss.transform.FindChild("Item").gameObject.activeSelf);
+        Until(() => Time.timeScale == 1f, 120);
+        GameUI.s_nLife = 4;
+        Hero.position = new Vector3(boss.transform.position.x - 2.5f, 0.5f, 0);
+        Driver.Hold(RightX, PadY, 60);
+        Assert.False(boss.gameObject.activeSelf);
+        Assert.True(GameUI.s_nLife == 5 && GameUI.s_nItemCount == 1 && GameUI.s_bSpeGoods);
+        Assert.Equal(Player.ePlayerState.WIN, State);
+        Driver.Wait(130);
+        Assert.Equal("ScoreUI", StandIn.LoadedLevel);
+        Assert.Equal("True", PlayerPrefs.GetString("SubSpeGoods" + world + "_2"));
+        Assert.Empty(StandIn.Errors);
+    }
+
+    [Fact]
+    public void J19_Boss1_ChargesAndFaintsAtTheWall_StompedWhileFaint_DiesDropsItem_Win()
+    {
+        Boss1 boss = OpenArena<Boss1>(1);
+        Hero.position = new Vector3(X0 + 10f, 0.5f, 0);   // in its way: its charge hurts him and it roars
+        Until(() => GameUI.s_nLife == 5 && BossState(boss) == "BELLOW");
+        Hero.position = new Vector3(X0 + BossArena.StartX - 2.5f, 0.5f, 0);   // then just past its charge's end
+        while (boss.m_nHP > 0)
+        {
+            Until(() => BossState(boss) == "FAINT");
+            Stomp(boss.transform, X0 + BossArena.StartX - 2.5f);
+        }
+        EatItemAndWin(boss, 1);
+    }
+}

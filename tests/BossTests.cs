@@ -66,36 +66,49 @@ public class BossTests : Play
         Hero.position = new Vector3(x, 0.5f, 0);
     }
 
-    /// <summary>Frees the arena's first weapon at the hero (as its weapon point does), and throws it at the boss from 4.5 units.</summary>
-    static void Throw(Transform boss)
+    /// <summary>Frees the arena's first weapon at the hero, as its weapon point does; he picks it up.</summary>
+    static GameObject Arm()
     {
         GameObject weapon = StageTests.Get("Weapon1");
         weapon.SetActive(true);
         weapon.GetComponent<Weapon>().WeaponState = Weapon.eWeaponState.WS_STAND;
         weapon.transform.position = Hero.position - new Vector3(0, 0, 0.5f);
         Until(() => State == Player.ePlayerState.CARRY, 60);
+        return weapon;
+    }
+
+    /// <summary>Throws the weapon the hero carries at the boss from 4.5 units, with a quick swipe right and a little up.</summary>
+    static void Throw(Transform boss, GameObject weapon)
+    {
         Hero.position = new Vector3(boss.position.x - 4.5f, 0.5f, 0);
         Driver.Wait(2);
-        Driver.Swipe(400, 300, 700, 225, 3);   // a quick swipe, right and a little up
+        Driver.Swipe(400, 300, 700, 225, 3);
         Until(() => !weapon.activeSelf, 60);
     }
 
+    static void Throw(Transform boss) { Throw(boss, Arm()); }
+
+    /// <summary>Once the boss's slow motion is over, the hero walks into its item.</summary>
+    static void WalkIntoItem(MonoBehaviour boss)
+    {
+        Until(() => Time.timeScale == 1f, 120);
+        Hero.position = new Vector3(boss.transform.position.x - 2.5f, 0.5f, 0);
+        Driver.Hold(RightX, PadY, 60);
+        Assert.False(boss.gameObject.activeSelf);
+        Assert.Equal(Player.ePlayerState.WIN, State);
+    }
+
     /// <summary>
-    /// The boss lies dead (one kill counted) with its item out; once its slow motion is over the hero walks
-    /// into the item: Die() gives a life and the special goods, the boss goes and the hero wins; the score
-    /// screen follows and saves the goods.
+    /// The boss lies dead (one kill counted) with its item out; the hero walks into the item: Die() gives a
+    /// life and the special goods, the boss goes and the hero wins; the score screen follows and saves the goods.
     /// </summary>
     static void EatItemAndWin(MonoBehaviour boss, int world)
     {
         Assert.Equal("ITEM", BossState(boss));
         Assert.True(GameUI.s_nKillCount == 1 && boss.transform.FindChild("Item").gameObject.activeSelf);
-        Until(() => Time.timeScale == 1f, 120);
         GameUI.s_nLife = 4;
-        Hero.position = new Vector3(boss.transform.position.x - 2.5f, 0.5f, 0);
-        Driver.Hold(RightX, PadY, 60);
-        Assert.False(boss.gameObject.activeSelf);
+        WalkIntoItem(boss);
         Assert.True(GameUI.s_nLife == 5 && GameUI.s_nItemCount == 1 && GameUI.s_bSpeGoods);
-        Assert.Equal(Player.ePlayerState.WIN, State);
         Driver.Wait(130);
         Assert.Equal("ScoreUI", StandIn.LoadedLevel);
         Assert.Equal("True", PlayerPrefs.GetString("SubSpeGoods" + world + "_2"));
@@ -115,5 +128,57 @@ public class BossTests : Play
             Stomp(boss.transform, X0 + BossArena.StartX - 2.5f);
         }
         EatItemAndWin(boss, 1);
+    }
+
+    [Fact]
+    public void J19_Boss2_ShootsTheHero_ThrownWeaponsKillIt_DropsItem_Win()
+    {
+        Boss2 boss = OpenArena<Boss2>(2);
+        Hero.position = new Vector3(X0 + 8f, 0.5f, 0);
+        Until(() => GameUI.s_nLife == 5);   // a shot hits him
+        Assert.Contains("sound Boss2.m_asShot", StandIn.Events);
+        while (boss.m_nHP > 0)
+        {
+            Until(() => BossState(boss) == "IDLE");
+            Throw(boss.transform);
+        }
+        EatItemAndWin(boss, 2);
+    }
+
+    [Fact]
+    public void Boss2_ThrownWeapon_NoHarmWhileItShoots_HurtsOtherwise_AngryAtOne_DiesAtZero()
+    {
+        Boss2 boss = OpenArena<Boss2>(2);
+        boss.m_fFrameTimeAttack = 0.5f;   // a longer pose after each shot, to throw into it
+        GameObject weapon = Arm();
+        Until(() => BossState(boss) == "ATTACK");
+        Driver.Wait(30);   // its shot, aimed at the hero far away, is past where he throws from
+        StandIn.Events.Clear();
+        Throw(boss.transform, weapon);
+        Assert.Contains("sound Weapon1.m_asOnWood", StandIn.Events);   // it hit the boss
+        Assert.Equal(3, boss.m_nHP);
+        Until(() => BossState(boss) == "IDLE");
+        Throw(boss.transform);
+        Assert.True(boss.m_nHP == 2 && BossState(boss) == "HURT");
+        Until(() => BossState(boss) == "IDLE");
+        Throw(boss.transform);
+        Assert.True(boss.m_nHP == 1 && boss.m_fAtkSpeed == 12f);   // angry: faster shots
+        Until(() => BossState(boss) == "IDLE");
+        Throw(boss.transform);
+        Assert.True(boss.m_nHP == 0 && BossState(boss) == "ITEM" && GameUI.s_nKillCount == 1);
+        Assert.True(Time.timeScale < 1f && boss.transform.FindChild("Victory").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Boss2_ItemTouched_DieAtFullLife_GivesNoLifeButTheGoods_AndTheWin()
+    {
+        Boss2 boss = OpenArena<Boss2>(2);
+        boss.m_nHP = 1;
+        Until(() => BossState(boss) == "IDLE");
+        Throw(boss.transform);
+        GameUI.s_nLife = 6;
+        WalkIntoItem(boss);
+        Assert.True(GameUI.s_nLife == 6 && GameUI.s_nItemCount == 0 && GameUI.s_bSpeGoods);
+        Assert.True(StageTests.Get("WinEffect").activeSelf);
     }
 }

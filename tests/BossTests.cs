@@ -181,4 +181,50 @@ public class BossTests : Play
         Assert.True(GameUI.s_nLife == 6 && GameUI.s_nItemCount == 0 && GameUI.s_bSpeGoods);
         Assert.True(StageTests.Get("WinEffect").activeSelf);
     }
+
+    [Fact]
+    public void J19_Boss3_VolleysFromAboveHitTheHero_ItsWeaponThrownKillsIt_DropsItem_Win()
+    {
+        Boss3 boss = OpenArena<Boss3>(3);
+        Hero.position = new Vector3(X0 + 12f, 0.5f, 0);   // under the camera, where the volley's middle shot aims
+        Until(() => GameUI.s_nLife == 5);
+        Hero.position = new Vector3(X0 + 1.5f, 0.5f, 0);   // out of its way to the left end
+        while (boss.m_nHP > 0)
+        {
+            Until(() => BossState(boss) == "IDLE");
+            Throw(boss.transform);
+        }
+        EatItemAndWin(boss, 3);
+    }
+
+    [Fact]
+    public void J19_Boss4_JetsHurtTheHero_StompedWhileResting_DiesDropsItem_Win()
+    {
+        Boss4 boss = OpenArena<Boss4>(4);
+        Hero.position = new Vector3(X0 + 9f, 0.5f, 0);   // over one of its jets
+        Until(() => GameUI.s_nLife == 5);
+        Hero.position = new Vector3(X0 + 3f, 0.5f, 0);   // left of the jets' row
+        while (boss.m_nHP > 0)
+        {
+            Until(() => BossState(boss) == "REST");
+            Stomp(boss.transform, X0 + 3f);
+        }
+        EatItemAndWin(boss, 4);
+    }
+
+    [Fact]
+    public void J19_Boss5_JumpsRushesAndSwipesTheHero_DashedWhileCoolingDown_DiesDropsItem_Win()
+    {
+        Boss5 boss = OpenArena<Boss5>(5);
+        Hero.position = new Vector3(X0 + 10f, 0.5f, 0);   // between its walls
+        Until(() => GameUI.s_nLife == 5);   // its rush ends in a swipe at him
+        while (boss.m_nHP > 0)
+        {
+            Until(() => BossState(boss) == "COOLDOWN");
+            Hero.position = boss.transform.position - new Vector3(1.7f, boss.transform.position.y - 0.5f, 0);
+            Driver.Tap(ActX, PadY);   // a dash into it
+            Driver.Wait(20);
+        }
+        EatItemAndWin(boss, 5);
+    }
 }

@@ -74,16 +74,17 @@ namespace Host
         }
 
         /// <summary>
-        /// A flower standing at x: its mouth a 2x2 trigger, its body a small solid stub at its foot
-        /// that the mouth reaches past on both sides.
+        /// A flower standing at x: its mouth a trigger 2 high, narrow enough that what it spits out
+        /// (1.8 to its side) lands clear of it; its body a small solid stub at its foot that the
+        /// mouth reaches past on both sides.
         /// </summary>
         public static EdibleFlower Flower(Stage stage, float x)
         {
-            GameObject go = Make.Obj("EdibleFlower", null, x, 1f, 0, "tag_EdibleFlower").Scale(2f, 2f);
+            GameObject go = Make.Obj("EdibleFlower", null, x, 1f, 0, "tag_EdibleFlower").Scale(1.1f, 2f);
             go.AddComponent<BoxCollider>().isTrigger = true;
             go.AddComponent<Renderer>();
             Child("Animation", go.transform);
-            GameObject body = Make.Obj("Body", go.transform, 0, -0.3f, 0, "tag_EFBody").Scale(0.4f, 0.4f);
+            GameObject body = Make.Obj("Body", go.transform, 0, -0.3f, 0, "tag_EFBody").Scale(0.5f, 0.4f);
             body.AddComponent<BoxCollider>();
             return Make.Fill(go.AddComponent<EdibleFlower>(), n => (FlowerFrame * 4, FlowerFrame));
         }
@@ -143,11 +144,14 @@ namespace Host
             return Make.Fill(crush);
         }
 
-        /// <summary>A rotten plank centred at x, y: its shaking "Plane" and its crumbling "Animation".</summary>
+        /// <summary>
+        /// A rotten plank centred at x, y: its "Plane" (turned to face the camera, so its local back
+        /// axis is world up) shakes; its "Animation" crumbles.
+        /// </summary>
         public static RottenBar RottenBar(float x, float y, float w, BrokenBridgeMNG bridge = null)
         {
             GameObject go = Solid("RottenBar", null, x, y, w, 0.5f, "tag_Rotten");
-            Child("Plane", go.transform);
+            Child("Plane", go.transform).localEulerAngles = new Vector3(90f, 0, 0);
             OneShot("Animation", go.transform);
             RottenBar bar = go.AddComponent<RottenBar>();
             bar.m_bSection = bridge != null;
@@ -196,13 +200,14 @@ namespace Host
             return Make.Fill(item);
         }
 
-        /// <summary>A spring pad on the ground at x.</summary>
+        /// <summary>A spring pad at x: a low solid base to jump onto, the spring's trigger over it.</summary>
         public static Spring Spring(Stage stage, float x)
         {
-            GameObject go = Make.Obj("Spring", null, x, 0.3f, 0, "tag_Spring").Scale(1.2f, 0.6f);
+            GameObject go = Make.Obj("Spring", null, x, 1f, 0, "tag_Spring").Scale(1.2f, 1f);
             go.AddComponent<BoxCollider>().isTrigger = true;
             Child("SpringAnimation", go.transform);
             Make.Obj("DonwAnimation", go.transform).AddComponent<ParticleEmitter>();
+            Make.Obj("Base", go.transform, 0, -0.75f).Scale(1f, 0.5f).AddComponent<BoxCollider>();
             Spring spring = go.AddComponent<Spring>();
             spring.m_player = stage.Player;
             spring.m_fForceX = 3f;
@@ -305,12 +310,10 @@ namespace Host
             return m;
         }
 
-        /// <summary>A bar at height y that sinks about a unit under a load and eases back.</summary>
+        /// <summary>A bar at height y that sinks while loaded and eases back once free.</summary>
         public static GravityBar GravityBar(float x, float y)
         {
-            GravityBar bar = Solid("GravityBar", null, x, y, 3f, 0.5f, "tag_Gravity").AddComponent<GravityBar>();
-            bar.m_fAccDis = 1f;
-            return bar;
+            return Solid("GravityBar", null, x, y, 3f, 0.5f, "tag_Gravity").AddComponent<GravityBar>();
         }
 
         /// <summary>A seesaw of the given length centred at x, its top level with the ground; its trigger reaches over what stands on it.</summary>
@@ -345,26 +348,26 @@ namespace Host
             tm.enabled = false;
             for (int i = 0; i < 2; i++)
             {
-                Transform tile = Make.Obj("Terrain" + (i + 1), tm.transform, i * 2f).transform;
+                Transform tile = Make.Obj("Terrain" + (i + 1), tm.transform, i * 1.5f).transform;
                 Child("Tex", tile).gameObject.AddComponent<TerrainCount>().s_TMMNG = tm;
             }
 
-            GameObject effect = Make.Obj("EffectManager", null, x - 2f, 3f);
+            GameObject effect = Make.Obj("EffectManager", null, x - 3f, 3f);
             effect.AddComponent<Renderer>();
             effect.AddComponent<ParticleSystem>().Stop();
             effect.AddComponent<EffectManager>();
             Make.Fill(Make.Obj("DrawBG", effect.transform, 0, 0, 5f).AddComponent<DrawBG>());
 
-            FrameAnimation fa = Decor<FrameAnimation>("FrameDecor", x + 1f, 3f);
+            FrameAnimation fa = Decor<FrameAnimation>("FrameDecor", x - 1f, 3f);
             fa.m_bOnce = false;
-            MoveAnimation ma = Decor<MoveAnimation>("MoveDecor", x + 3f, 3f);
+            MoveAnimation ma = Decor<MoveAnimation>("MoveDecor", x + 1f, 3f);
             ma.m_fSpeedX = 1f; ma.m_fSpeedY = 0;
             ma.m_bPingPongX = true; ma.m_fDisX = 1f;
-            Decor<RotateAnimation>("RotateDecor", x + 5f, 3f).m_fRotation = 45f;
-            GameObjectMove gm = Decor<GameObjectMove>("MoveObjectDecor", x + 7f, 3f);
+            Decor<RotateAnimation>("RotateDecor", x + 3f, 3f).m_fRotation = 45f;
+            GameObjectMove gm = Decor<GameObjectMove>("MoveObjectDecor", x + 4.5f, 3f);
             gm.m_fSpeedX = 0; gm.m_fSpeedY = 1f;
             gm.m_bPingPongY = true; gm.m_fDisY = 1f;
-            ColorAnimation ca = Decor<ColorAnimation>("ColorDecor", x + 9f, 3f);
+            ColorAnimation ca = Decor<ColorAnimation>("ColorDecor", x + 6f, 3f);
             ca.m_cTint = new Color(1f, 1f, 1f, 0.2f);
             ca.m_cTarget = new Color(1f, 1f, 1f, 1f);
             ca.m_fRateA = 0.5f;
@@ -408,7 +411,8 @@ namespace Host
 
             x = stage.Reserve(10f);
             LevelObjects.Spring(stage, x + 3f);
-            x = stage.Reserve(10f);
+            x = stage.Reserve(10f, false);
+            stage.Ground(x, x + 10f, 0, "tag_FlowerLand");
             LevelObjects.Flower(stage, x + 5f);
 
             x = stage.Reserve(10f, false);

@@ -637,7 +637,7 @@ public class Weapon : MonoBehaviour
 				m_tfDownAni3.eulerAngles = new Vector3(0f, 0f, 0f);
 				m_tfDownAni3.particleEmitter.Emit();
 			}
-			else if (collision.transform.tag == "tag_FolwerLand"
+			else if (collision.transform.tag == "tag_FlowerLand"
 					|| collision.transform.tag == "tag_Land")
 			{
 				if (GameData.g_bSound)

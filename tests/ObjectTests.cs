@@ -1,0 +1,144 @@
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The level objects of a slot-1 stage (J13-J17, J21), and the rules under them.</summary>
+public class ObjectTests : Play
+{
+    public ObjectTests() { ToMainMenu(); StageTests.OpenStage(); }
+
+    static Transform Hero { get { return StageTests.Hero; } }
+    static Player.ePlayerState State { get { return StageTests.State; } }
+    static GameObject Get(string name) { return StageTests.Get(name); }
+    static T Get<T>(string name) where T : Component { return Get(name).GetComponent<T>(); }
+
+    // Screen points (960x640, top-left origin) of the pad's buttons.
+    const float LeftX = 85, RightX = 235, PadY = 545, ActX = 725, JumpX = 875;
+
+    // Where the stage's objects stand (StageObjects.cs lays them out from x = 24).
+    const float WeaponX = 28, BoxX = 34, CrushX = 37, PeasX = 52, SpringX = 69, FlowerX = 81, MudX = 91,
+        Jet1X = 100, MoveBarX = 122, GravityX = 136, SeesawX = 144, RottenX = 152, WaterX = 161, DecorX = 176;
+
+    /// <summary>Puts the hero at x (on the ground unless told) and lets him settle.</summary>
+    static void At(float x, float y = 0.5f) { Hero.position = new Vector3(x, y, 0); Driver.Wait(3); }
+
+    /// <summary>Where a world point shows on the screen (top-left origin).</summary>
+    static Vector2 OnScreen(Vector3 p)
+    {
+        Camera cam = Camera.mainCamera;
+        float px = 320f / cam.orthographicSize;
+        return new Vector2(480f + (p.x - cam.transform.position.x) * px, 320f - (p.y - cam.transform.position.y) * px);
+    }
+
+    static void Tap(Vector3 p) { Vector2 s = OnScreen(p); Driver.Tap(s.x, s.y); }
+
+    /// <summary>A jump attack landing beside the weapon point frees its parked weapon.</summary>
+    static Weapon FreeWeapon()
+    {
+        At(WeaponX + 1.5f);
+        Driver.Wait(30);
+        Driver.Tap(JumpX, PadY);
+        Driver.Wait(20);
+        Driver.Tap(ActX, PadY);
+        Driver.Wait(40);
+        return Get<Weapon>("Weapon1");
+    }
+
+    /// <summary>Frees the weapon, walks into it and carries it to x.</summary>
+    static Weapon Carry(float x)
+    {
+        Weapon w = FreeWeapon();
+        Driver.Hold(LeftX, PadY, 12);
+        Driver.Wait(60);
+        Assert.Equal(Player.ePlayerState.CARRY, State);
+        At(x);
+        return w;
+    }
+
+    /// <summary>A swipe right (and down by dy pixels) fast enough to throw.</summary>
+    static void Throw(float dy = 0) { Driver.Swipe(300, 300, 700, 300 + dy, 4); }
+
+    [Fact]
+    public void J13_DashBreaksABox_JumpAttackInTheZoneFreesTheWeapon()
+    {
+        At(BoxX - 3f);
+        Driver.Tap(ActX, PadY);
+        Driver.Wait(20);
+        Assert.False(Get("Box").activeSelf);
+        Assert.Equal(Player.ePlayerState.RENEW, State);
+
+        At(WeaponX + 1.5f);
+        Driver.Wait(30);
+        Weapon w = Get<Weapon>("Weapon1");
+        Assert.Equal(Weapon.eWeaponState.WS_IDLE, w.WeaponState);
+        Driver.Tap(JumpX, PadY);        // a plain jump lands in the zone: the weapon stays parked
+        Driver.Wait(60);
+        Assert.Equal(Weapon.eWeaponState.WS_IDLE, w.WeaponState);
+        FreeWeapon();
+        Assert.Equal(Weapon.eWeaponState.WS_STAND, w.WeaponState);
+        Driver.Wait(60);
+        Assert.Equal(0.35f, w.transform.position.y, 2);   // fallen to the ground
+        Assert.Empty(StandIn.Errors);
+    }
+
+    [Fact]
+    public void J14_WeaponCarriedAndThrown_BreaksBoxAndCrush_SinksInMud_FlowerEatsIt_TapThrows()
+    {
+        Weapon w = FreeWeapon();
+        Driver.Hold(LeftX, PadY, 12);   // walk into it: picked up
+        Driver.Wait(60);
+        Assert.Equal(Weapon.eWeaponState.WS_MOVE, w.WeaponState);
+        Driver.Hold(RightX, PadY, 20);
+        Assert.Equal(Player.ePlayerState.CARRYWALK, State);
+        Assert.Equal(Hero.position.x - 0.4f, w.transform.position.x, 2);
+        Driver.Wait(30);
+        Throw();
+        Driver.Wait(15);
+        Assert.False(Get("Box").activeSelf);
+        Assert.Equal(Weapon.eWeaponState.WS_DIE, w.WeaponState);
+
+        w = Get<Weapon>("Weapon2");      // the point's other weapon, parked 1.5 s later
+        Assert.Equal(Weapon.eWeaponState.WS_IDLE, w.WeaponState);
+        Carry(WeaponX + 3f);
+        Throw();
+        Driver.Wait(15);
+        Assert.False(Get("Crush").activeSelf);
+
+        StageTests.OpenStage();
+        w = Carry(MudX - 2.5f);
+        Throw(100);                      // down into the mud
+        Driver.Wait(60);
+        float y = w.transform.position.y;
+        Assert.True(w.rigidbody.isKinematic && w.WeaponState == Weapon.eWeaponState.WS_STAND);
+        Driver.Wait(60);
+        Assert.True(w.transform.position.y < y - 0.05f);
+
+        StageTests.OpenStage();
+        w = Carry(FlowerX - 4f);
+        Throw(100);                      // onto the flower's ground, sliding into its mouth
+        Driver.Wait(20);
+        Assert.True(Get<ParticleEmitter>("Weapon1DownAni4").emitted > 0);
+        Assert.Equal(Weapon.eWeaponState.WS_EATEN, w.WeaponState);
+        Assert.Equal(EdibleFlower.eEFState.ES_EAT, Get<EdibleFlower>("EdibleFlower").State);
+        Driver.Wait(170);                // spat out after 2.8 s, broken
+        Assert.Equal(Weapon.eWeaponState.WS_DIE, w.WeaponState);
+        Assert.InRange(w.transform.position.x, FlowerX - 1.9f, FlowerX - 1.3f);   // beside the flower
+
+        StageTests.OpenStage(pad: false);   // touch mode: taps on the weapon fetch it, a tap on the box throws at it
+        At(WeaponX + 3f);
+        Driver.Wait(30);
+        w = Get<Weapon>("Weapon1");
+        Tap(w.transform.position);
+        Driver.Wait(90);
+        Assert.Equal(Weapon.eWeaponState.WS_STAND, w.WeaponState);
+        Tap(w.transform.position);
+        Driver.Wait(60);
+        Assert.Equal(Weapon.eWeaponState.WS_MOVE, w.WeaponState);
+        Tap(Get("Box").transform.position);
+        Driver.Wait(15);
+        Assert.False(Get("Box").activeSelf);
+        Assert.Equal(Weapon.eWeaponState.WS_DIE, w.WeaponState);
+        Assert.Empty(StandIn.Errors);
+    }
+}

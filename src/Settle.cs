@@ -52,9 +52,11 @@ public class Settle : MonoBehaviour
 					}
 					else if (GameUI.s_nLife > 0)
 					{					
-						// The player only respawns, and drops any weapon, while lives remain.
+						// The player only respawns, and drops any weapon, while lives remain. Spawn cuts the
+						// hurt short, so the flag its end would give back is given back here.
 						s_player.Hurt();
 						s_player.Spawn();
+						s_player.m_bFirstHurt = true;
 						if (s_player.PlayerWeapon != null)
 						{
 							Weapon Wp = s_player.PlayerWeapon.GetComponent<Weapon>();

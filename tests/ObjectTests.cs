@@ -141,4 +141,69 @@ public class ObjectTests : Play
         Assert.Equal(Weapon.eWeaponState.WS_DIE, w.WeaponState);
         Assert.Empty(StandIn.Errors);
     }
+
+    [Fact]
+    public void J15_PeasAndGoods_CountOnTheHud_ReachTheScoreScreen()
+    {
+        Transform group = Get("GoldPeaManager").transform;
+        float y = group.position.y;
+        At(PeasX);
+        Driver.Hold(RightX, PadY, 150);  // through five peas, goods 1-3 and the special goods
+        Assert.Equal(5, GameUI.s_nGPCount);
+        Assert.Equal(":5", Get<TextMesh>("GPCount").text);
+        Assert.NotEqual(y, group.position.y);   // the group bobs
+        Assert.True(GameUI.s_bGoods1 && GameUI.s_bGoods2 && GameUI.s_bGoods3 && GameUI.s_bSpeGoods);
+        for (int i = 1; i <= 3; i++)
+            Assert.Equal("m_matGoods", Get<Transform>("Goods").GetChild(i - 1).renderer.material.name);
+
+        At(Get("Goal").transform.position.x - 3f);
+        Driver.Hold(RightX, PadY, 60);
+        Driver.Wait(130);
+        Assert.Equal("ScoreUI", StandIn.LoadedLevel);
+        Assert.Equal(5, PlayerPrefs.GetInt("SubGPCount1_1"));
+        Assert.True(GameData.g_sldSub[0][1].m_bGoods1 && GameData.g_sldSub[0][1].m_bGoods2 && GameData.g_sldSub[0][1].m_bGoods3);
+        Assert.Equal("True", PlayerPrefs.GetString("SubSpeGoods1_1"));
+        Assert.Empty(StandIn.Errors);
+    }
+
+    [Fact]
+    public void J16_MudSinksTheHero_JetHurts_FlowerSwallowsAndSpits_LightningStrikes()
+    {
+        At(MudX);
+        Driver.Wait(240);
+        Assert.True(Hero.position.y < -0.5f);   // sinking
+        Driver.Wait(200);
+        Assert.Equal(5, GameUI.s_nLife);
+        Assert.Equal(0f, Hero.position.x, 2);  // back at the start
+
+        At(Jet1X - 0.7f);                     // beside the jet's foot: it rises into him
+        Driver.Wait(30);
+        Assert.Equal(4, GameUI.s_nLife);
+        Assert.Equal(Player.ePlayerState.HURT, State);
+
+        EdibleFlower flower = Get<EdibleFlower>("EdibleFlower");
+        At(FlowerX - 3f);
+        Driver.Hold(RightX, PadY, 40);
+        Assert.True(State == Player.ePlayerState.EATEN && Player.s_bEaten);
+        Assert.Equal(EdibleFlower.eEFState.ES_EAT, flower.State);
+        Driver.Wait(100);                      // three eat loops, then it spits
+        Assert.Equal(EdibleFlower.eEFState.ES_SPIT, flower.State);
+        Assert.False(Player.s_bEaten);
+        Driver.Wait(80);
+        Assert.Equal(3, GameUI.s_nLife);
+        Assert.Equal(0f, Hero.position.z);     // back on the playing plane, beside the flower
+        Assert.InRange(Hero.position.x, FlowerX - 2.5f, FlowerX - 1.5f);
+
+        Transform[] strikes = Get<ElectricalManager>("ElectricalManager").m_tfElectrical;
+        bool shown = false, hidden = false;
+        for (int i = 0; i < 600 && !hidden; i++)
+        {
+            bool any = strikes.Any(t => t.gameObject.activeSelf);
+            shown |= any;
+            hidden |= shown && !any;
+            Driver.Wait(1);
+        }
+        Assert.True(shown && hidden);
+        Assert.Empty(StandIn.Errors);
+    }
 }

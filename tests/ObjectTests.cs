@@ -206,4 +206,69 @@ public class ObjectTests : Play
         Assert.True(shown && hidden);
         Assert.Empty(StandIn.Errors);
     }
+
+    [Fact]
+    public void J17_SpringBounces_BarsCarrySinkAndTilt_RottenBarCrumbles_WaterMovesAndWaits()
+    {
+        At(SpringX - 1.5f);
+        Driver.Tap(JumpX, PadY);           // up onto the pad
+        Driver.Hold(RightX, PadY, 20);
+        float top = 0;
+        for (int i = 0; i < 30; i++) { top = Mathf.Max(top, Hero.position.y); Driver.Wait(1); }
+        Assert.True(top > 5f);               // far above a jump's reach
+        Spring spring = Get<Spring>("Spring");
+        Assert.True(Hero.GetComponent<Player>().BounceX == spring.m_fForceX && Hero.GetComponent<Player>().BounceY == spring.m_fForceY);
+
+        Transform bar = Get("MoveBar").transform;
+        At(bar.position.x, 2.5f);
+        Driver.Wait(10);
+        float x = bar.position.x, on = Hero.position.x - x;
+        Driver.Wait(30);
+        Assert.NotEqual(x, bar.position.x, 1);
+        Assert.Equal(on, Hero.position.x - bar.position.x, 1);   // riding it
+        Assert.Equal(2.25f, Hero.position.y, 2);
+
+        Transform gravity = Get("GravityBar").transform;
+        At(GravityX, 3.5f);
+        Driver.Wait(30);
+        Assert.True(gravity.position.y < 1f && Hero.position.y < 2f);   // sinking under him
+        Driver.Hold(RightX, PadY, 30);     // off it: it comes back
+        Driver.Wait(150);
+        Assert.Equal(2f, gravity.position.y, 2);
+
+        Transform seesaw = Get("SeesawBar").transform;
+        At(SeesawX - 1f);
+        Driver.Wait(30);
+        Assert.InRange(seesaw.localEulerAngles.z, 1f, 60f);       // down on his (left) side
+        Driver.Hold(RightX, PadY, 30);
+        Driver.Wait(40);
+        Assert.InRange(seesaw.localEulerAngles.z, 300f, 359f);    // and over to the right
+
+        Transform rotten = StandIn.Objects.Last(go => go.name == "RottenBar").transform, plank = rotten.FindChild("Plane");
+        At(RottenX, 2.5f);
+        Driver.Wait(10);
+        float y = plank.position.y;
+        Driver.Wait(10);
+        Assert.NotEqual(y, plank.position.y);                     // shaking
+        Driver.Wait(180);
+        Assert.Equal(100f, rotten.position.z);                    // crumbled: he falls to the ground
+        Driver.Wait(30);
+        Assert.Equal(0.5f, Hero.position.y, 2);
+
+        Transform water = Get("WaterManager").transform;
+        At(WaterX - 4f);
+        float min = WaterX, max = WaterX, last = WaterX;
+        int still = 0, wait = 0;
+        for (int i = 0; i < 360; i++)
+        {
+            float at = water.position.x;
+            still = at == last ? still + 1 : 0;
+            wait = Mathf.Max(wait, still);
+            min = Mathf.Min(min, at); max = Mathf.Max(max, at); last = at;
+            Driver.Wait(1);
+        }
+        Assert.True(min < WaterX - 2f && min > WaterX - 2.1f && max > WaterX + 2f && max < WaterX + 2.1f);   // 2 units either side
+        Assert.InRange(wait, 55, 65);                                                                      // a second's wait at the ends
+        Assert.Empty(StandIn.Errors);
+    }
 }

@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -9,7 +13,27 @@ using Xunit;
 /// <summary>Starts the game from the splash through the host's own scene builders, with empty prefs.</summary>
 public abstract class Play
 {
-    protected Play() { Driver.Boot(); }
+    /// <summary>The game's statics as a fresh start has them, put back before each test (each start is a new process).</summary>
+    static readonly List<(FieldInfo, object)> s_statics = Statics();
+
+    static List<(FieldInfo, object)> Statics()
+    {
+        List<(FieldInfo, object)> l = new List<(FieldInfo, object)>();
+        foreach (Type t in typeof(GameData).Assembly.GetTypes())
+        {
+            if (t.ContainsGenericParameters) continue;
+            RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!f.IsLiteral && !f.IsInitOnly) l.Add((f, f.GetValue(null)));
+        }
+        return l;
+    }
+
+    protected Play()
+    {
+        foreach ((FieldInfo f, object v) in s_statics) f.SetValue(null, v);
+        Driver.Boot();
+    }
 
     /// <summary>Runs the boot: splash skipped by a tap, the data loaded, the main menu up.</summary>
     protected static void ToMainMenu()

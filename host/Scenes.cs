@@ -41,7 +41,7 @@ namespace Host
             {
                 Type t = c.GetType();
                 foreach (FieldInfo fi in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (fi.FieldType.IsEnum && fi.Name.StartsWith("m_e")) { l.Add(t.Name + " " + fi.GetValue(c)); break; }
+                    if (fi.FieldType.IsEnum && fi.Name.StartsWith("m_e") && fi.Name.EndsWith("State")) { l.Add(t.Name + " " + fi.GetValue(c)); break; }
                 if (!c.enabled) l.Add("(disabled)");
             }
             return string.Join(" ", l);

@@ -55,6 +55,7 @@ namespace Host
             stage.Hud.parent = gui;
 
             GameObject zone = Make.Obj("BossZone", null, x0 + Width * 0.5f, 5.5f).Scale(Width, 1f);
+            // The hidden wall stands just past the boss point, so the hero cannot pass it without entering; entering removes it.
             GameObject wall = Make.Obj("HiddenWall", null, x0 + PointX + 0.75f, 2f).Scale(0.5f, 4f);
             wall.AddComponent<BoxCollider>();
             GameObject pointGo = Make.Obj("BossPoint", null, x0 + PointX, 1.5f).Scale(1f, 3f);
@@ -100,6 +101,19 @@ namespace Host
 
             switch (n)
             {
+                case 1:
+                    Shield<BossAtk1>(t);
+                    GameObject shadow = Make.Obj("Shadow", t);
+                    shadow.AddComponent<ParticleSystem>();
+                    shadow.AddComponent<Renderer>();
+                    Boss1 b1 = go.AddComponent<Boss1>();
+                    b1.m_tfPlayer = stage.Hero; b1.m_tfItemDropSmoke = smoke; b1.m_tfBanner = banner.transform; b1.m_tfGUI = gui;
+                    b1.m_fStart = start; b1.m_fEnd = end;
+                    GameObject faint = Make.Obj("FaintAnimation");
+                    faint.AddComponent<Renderer>();
+                    b1.m_tfFaintAnimation = faint.transform;
+                    Make.Fill(b1, size);
+                    break;
                 case 2:
                     Shield<BossAtk2>(t);
                     WeaponPoint wp2 = Point(stage, x0);
@@ -118,7 +132,7 @@ namespace Host
                     Boss3 b3 = go.AddComponent<Boss3>();
                     b3.m_tfPlayer = stage.Hero; b3.m_tfItemDropSmoke = smoke; b3.m_tfBanner = banner.transform; b3.m_tfGUI = gui;
                     b3.m_fStart = start; b3.m_fEnd = end;
-                    b3.m_tfWeapon = wp3.m_tfWeapon1;
+                    b3.m_tfWeapon = wp3.m_tfWeapon1;   // the one weapon that hurts it; its bullets drop it too (AsWeapon)
                     b3.m_goBullet = Bullets<BossBullet3>(n, 3, (b, i) =>
                     {
                         b.m_tfPlayer = stage.Hero; b.m_tfWeapon = wp3.m_tfWeapon1;
@@ -128,18 +142,6 @@ namespace Host
                         b.m_tfAnimation = fx.transform;
                     });
                     Make.Fill(b3, size);
-                    break;
-                case 1:
-                    Shield<BossAtk1>(t);
-                    Make.Obj("Shadow", t).AddComponent<ParticleSystem>();
-                    t.FindChild("Shadow").gameObject.AddComponent<Renderer>();
-                    Boss1 b1 = go.AddComponent<Boss1>();
-                    b1.m_tfPlayer = stage.Hero; b1.m_tfItemDropSmoke = smoke; b1.m_tfBanner = banner.transform; b1.m_tfGUI = gui;
-                    b1.m_fStart = start; b1.m_fEnd = end;
-                    GameObject faint = Make.Obj("FaintAnimation");
-                    faint.AddComponent<Renderer>();
-                    b1.m_tfFaintAnimation = faint.transform;
-                    Make.Fill(b1, size);
                     break;
                 case 4:
                     Shield<BossAtk4>(t);

@@ -271,4 +271,85 @@ public class ObjectTests : Play
         Assert.InRange(wait, 55, 65);                                                                      // a second's wait at the ends
         Assert.Empty(StandIn.Errors);
     }
+
+    /// <summary>What the decor's scripts have changed so far: frame, position, turn, tint, effect.</summary>
+    static string Decor()
+    {
+        return string.Join(" ", Get<Renderer>("FrameDecor").material.GetTextureOffset("_MainTex").x, Get("MoveDecor").transform.position.x,
+            Get("RotateDecor").transform.localEulerAngles.z, Get("MoveObjectDecor").transform.position.y,
+            Get<Renderer>("ColorDecor").material.GetColor("_TintColor").a, Get("Terrain1").transform.GetChild(0).renderer.material.GetColor("_TintColor").a,
+            Get<ParticleSystem>("EffectManager").isPlaying);
+    }
+
+    [Fact]
+    public void J21_DecorChangesOnlyInView_BackgroundDraws_PickupsFlyOffAndHide()
+    {
+        string before = Decor();
+        Driver.Wait(30);
+        Assert.Equal(before, Decor());                  // out of view: still
+        Assert.Contains(StandIn.Draws, d => d.texture == "m_texBG" && d.depth == 32);
+
+        At(DecorX);
+        Driver.Wait(30);
+        string seen = Decor();
+        string[] a = before.Split(' '), b = seen.Split(' ');
+        for (int i = 0; i < a.Length; i++) Assert.NotEqual(a[i], b[i]);   // each one changed
+        At(DecorX - 40f);
+        Driver.Wait(5);
+        string left = Decor();
+        Driver.Wait(30);
+        Assert.Equal(left, Decor());                    // out of view again: still
+        Assert.EndsWith("False", left);                 // the effect stopped
+
+        Transform pea = Get("GoldPea1").transform, plane = pea.FindChild("Plane");
+        At(PeasX);
+        Driver.Hold(RightX, PadY, 30);
+        Assert.True(plane.GetComponent<PlaneScaleAndTrace>().enabled);
+        Assert.NotEqual(pea.position, plane.position);   // flies off toward the hero
+        Driver.Wait(60);
+        Assert.False(pea.gameObject.activeSelf);
+        Assert.Empty(StandIn.Errors);
+    }
+
+    [Fact]
+    public void SlowWeapon_DoesNotBreakABox()
+    {
+        Weapon w = FreeWeapon();
+        w.transform.position = Get("Box").transform.position + new Vector3(0, 0.95f, 0);  // let down onto the box
+        Driver.Wait(30);
+        Assert.True(Get("Box").activeSelf);
+        Assert.Equal(Weapon.eWeaponState.WS_STAND, w.WeaponState);
+        w.transform.position += new Vector3(0, 2f, 0);                                   // from higher up it lands hard
+        Driver.Wait(40);
+        Assert.False(Get("Box").activeSelf);
+    }
+
+    [Fact]
+    public void BridgeSection_BreaksWhole()
+    {
+        BrokenBridgeMNG bridge = Get<BrokenBridgeMNG>("BrokenBridgeMNG");
+        Carry(bridge.m_BoxSection[0].transform.position.x - 1.5f);
+        Throw(100);                                           // down onto the bridge's box piece
+        Driver.Wait(20);
+        Assert.False(bridge.m_BoxSection[0].gameObject.activeSelf);
+        Assert.False(bridge.m_CrushSection[0].gameObject.activeSelf);
+        Assert.Equal(100f, bridge.m_RottenSection[0].transform.position.z);
+    }
+
+    [Fact]
+    public void SpentRottenBar_Rebuilds_AndCrumblesAgain()
+    {
+        BrokenBridgeMNG bridge = Get<BrokenBridgeMNG>("BrokenBridgeMNG");
+        RottenBar plank = bridge.m_RottenSection[0];
+        At(plank.transform.position.x);
+        Driver.Wait(200);                                     // shakes, breaks its section: he falls
+        Assert.Equal(100f, plank.transform.position.z);
+        Assert.False(bridge.m_BoxSection[0].gameObject.activeSelf);
+        Driver.Wait(200);                                     // 3 s later the plank alone is back, waiting
+        Assert.Equal(0f, plank.transform.position.z);
+        Assert.False(plank.enabled || bridge.m_CrushSection[0].gameObject.activeSelf);
+        At(plank.transform.position.x, 1.5f);                 // stood on again, it goes again
+        Driver.Wait(200);
+        Assert.Equal(100f, plank.transform.position.z);
+    }
 }

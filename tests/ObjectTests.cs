@@ -63,6 +63,8 @@ public class ObjectTests : Play
     public void J13_DashBreaksABox_JumpAttackInTheZoneFreesTheWeapon()
     {
         At(BoxX - 3f);
+        Driver.Hold(RightX, PadY, 6);   // facing the box
+        Driver.Wait(20);
         Driver.Tap(ActX, PadY);
         Driver.Wait(20);
         Assert.False(Get("Box").activeSelf);

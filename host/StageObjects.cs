@@ -27,18 +27,19 @@ namespace Host
             zone.AddComponent<BoxCollider>().isTrigger = true;
             wp.m_weaponZone = zone.AddComponent<WeaponZone>();
 
-            wp.m_tfWeapon1 = Weapon(stage, "Weapon1").transform;
-            wp.m_tfWeapon2 = Weapon(stage, "Weapon2").transform;
+            wp.m_tfWeapon1 = Weapon(stage, "Weapon1", x).transform;
+            wp.m_tfWeapon2 = Weapon(stage, "Weapon2", x).transform;
             return wp;
         }
 
         /// <summary>
-        /// A weapon, thin on z so that carried (at z 0.7) it no longer meets the hero; its trigger
-        /// reaches a throw's step (0.4) past its solid box, so what it flies at feels it at speed.
+        /// A weapon at its point (x, 4 up), thin on z so that carried (at z 0.7) it no longer meets
+        /// the hero; its trigger reaches a throw's step (0.4) past its solid box, so what it flies at
+        /// feels it at speed.
         /// </summary>
-        public static Weapon Weapon(Stage stage, string name)
+        public static Weapon Weapon(Stage stage, string name, float x)
         {
-            GameObject go = Make.Obj(name, null, 0, 0, -0.5f, "tag_Weapon", Touch).Scale(0.7f, 0.7f, 0.2f);
+            GameObject go = Make.Obj(name, null, x, 4f, -0.5f, "tag_Weapon", Touch).Scale(0.7f, 0.7f, 0.2f);
             go.AddComponent<Rigidbody>().useGravity = false;
             go.AddComponent<BoxCollider>();
             BoxCollider trigger = go.AddComponent<BoxCollider>();
@@ -338,7 +339,8 @@ namespace Host
 
         /// <summary>
         /// The decor at x: the terrain (two tiles tinted by their manager, each counted in view), an
-        /// effect with a background drawn behind it, and one of each animation.
+        /// effect with a background strip drawn behind it along the top of the screen, and one of
+        /// each animation.
         /// </summary>
         public static void Decor(float x)
         {
@@ -356,7 +358,10 @@ namespace Host
             effect.AddComponent<Renderer>();
             effect.AddComponent<ParticleSystem>().Stop();
             effect.AddComponent<EffectManager>();
-            Make.Fill(Make.Obj("DrawBG", effect.transform, 0, 0, 5f).AddComponent<DrawBG>());
+            DrawBG bg = Make.Obj("DrawBG", effect.transform, 0, 0, 5f).AddComponent<DrawBG>();
+            bg.m_bAutoAdapt = false;
+            bg.m_eAV = DrawBG.eAlignV.UP;
+            Make.Fill(bg, n => (640, 200));
 
             FrameAnimation fa = Decor<FrameAnimation>("FrameDecor", x - 1f, 3f);
             fa.m_bOnce = false;

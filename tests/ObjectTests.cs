@@ -289,7 +289,7 @@ public class ObjectTests : Play
         string before = Decor();
         Driver.Wait(30);
         Assert.Equal(before, Decor());                  // out of view: still
-        Assert.Contains(StandIn.Draws, d => d.texture == "m_texBG" && d.depth == 32);
+        Assert.Contains(StandIn.Draws, d => d.texture == "m_texBG" && d.depth == 32 && d.rect.x == 160 && d.rect.y == 0);   // centred along the top
 
         At(DecorX);
         Driver.Wait(30);

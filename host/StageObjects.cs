@@ -75,13 +75,13 @@ namespace Host
         }
 
         /// <summary>
-        /// A flower standing at x: its mouth a trigger 2 high, narrow enough that what it spits out
-        /// (1.8 to its side) lands clear of it; its body a small solid stub at its foot that the
-        /// mouth reaches past on both sides.
+        /// A flower standing at x: its mouth a trigger low enough to jump over and narrow enough that
+        /// what it spits out (1.8 to its side) lands clear of it; its body a small solid stub at its
+        /// foot that the mouth reaches past on both sides.
         /// </summary>
         public static EdibleFlower Flower(Stage stage, float x)
         {
-            GameObject go = Make.Obj("EdibleFlower", null, x, 1f, 0, "tag_EdibleFlower").Scale(1.1f, 2f);
+            GameObject go = Make.Obj("EdibleFlower", null, x, 0.6f, 0, "tag_EdibleFlower").Scale(1.1f, 1.2f);
             go.AddComponent<BoxCollider>().isTrigger = true;
             go.AddComponent<Renderer>();
             Child("Animation", go.transform);
@@ -409,6 +409,8 @@ namespace Host
             bridge.m_BoxSection = new[] { LevelObjects.Box(x + 3.75f, -0.5f, 1.5f, bridge) };
             bridge.m_CrushSection = new[] { LevelObjects.Crush(x + 5.25f, -0.5f, 1.5f, bridge) };
             bridge.m_RottenSection = new[] { LevelObjects.RottenBar(x + 6.75f, -0.25f, 1.5f, bridge) };
+            foreach (Component piece in new Component[] { bridge.m_BoxSection[0], bridge.m_CrushSection[0], bridge.m_RottenSection[0] })
+                piece.transform.parent = bridge.transform;
 
             x = stage.Reserve(14f);
             LevelObjects.GoldPeas(x + 2f, 5);

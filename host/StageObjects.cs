@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 namespace Host
@@ -37,7 +36,7 @@ namespace Host
         /// the hero; its trigger reaches a throw's step (0.4) past its solid box, so what it flies at
         /// feels it at speed.
         /// </summary>
-        public static Weapon Weapon(Stage stage, string name, float x)
+        static Weapon Weapon(Stage stage, string name, float x)
         {
             GameObject go = Make.Obj(name, null, x, 4f, -0.5f, "tag_Weapon", Touch).Scale(0.7f, 0.7f, 0.2f);
             go.AddComponent<Rigidbody>().useGravity = false;
@@ -54,11 +53,7 @@ namespace Host
             Child("Plane", go.transform);
             w.m_tfPlayer = stage.Hero;
 
-            GameObject broken = Make.Obj(name + "Broken");
-            broken.AddComponent<Renderer>();
-            broken.AddComponent<FrameAnimation>();
-            broken.SetActive(false);
-            w.m_goWeaponAnimation = broken;
+            w.m_goWeaponAnimation = OneShot(name + "Broken").gameObject;
 
             Transform[] down = new Transform[7];
             for (int i = 0; i < 7; i++)
@@ -81,7 +76,7 @@ namespace Host
         /// </summary>
         public static EdibleFlower Flower(Stage stage, float x)
         {
-            GameObject go = Make.Obj("EdibleFlower", null, x, 0.6f, 0, "tag_EdibleFlower").Scale(1.1f, 1.2f);
+            GameObject go = Make.Obj("EdibleFlower", null, x, 0.6f, 0, "tag_EdibleFlower", Touch).Scale(1.1f, 1.2f);
             go.AddComponent<BoxCollider>().isTrigger = true;
             go.AddComponent<Renderer>();
             Child("Animation", go.transform);
@@ -119,7 +114,7 @@ namespace Host
             return go;
         }
 
-        /// <summary>A box standing at x (a bridge piece when given its manager: held in place, its top at y).</summary>
+        /// <summary>A box centred at x, y (a bridge piece when given its manager, held in place).</summary>
         public static Box Box(float x, float y = 0.5f, float w = 1f, BrokenBridgeMNG bridge = null)
         {
             GameObject go = Solid("Box", null, x, y, w, 1f, "tag_Box");
@@ -133,7 +128,7 @@ namespace Host
             return Make.Fill(box);
         }
 
-        /// <summary>A crush standing at x, broken by thrown weapons only.</summary>
+        /// <summary>A crush centred at x, y, broken by thrown weapons only.</summary>
         public static Crush Crush(float x, float y = 0.5f, float w = 1f, BrokenBridgeMNG bridge = null)
         {
             GameObject go = Solid("Crush", null, x, y, w, 1f, "tag_Crush");
@@ -223,7 +218,10 @@ namespace Host
             return go.AddComponent<Settle>();
         }
 
-        /// <summary>A jet: a plane turned to face the camera (its local back axis is world up), a solid body and a hurting trigger.</summary>
+        /// <summary>
+        /// A jet: a plane turned to face the camera (its local back axis is world up), with a solid
+        /// body, its tail first among its children, and a trigger that hurts.
+        /// </summary>
         static Transform Jet(string name, float x, float y)
         {
             GameObject go = Make.Obj(name, null, x, y).Scale(0.6f, 0.6f, 0.06f);
@@ -317,7 +315,10 @@ namespace Host
             return Solid("GravityBar", null, x, y, 3f, 0.5f, "tag_Gravity").AddComponent<GravityBar>();
         }
 
-        /// <summary>A seesaw of the given length centred at x, its top level with the ground; its trigger reaches over what stands on it.</summary>
+        /// <summary>
+        /// A seesaw of the given length centred at x, its top level with the ground; its trigger
+        /// reaches over what stands on it.
+        /// </summary>
         public static SeesawBar Seesaw(float x, float length)
         {
             GameObject go = Solid("SeesawBar", null, x, -0.25f, length, 0.5f, "tag_Seesaw");

@@ -17,8 +17,8 @@ public class ObjectTests : Play
     const float LeftX = 85, RightX = 235, PadY = 545, ActX = 725, JumpX = 875;
 
     // Where the stage's objects stand (StageObjects.cs lays them out from x = 24).
-    const float WeaponX = 28, BoxX = 34, CrushX = 37, PeasX = 52, SpringX = 69, FlowerX = 81, MudX = 91,
-        Jet1X = 100, MoveBarX = 122, GravityX = 136, SeesawX = 144, RottenX = 152, WaterX = 161, DecorX = 176;
+    const float WeaponX = 28, BoxX = 34, PeasX = 52, SpringX = 69, FlowerX = 81, MudX = 91, Jet1X = 100,
+        GravityX = 136, SeesawX = 144, RottenX = 152, WaterX = 161, DecorX = 176;
 
     /// <summary>Puts the hero at x (on the ground unless told) and lets him settle.</summary>
     static void At(float x, float y = 0.5f) { Hero.position = new Vector3(x, y, 0); Driver.Wait(3); }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 namespace Host
@@ -27,18 +26,19 @@ namespace Host
             zone.AddComponent<BoxCollider>().isTrigger = true;
             wp.m_weaponZone = zone.AddComponent<WeaponZone>();
 
-            wp.m_tfWeapon1 = Weapon(stage, "Weapon1").transform;
-            wp.m_tfWeapon2 = Weapon(stage, "Weapon2").transform;
+            wp.m_tfWeapon1 = Weapon(stage, "Weapon1", x).transform;
+            wp.m_tfWeapon2 = Weapon(stage, "Weapon2", x).transform;
             return wp;
         }
 
         /// <summary>
-        /// A weapon, thin on z so that carried (at z 0.7) it no longer meets the hero; its trigger
-        /// reaches a throw's step (0.4) past its solid box, so what it flies at feels it at speed.
+        /// A weapon at its point (x, 4 up), thin on z so that carried (at z 0.7) it no longer meets
+        /// the hero; its trigger reaches a throw's step (0.4) past its solid box, so what it flies at
+        /// feels it at speed.
         /// </summary>
-        public static Weapon Weapon(Stage stage, string name)
+        static Weapon Weapon(Stage stage, string name, float x)
         {
-            GameObject go = Make.Obj(name, null, 0, 0, -0.5f, "tag_Weapon", Touch).Scale(0.7f, 0.7f, 0.2f);
+            GameObject go = Make.Obj(name, null, x, 4f, -0.5f, "tag_Weapon", Touch).Scale(0.7f, 0.7f, 0.2f);
             go.AddComponent<Rigidbody>().useGravity = false;
             go.AddComponent<BoxCollider>();
             BoxCollider trigger = go.AddComponent<BoxCollider>();
@@ -53,11 +53,7 @@ namespace Host
             Child("Plane", go.transform);
             w.m_tfPlayer = stage.Hero;
 
-            GameObject broken = Make.Obj(name + "Broken");
-            broken.AddComponent<Renderer>();
-            broken.AddComponent<FrameAnimation>();
-            broken.SetActive(false);
-            w.m_goWeaponAnimation = broken;
+            w.m_goWeaponAnimation = OneShot(name + "Broken").gameObject;
 
             Transform[] down = new Transform[7];
             for (int i = 0; i < 7; i++)
@@ -74,13 +70,13 @@ namespace Host
         }
 
         /// <summary>
-        /// A flower standing at x: its mouth a trigger 2 high, narrow enough that what it spits out
-        /// (1.8 to its side) lands clear of it; its body a small solid stub at its foot that the
-        /// mouth reaches past on both sides.
+        /// A flower standing at x: its mouth a trigger low enough to jump over and narrow enough that
+        /// what it spits out (1.8 to its side) lands clear of it; its body a small solid stub at its
+        /// foot that the mouth reaches past on both sides.
         /// </summary>
         public static EdibleFlower Flower(Stage stage, float x)
         {
-            GameObject go = Make.Obj("EdibleFlower", null, x, 1f, 0, "tag_EdibleFlower").Scale(1.1f, 2f);
+            GameObject go = Make.Obj("EdibleFlower", null, x, 0.6f, 0, "tag_EdibleFlower", Touch).Scale(1.1f, 1.2f);
             go.AddComponent<BoxCollider>().isTrigger = true;
             go.AddComponent<Renderer>();
             Child("Animation", go.transform);
@@ -118,7 +114,7 @@ namespace Host
             return go;
         }
 
-        /// <summary>A box standing at x (a bridge piece when given its manager: held in place, its top at y).</summary>
+        /// <summary>A box centred at x, y (a bridge piece when given its manager, held in place).</summary>
         public static Box Box(float x, float y = 0.5f, float w = 1f, BrokenBridgeMNG bridge = null)
         {
             GameObject go = Solid("Box", null, x, y, w, 1f, "tag_Box");
@@ -132,7 +128,7 @@ namespace Host
             return Make.Fill(box);
         }
 
-        /// <summary>A crush standing at x, broken by thrown weapons only.</summary>
+        /// <summary>A crush centred at x, y, broken by thrown weapons only.</summary>
         public static Crush Crush(float x, float y = 0.5f, float w = 1f, BrokenBridgeMNG bridge = null)
         {
             GameObject go = Solid("Crush", null, x, y, w, 1f, "tag_Crush");
@@ -222,7 +218,10 @@ namespace Host
             return go.AddComponent<Settle>();
         }
 
-        /// <summary>A jet: a plane turned to face the camera (its local back axis is world up), a solid body and a hurting trigger.</summary>
+        /// <summary>
+        /// A jet: a plane turned to face the camera (its local back axis is world up), with a solid
+        /// body, its tail first among its children, and a trigger that hurts.
+        /// </summary>
         static Transform Jet(string name, float x, float y)
         {
             GameObject go = Make.Obj(name, null, x, y).Scale(0.6f, 0.6f, 0.06f);
@@ -316,7 +315,10 @@ namespace Host
             return Solid("GravityBar", null, x, y, 3f, 0.5f, "tag_Gravity").AddComponent<GravityBar>();
         }
 
-        /// <summary>A seesaw of the given length centred at x, its top level with the ground; its trigger reaches over what stands on it.</summary>
+        /// <summary>
+        /// A seesaw of the given length centred at x, its top level with the ground; its trigger
+        /// reaches over what stands on it.
+        /// </summary>
         public static SeesawBar Seesaw(float x, float length)
         {
             GameObject go = Solid("SeesawBar", null, x, -0.25f, length, 0.5f, "tag_Seesaw");
@@ -338,7 +340,8 @@ namespace Host
 
         /// <summary>
         /// The decor at x: the terrain (two tiles tinted by their manager, each counted in view), an
-        /// effect with a background drawn behind it, and one of each animation.
+        /// effect with a background strip drawn behind it along the top of the screen, and one of
+        /// each animation.
         /// </summary>
         public static void Decor(float x)
         {
@@ -356,7 +359,10 @@ namespace Host
             effect.AddComponent<Renderer>();
             effect.AddComponent<ParticleSystem>().Stop();
             effect.AddComponent<EffectManager>();
-            Make.Fill(Make.Obj("DrawBG", effect.transform, 0, 0, 5f).AddComponent<DrawBG>());
+            DrawBG bg = Make.Obj("DrawBG", effect.transform, 0, 0, 5f).AddComponent<DrawBG>();
+            bg.m_bAutoAdapt = false;
+            bg.m_eAV = DrawBG.eAlignV.UP;
+            Make.Fill(bg, n => (640, 200));
 
             FrameAnimation fa = Decor<FrameAnimation>("FrameDecor", x - 1f, 3f);
             fa.m_bOnce = false;
@@ -404,6 +410,8 @@ namespace Host
             bridge.m_BoxSection = new[] { LevelObjects.Box(x + 3.75f, -0.5f, 1.5f, bridge) };
             bridge.m_CrushSection = new[] { LevelObjects.Crush(x + 5.25f, -0.5f, 1.5f, bridge) };
             bridge.m_RottenSection = new[] { LevelObjects.RottenBar(x + 6.75f, -0.25f, 1.5f, bridge) };
+            foreach (Component piece in new Component[] { bridge.m_BoxSection[0], bridge.m_CrushSection[0], bridge.m_RottenSection[0] })
+                piece.transform.parent = bridge.transform;
 
             x = stage.Reserve(14f);
             LevelObjects.GoldPeas(x + 2f, 5);

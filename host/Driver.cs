@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using UnityEngine;
 
@@ -19,10 +21,30 @@ namespace Host
         public static void Boot(string prefsPath = null)
         {
             StandIn.Reset();
+            ResetStatics();
             s_prefsPath = prefsPath;
             if (prefsPath != null) PlayerPrefs.LoadFromFile(prefsPath);
             StandIn.SceneBuilder = Scenes.Build;
             StandIn.LoadLevel("Splash");
+        }
+
+        static List<KeyValuePair<FieldInfo, object>> s_statics;
+
+        /// <summary>Gives the game's statics the values a fresh start of the program has (they outlive scene loads, not starts).</summary>
+        static void ResetStatics()
+        {
+            if (s_statics == null)
+            {
+                s_statics = new List<KeyValuePair<FieldInfo, object>>();
+                foreach (Type t in typeof(Player).Assembly.GetTypes())
+                {
+                    if (t.ContainsGenericParameters) continue;
+                    RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsLiteral && !f.IsInitOnly) s_statics.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
+                }
+            }
+            foreach (KeyValuePair<FieldInfo, object> s in s_statics) s.Key.SetValue(null, s.Value);
         }
 
         public static void SavePrefs() { if (s_prefsPath != null) PlayerPrefs.SaveToFile(s_prefsPath); }

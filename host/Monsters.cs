@@ -161,7 +161,7 @@ namespace Host
     {
         /// <summary>
         /// Tip signs at the weapon point, tracking its first weapon; then a walker patrolling into a
-        /// flower, a tracker behind a glove hint (a spider over it), a shooter before a low wall its
+        /// flower, a tracker behind a glove hint (a spider over it), a shooter behind a low wall its
         /// bullets burst on, a flyer, a clown box, and room after them.
         /// </summary>
         static partial void AddMonsters(Stage stage)
@@ -186,9 +186,9 @@ namespace Host
             MonsterParts.Spider(x + 4f, 5f);
 
             x = stage.Reserve(14f);
-            Monster shooter = MonsterParts.Monster(stage, "Shooter", x + 7f, x + 4f, x + 10f);
+            stage.Ground(x + 1f, x + 2f, 0.6f);
+            Monster shooter = MonsterParts.Monster(stage, "Shooter", x + 8f, x + 5f, x + 11f);
             MonsterParts.Bullet(stage, shooter);
-            stage.Ground(x + 12f, x + 13f, 0.6f);
 
             x = stage.Reserve(12f);
             MonsterParts.Monster(stage, "Flyer", x + 6f, x + 2f, x + 10f, 2.2f, true);

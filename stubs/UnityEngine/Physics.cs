@@ -271,22 +271,20 @@ namespace UnityEngine
             return flags;
         }
 
-        /// <summary>Moves a body axis by axis up to the first solid box; tells per axis whether it met one.</summary>
-        static bool[] MoveBody(Rigidbody rb, Vector3 delta, List<Shape> all)
+        /// <summary>Moves a body axis by axis up to the first solid box; tells per axis what it met there.</summary>
+        static List<Collider>[] MoveBody(Rigidbody rb, Vector3 delta, List<Shape> all)
         {
             GameObject go = rb.gameObject;
             List<Shape> mine = new List<Shape>(), others = new List<Shape>();
             Split(go, all, delta, mine, others);
-            bool[] stopped = new bool[3];
+            List<Collider>[] met = new List<Collider>[3];
             for (int a = 0; a < 3; a++)
             {
+                met[a] = new List<Collider>();
                 float d = Get(delta, a);
-                if (d == 0) continue;
-                List<Collider> met = new List<Collider>();
-                Sweep(go, mine, others, a, d, met);
-                stopped[a] = met.Count > 0;
+                if (d != 0) Sweep(go, mine, others, a, d, met[a]);
             }
-            return stopped;
+            return met;
         }
         internal static void MovePosition(Rigidbody rb, Vector3 position) { MoveBody(rb, position - rb.transform.position, Shapes(false)); }
 
@@ -304,8 +302,21 @@ namespace UnityEngine
                 if (rb.isKinematic) continue;
                 if (rb.useGravity) v.y += Gravity * dt;
                 for (int a = 0; a < 3; a++) if (((int)rb.constraints & (2 << a)) != 0) v = v - Along(a, Get(v, a));
-                bool[] stopped = MoveBody(rb, v * dt, all);
-                for (int a = 0; a < 3; a++) if (stopped[a]) v = v - Along(a, Get(v, a));
+                List<Collider>[] met = MoveBody(rb, v * dt, all);
+                for (int a = 0; a < 3; a++)
+                    if (met[a].Count > 0)
+                    {
+                        // Stopped by a free body, it keeps along that axis the speed the two would go on
+                        // with together (that body is not moved); stopped by anything else, none.
+                        float u = 0;
+                        foreach (Collider c in met[a])
+                        {
+                            Rigidbody o = Body(c);
+                            if (o != null && o != rb && !o.isKinematic && ((int)o.constraints & (2 << a)) == 0)
+                            { u = (rb.mass * Get(v, a) + o.mass * Get(o.velocity, a)) / (rb.mass + o.mass); break; }
+                        }
+                        v = v - Along(a, Get(v, a) - u);
+                    }
                 rb.velocity = v;
             }
             Collisions(all);

@@ -1,0 +1,112 @@
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Monsters and tips on world 1's first stage (J18, J20), and the rules under them.</summary>
+public class MonsterTests : Play
+{
+    public MonsterTests() { ToMainMenu(); }
+
+    static Transform Hero { get { return StageTests.Hero; } }
+    static Monster M(string name) { return StageTests.Get(name).GetComponent<Monster>(); }
+    static GameObject Get(string name) { return StageTests.Get(name); }
+    static void At(float x) { Hero.position = new Vector3(x, 0.6f, 0); }
+    static float X(string name) { return Get(name).transform.position.x; }
+    static Player.ePlayerState State { get { return StageTests.State; } }
+    /// <summary>Steps frames until the game's state says done, at most the given number.</summary>
+    static void Until(System.Func<bool> done, int frames) { for (int i = 0; i < frames && !done(); i++) Driver.Wait(1); }
+
+    // Screen points of the pad's buttons.
+    const float RightX = 235, ActX = 725, JumpX = 875, PadY = 545;
+
+    [Fact]
+    public void J18_Monsters_SleepPatrolChaseShoot_DashKillsDropsALife_FlowerSwallows_ClownPops()
+    {
+        StageTests.OpenStage();
+        Monster walker = M("Walker"), tracker = M("Tracker");
+        float w = X("Walker"), t = X("Tracker"), s = X("Shooter"), c = X("ClownBox");
+        Assert.False(walker.enabled || tracker.enabled || M("Shooter").enabled);   // asleep, far from the hero
+
+        At(w + 4f);                   // the walker wakes and walks left into the flower
+        Until(() => walker.State == Monster.eMonsterState.EATEN, 300);
+        Assert.Equal(Monster.eMonsterState.EATEN, walker.State);
+
+        At(t - 6f);                   // the tracker chases him and hits him with its attack
+        Until(() => GameUI.s_nLife < 6, 300);
+        Assert.True(Get("AtkZone").activeSelf);
+        Assert.Equal(5, GameUI.s_nLife);
+        Until(() => State == Player.ePlayerState.STAND || State == Player.ePlayerState.IDLE, 120);
+        Driver.Tap(ActX, PadY);       // a dash kills it (1 HP); it drops its item, which restores a life
+        Until(() => GameUI.s_nKillCount > 0, 60);
+        Assert.Equal(1, GameUI.s_nKillCount);
+        Driver.Hold(RightX, PadY, 150);
+        Assert.False(tracker.gameObject.activeSelf);
+        Assert.Equal(6, GameUI.s_nLife);
+        Assert.Equal(1, GameUI.s_nItemCount);
+
+        Transform burst = Get("Bullet").transform.parent;   // the shooter's bullets burst on the wall before him
+        Until(() => burst.position.x != 0, 300);
+        Assert.Equal(s - 5.8f, burst.position.x, 1);
+        At(s - 5f);                   // past the wall they hit him
+        Until(() => GameUI.s_nLife < 6, 300);
+        Assert.Equal(5, GameUI.s_nLife);
+
+        Until(() => State == Player.ePlayerState.STAND || State == Player.ePlayerState.IDLE, 120);
+        At(c - 1.4f);                 // beside the clown box: it pops and hits him
+        Until(() => GameUI.s_nLife < 5, 200);
+        Assert.Contains("sound ClownBox.m_asSpring", StandIn.Events);
+        Assert.Equal(4, GameUI.s_nLife);
+        Assert.Empty(StandIn.Errors);
+    }
+
+    [Fact]
+    public void J20_Tips_SignGrowsNear_ArrowOnTheWeaponTillCarried_GloveSlides_SpiderDrops()
+    {
+        StageTests.OpenStage();
+        Transform sign = Get("TeacherPad").transform, tip = sign.Find("Tip"), arrow = sign.Find("AniTip");
+        Assert.False(Get("TeacherTouch").activeSelf);     // the touch mode's sign hides while the pad is on
+        float small = tip.localScale.x;
+        At(X("WeaponPoint") - 0.5f);  // by the sign and the weapon point
+        Driver.Wait(60);
+        Assert.True(tip.localScale.x > 100 * small);
+        Assert.True(arrow.gameObject.activeSelf);
+        Assert.Equal(Get("Weapon1").transform.position.x, arrow.position.x);
+        Driver.Tap(JumpX, PadY);      // a jump attack frees the weapon; it falls on him and he carries it
+        Driver.Wait(12);
+        Driver.Tap(ActX, PadY);
+        Driver.Wait(120);
+        Assert.True(Player.s_bWeapon);
+        Assert.False(arrow.gameObject.activeSelf);
+
+        Transform glove = Get("Glove").transform, spider = Get("Spider").transform;
+        float t = X("Tracker");
+        At(t - 8f);                   // in the glove's zone, under the spider
+        Driver.Wait(40);
+        Assert.InRange(glove.position.x, t - 7f, t);      // from him toward the tracker
+        Driver.Wait(40);
+        Assert.True(spider.position.y < 5f);
+        Assert.Empty(StandIn.Errors);
+    }
+
+    [Fact]
+    public void Monster_DiesAtZeroHP_CountedOnce_ItsItemsLifeCappedAtSix()
+    {
+        StageTests.OpenStage();
+        Monster m = M("Tracker");
+        m.m_nHP = 2;
+        m.m_nAddLife = 2;
+        At(m.transform.position.x - 6f);
+        Driver.Wait(60);
+        Driver.Tap(ActX, PadY);       // the first dash hurts it; it comes back and hits him
+        Driver.Wait(150);
+        Assert.Equal(1, m.m_nHP);
+        Assert.Equal(0, GameUI.s_nKillCount);
+        Assert.Equal(5, GameUI.s_nLife);
+        Driver.Tap(ActX, PadY);       // the second kills it
+        Driver.Hold(RightX, PadY, 200);
+        Assert.Equal(1, GameUI.s_nKillCount);
+        Assert.False(m.gameObject.activeSelf);
+        Assert.Equal(6, GameUI.s_nLife);
+        Assert.Equal(1, GameUI.s_nItemCount);
+    }
+}

@@ -89,24 +89,33 @@ public class MonsterTests : Play
     }
 
     [Fact]
-    public void Monster_DiesAtZeroHP_CountedOnce_ItsItemsLifeCappedAtSix()
+    public void Monster_HurtByAThrowThenADash_DiesAtZeroHPCountedOnce_ItsItemsLifeCappedAtSix()
     {
         StageTests.OpenStage();
         Monster m = M("Tracker");
         m.m_nHP = 2;
         m.m_nAddLife = 2;
-        At(m.transform.position.x - 6f);
+        At(X("WeaponPoint") - 0.5f);  // fetch the weapon: a jump attack frees it
         Driver.Wait(60);
-        Driver.Tap(ActX, PadY);       // the first dash hurts it; it comes back and hits him
-        Driver.Wait(150);
+        Driver.Tap(JumpX, PadY);
+        Driver.Wait(12);
+        Driver.Tap(ActX, PadY);
+        Until(() => Player.s_bWeapon, 200);
+        At(m.transform.position.x - 6f);
+        Driver.Wait(30);
+        Driver.Swipe(300, 300, 700, 280, 4);   // thrown at it: one HP off
+        Until(() => m.m_nHP < 2, 60);
         Assert.Equal(1, m.m_nHP);
+        Until(() => m.State == Monster.eMonsterState.WALK, 120);
+        At(m.transform.position.x - 3f);
+        Until(() => GameUI.s_nLife < 6, 300);  // it chases him and hits him
+        Until(() => State == Player.ePlayerState.STAND || State == Player.ePlayerState.IDLE, 120);
         Assert.Equal(0, GameUI.s_nKillCount);
-        Assert.Equal(5, GameUI.s_nLife);
-        Driver.Tap(ActX, PadY);       // the second kills it
+        Driver.Tap(ActX, PadY);       // a dash kills it
         Driver.Hold(RightX, PadY, 200);
         Assert.Equal(1, GameUI.s_nKillCount);
         Assert.False(m.gameObject.activeSelf);
-        Assert.Equal(6, GameUI.s_nLife);
+        Assert.Equal(6, GameUI.s_nLife);   // 5 + 2, capped
         Assert.Equal(1, GameUI.s_nItemCount);
     }
 }

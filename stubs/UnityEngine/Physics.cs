@@ -1,6 +1,6 @@
 // Plain stand-in for the Unity engine: colliders, rigidbodies, the character controller and raycasts.
-// Every collider is an axis-aligned box (rotation ignored); bodies stop at solid boxes, no impulses
-// pass between bodies and there is no friction.
+// Every collider is an axis-aligned box (rotation ignored); bodies stop at solid boxes (one stopped by
+// a free body keeps the speed the two would share, the other is not pushed) and there is no friction.
 using System;
 using System.Collections.Generic;
 

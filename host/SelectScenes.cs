@@ -81,6 +81,7 @@ namespace Host
             play.m_tfTotal = cg.transform.GetChild(0);
             play.m_tfFrame = cg.transform.GetChild(1);
             Make.Fill(play, null, 3);
+            play.m_asBGM.playOnAwake = true;
         }
     }
 }

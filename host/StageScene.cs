@@ -301,6 +301,7 @@ namespace Host
             ui.m_tmGameOver = Text("GameOver", hud, 430, 300, "GAME OVER");
             ui.m_tmGameOver.offsetZ = 100f;
             Make.Fill(ui);
+            ui.m_asBGM.playOnAwake = true;
 
             // The pause panel rests 10 units below where it starts (PauseUI slides it down), so its
             // contents are laid 10 units above their place on screen.

@@ -132,6 +132,13 @@ namespace UnityEngine
                     Call(mb, "Awake");
                     if (mb.enabled) Call(mb, "OnEnable");
                 }
+                else if (c is AudioSource a && !a.m_woken) Awoke(a);
+        }
+
+        static void Awoke(AudioSource a)
+        {
+            a.m_woken = true;
+            if (a.playOnAwake && a.enabled) a.Play();
         }
 
         static void Hierarchy(Transform t, List<GameObject> into)
@@ -153,6 +160,7 @@ namespace UnityEngine
                             if (!mb.m_awoken) { mb.m_awoken = true; Call(mb, "Awake"); }
                             if (mb.enabled && g.activeInHierarchy) Call(mb, "OnEnable");
                         }
+                        else if (c is AudioSource a) Awoke(a);
         }
 
         internal static void Deactivated(GameObject go)

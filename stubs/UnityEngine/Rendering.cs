@@ -120,6 +120,9 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         bool m_playing;
+        internal bool m_woken;
+        /// <summary>Starts when its object wakes or is switched on (the scene's music).</summary>
+        public bool playOnAwake;
         public bool mute { get; set; }
         public bool isPlaying { get { return m_playing && gameObject.activeInHierarchy; } }
         public void Play() { Play(0); }

@@ -1567,10 +1567,9 @@ public partial class Player : MonoBehaviour
                                     ChangeDir();
                                 }
 
-                                // The throw vector points from the hero to the target, but y is
-                                // flipped (hero minus target). This y sign is the reverse of the
-                                // swipe vector, which is the raw touch delta.
-                                m_vecThrowDir = new Vector2(m_rhHit.transform.position.x - m_tfSelf.position.x, m_tfSelf.position.y - m_rhHit.transform.position.y);
+                                // The throw vector points from the hero to the target, y up like
+                                // the swipe vector (the raw touch delta).
+                                m_vecThrowDir = new Vector2(m_rhHit.transform.position.x - m_tfSelf.position.x, m_rhHit.transform.position.y - m_tfSelf.position.y);
                                 s_bThrow = true;
 
                                 if (m_tfWeapon != null)
@@ -1706,7 +1705,7 @@ public partial class Player : MonoBehaviour
                                     ChangeDir();
                                 }
 
-                                m_vecThrowDir = new Vector2(m_rhHit.transform.position.x - m_tfSelf.position.x, m_tfSelf.position.y - m_rhHit.transform.position.y);
+                                m_vecThrowDir = new Vector2(m_rhHit.transform.position.x - m_tfSelf.position.x, m_rhHit.transform.position.y - m_tfSelf.position.y);
                                 s_bThrow = true;
 
                                 if (m_tfWeapon != null)
@@ -1925,7 +1924,7 @@ public partial class Player : MonoBehaviour
                                     ChangeDir();
                                 }
 
-                                m_vecThrowDir = new Vector2(m_rhHit.transform.position.x - m_tfSelf.position.x, m_tfSelf.position.y - m_rhHit.transform.position.y);
+                                m_vecThrowDir = new Vector2(m_rhHit.transform.position.x - m_tfSelf.position.x, m_rhHit.transform.position.y - m_tfSelf.position.y);
                                 s_bThrow = true;
 
                                 if (m_tfWeapon != null)

@@ -127,7 +127,7 @@ public class ObjectTests : Play
         Assert.Equal(Weapon.eWeaponState.WS_DIE, w.WeaponState);
         Assert.InRange(w.transform.position.x, FlowerX - 1.9f, FlowerX - 1.3f);   // beside the flower
 
-        StageTests.OpenStage(pad: false);   // touch mode: taps on the weapon fetch it, a tap on the box throws at it
+        StageTests.OpenStage(pad: false);   // touch mode: taps on the weapon fetch it, a tap on the one parked above throws up at it
         At(WeaponX + 3f);
         Driver.Wait(30);
         w = Get<Weapon>("Weapon1");
@@ -137,9 +137,11 @@ public class ObjectTests : Play
         Tap(w.transform.position);
         Driver.Wait(60);
         Assert.Equal(Weapon.eWeaponState.WS_MOVE, w.WeaponState);
-        Tap(Get("Box").transform.position);
+        Driver.Hold(160, 530, 25);       // the left walk zone: out from under the point
+        Tap(Get("Weapon2").transform.position);
+        Driver.Wait(1);
+        Assert.True(w.rigidbody.velocity.y > 0);
         Driver.Wait(15);
-        Assert.False(Get("Box").activeSelf);
         Assert.Equal(Weapon.eWeaponState.WS_DIE, w.WeaponState);
         Assert.Empty(StandIn.Errors);
     }

@@ -63,7 +63,7 @@ public class MonsterTests : Play
     public void J20_Tips_SignGrowsNear_ArrowOnTheWeaponTillCarried_GloveSlides_SpiderDrops()
     {
         StageTests.OpenStage();
-        Transform sign = Get("TeacherPad").transform, tip = sign.Find("Tip"), arrow = sign.Find("AniTip");
+        Transform sign = Get("TeacherPad").transform, tip = sign.FindChild("Tip"), arrow = sign.FindChild("AniTip");
         Assert.False(Get("TeacherTouch").activeSelf);     // the touch mode's sign hides while the pad is on
         float small = tip.localScale.x;
         At(X("WeaponPoint") - 0.5f);  // by the sign and the weapon point

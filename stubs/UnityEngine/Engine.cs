@@ -277,7 +277,6 @@ namespace UnityEngine
         public static float maximumDeltaTime { get { return 1f / 3f; } }
         public static float timeSinceLevelLoad { get { return s_sinceLevelLoad; } }
         public static float realtimeSinceStartup { get { return s_realtime; } }
-        public static float time { get { return (float)s_scaledTotal; } }
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -320,7 +319,6 @@ namespace UnityEngine
         public static void LoadLevel(string name) { Engine.s_pendingLoad = name; }
         public static void OpenURL(string url) { StandIn.Events.Add("url " + url); }
         public static void Quit() { StandIn.QuitRequested = true; StandIn.Events.Add("quit"); }
-        public static string loadedLevelName { get { return StandIn.LoadedLevel; } }
     }
 
     /// <summary>Kept in memory; the host loads and saves it to a file.</summary>
@@ -332,12 +330,9 @@ namespace UnityEngine
         public static void SetString(string key, string value) { s_prefs[key] = value; }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return s_prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key) { return s_prefs.TryGetValue(key, out object v) && v is float f ? f : 0f; }
         public static string GetString(string key) { return s_prefs.TryGetValue(key, out object v) && v is string s ? s : ""; }
         public static bool HasKey(string key) { return s_prefs.ContainsKey(key); }
         public static void DeleteKey(string key) { s_prefs.Remove(key); }
-        public static void DeleteAll() { s_prefs.Clear(); }
-        public static void Save() { }
 
         /// <summary>Stand-in only: one key a line, as key TAB type TAB value.</summary>
         public static void SaveToFile(string path)

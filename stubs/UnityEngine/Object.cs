@@ -87,11 +87,6 @@ namespace UnityEngine
             foreach (Component c in m_components) if (c is T t && !c.m_destroyed) return t;
             return null;
         }
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in m_components) if (type.IsInstanceOfType(c) && !c.m_destroyed) return c;
-            return null;
-        }
         public T[] GetComponents<T>() where T : Component
         {
             List<T> l = new List<T>();
@@ -125,7 +120,6 @@ namespace UnityEngine
         public override string name { get { return m_go.name; } set { m_go.name = value; } }
         public string tag { get { return m_go.tag; } set { m_go.tag = value; } }
         public T GetComponent<T>() where T : Component { return m_go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_go.GetComponent(type); }
         public Renderer renderer { get { return m_go.GetComponent<Renderer>(); } }
         public Rigidbody rigidbody { get { return m_go.GetComponent<Rigidbody>(); } }
         public Collider collider { get { return m_go.GetComponent<Collider>(); } }
@@ -218,7 +212,6 @@ namespace UnityEngine
             foreach (Transform t in m_children) if (t.name == name) return t;
             return null;
         }
-        public Transform Find(string name) { return FindChild(name); }
 
         public Vector3 TransformPoint(Vector3 p)
         {

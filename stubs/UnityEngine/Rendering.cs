@@ -26,7 +26,6 @@ namespace UnityEngine
         public void SetTextureOffset(string name, Vector2 v) { m_offsets[name] = v; }
         public void SetTextureScale(string name, Vector2 v) { m_scales[name] = v; }
         public Vector2 GetTextureOffset(string name) { return m_offsets.TryGetValue(name, out Vector2 v) ? v : new Vector2(0, 0); }
-        public Vector2 GetTextureScale(string name) { return m_scales.TryGetValue(name, out Vector2 v) ? v : new Vector2(1, 1); }
     }
 
     public class Renderer : Component
@@ -35,7 +34,6 @@ namespace UnityEngine
         internal bool m_visible;
         public bool enabled = true;
         public Material material { get { return m_material ?? (m_material = new Material()); } set { m_material = value; } }
-        public bool isVisible { get { return m_visible; } }
 
         internal static void UpdateVisibility()
         {
@@ -67,7 +65,6 @@ namespace UnityEngine
                 return null;
             }
         }
-        public static Camera main { get { return mainCamera; } }
         float aspect { get { return (float)Screen.width / Screen.height; } }
 
         internal bool Sees(Transform t)
@@ -143,7 +140,6 @@ namespace UnityEngine
         /// <summary>Stand-in only: particles emitted by Emit() since the last ClearParticles.</summary>
         public int emitted { get; private set; }
         public void Emit() { emitted++; }
-        public void Emit(int count) { emitted += count; }
         public void ClearParticles() { emitted = 0; }
     }
 

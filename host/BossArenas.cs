@@ -90,7 +90,7 @@ namespace Host
             GameObject win = Make.Obj("WinEffect", victory.transform, 0, 1f);
             win.AddComponent<TextMesh>().text = "WIN";
             victory.AddComponent<Victory>().m_tfEffect = win.transform;
-            Make.Obj("Tail", t).AddComponent<ParticleEmitter>();
+            if (n != 2) Make.Obj("Tail", t).AddComponent<ParticleEmitter>();   // Boss2 has none; its bullets do
 
             Transform smoke = Make.Obj("ItemDropSmoke" + n).transform;
             smoke.gameObject.AddComponent<ParticleEmitter>();

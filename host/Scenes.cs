@@ -33,7 +33,7 @@ namespace Host
             return l;
         }
 
-        /// <summary>A script's state for `find`: the first field or property named State, WeaponState or m_e*State.</summary>
+        /// <summary>A script's state for `find`: each script's first enum field named m_e*State, and "(disabled)" for a disabled one.</summary>
         public static string State(GameObject go)
         {
             List<string> l = new List<string>();

@@ -15,16 +15,12 @@ namespace Host
     /// </summary>
     public class Stage
     {
-        /// <summary>World 1-5 and slot k of "Level{World}_{k}UI".</summary>
-        public int World, Slot;
         public Transform Hero;
         public Player Player;
         public Camera Camera;
         public SmoothFollow Follow;
         /// <summary>The HUD root (GameUI), which pause deactivates.</summary>
         public Transform Hud;
-        public GameUI GameUI;
-        public Camera GuiCamera;
         /// <summary>Where the next reserved span starts.</summary>
         public float NextX = StartEnd;
         /// <summary>Whether the stage ends in a plain goal; a boss arena clears it (the boss carries its own).</summary>
@@ -70,7 +66,7 @@ namespace Host
             if (sub.m_bCG || sub.m_bEndCG) return;
             built = true;
 
-            Stage stage = new Stage { World = world, Slot = slot };
+            Stage stage = new Stage();
             stage.Ground(-6f, Stage.StartEnd);
             StageParts.Hud(stage);
             StageParts.Hero(stage);
@@ -265,12 +261,10 @@ namespace Host
             GameObject guiCam = Make.Obj("GUICamera", null, GuiX, 0, -1000f);
             Camera gui = guiCam.AddComponent<Camera>();
             gui.orthographicSize = 5f;
-            stage.GuiCamera = gui;
 
             Transform hud = Make.Obj("GameUI", null, GuiX).transform;
             GameUI ui = hud.gameObject.AddComponent<GameUI>();
             stage.Hud = hud;
-            stage.GameUI = ui;
             var HOLD = GUIBtnManager.eButtonStyle.HOLD;
             var DOWN = GUIBtnManager.eButtonStyle.DOWN;
 

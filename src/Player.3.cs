@@ -205,7 +205,7 @@ public partial class Player : MonoBehaviour
     
     /// <summary>
     /// Repeats the swallow from OnTriggerEnter so a player already overlapping a flower is caught
-    /// once the flower is back in ES_INIT or the player has left EATEN.
+    /// once the flower is back in ES_NORMAL or the player has left EATEN.
     /// </summary>
     void OnTriggerStay(Collider collider)
     {

@@ -63,8 +63,8 @@ public partial class Player : MonoBehaviour {
 		// 플레이어 위치에 따른 처리 실험
 		if( hit.transform.tag == "tag_EFBody" )
 		{
-			// The tag sits on a child of the flower, so the component is read from the parent. A
-			// dead flower does not change the footsteps or the trail.
+			// The tag sits on a child of the flower, so the component is read from the parent. Only
+			// a flower that is not in ES_NORMAL changes the footsteps and the trail.
 			EdibleFlower edibleFlower = hit.transform.parent.GetComponent<EdibleFlower>();
 			if( edibleFlower.State != EdibleFlower.eEFState.ES_NORMAL )
 			{

@@ -173,12 +173,12 @@ public class Teacher : MonoBehaviour
 				if(m_tfTrack.tag == "tag_Weapon")//如果要提示的目标是武器
 				{
 	    		// && binds tighter than ||, so this reads: player has a weapon, or the weapon is
-	    		// neither standing nor hidden.
+	    		// neither standing nor idle.
 	    		if(Player.s_bWeapon || m_weapon.WeaponState != Weapon.eWeaponState.WS_STAND && m_weapon.WeaponState != Weapon.eWeaponState.WS_IDLE)//如果当前已经佩戴了武器 或者 武器不在待收回状态时
 	    		{
 	    			m_tfAniTip.gameObject.SetActive(false);
 	    		}
-		  		else if(!Player.s_bWeapon && m_weapon.WeaponState == Weapon.eWeaponState.WS_IDLE)//如果当前未佩戴武器 且 武器处于隐藏状态
+		  		else if(!Player.s_bWeapon && m_weapon.WeaponState == Weapon.eWeaponState.WS_IDLE)//如果当前未佩戴武器 且 武器处于闲置状态
 		  		{
 		  			m_tfAniTip.gameObject.SetActive(true);
 		  		}

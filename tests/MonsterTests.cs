@@ -89,11 +89,10 @@ public class MonsterTests : Play
     }
 
     [Fact]
-    public void Monster_HurtByAThrowThenADash_DiesAtZeroHPCountedOnce_ItsItemsLifeCappedAtSix()
+    public void Monster_KilledByAThrow_ItsItemsLifeCappedAtSix()
     {
         StageTests.OpenStage();
         Monster m = M("Tracker");
-        m.m_nHP = 2;
         m.m_nAddLife = 2;
         At(X("WeaponPoint") - 0.5f);  // fetch the weapon: a jump attack frees it
         Driver.Wait(60);
@@ -103,16 +102,16 @@ public class MonsterTests : Play
         Until(() => Player.s_bWeapon, 200);
         At(m.transform.position.x - 6f);
         Driver.Wait(30);
-        Driver.Swipe(300, 300, 700, 280, 4);   // thrown at it: one HP off
-        Until(() => m.m_nHP < 2, 60);
-        Assert.Equal(1, m.m_nHP);
-        Until(() => m.State == Monster.eMonsterState.WALK, 120);
-        At(m.transform.position.x - 3f);
-        Until(() => GameUI.s_nLife < 6, 300);  // it chases him and hits him
-        Until(() => State == Player.ePlayerState.STAND || State == Player.ePlayerState.IDLE, 120);
-        Assert.Equal(0, GameUI.s_nKillCount);
-        Driver.Tap(ActX, PadY);       // a dash kills it
-        Driver.Hold(RightX, PadY, 200);
+        Driver.Swipe(300, 300, 700, 280, 4);   // thrown at it: its one HP off
+        Until(() => GameUI.s_nKillCount > 0, 60);
+        GameUI.s_nLife = 5;
+        Until(() => m.State == Monster.eMonsterState.ITEM && m.rigidbody.velocity.y < 0, 120);   // knocked over the low wall
+        Until(() => m.rigidbody.velocity.y == 0, 60);                                            // its item lands
+        float landed = m.transform.position.x;
+        Driver.Wait(60);
+        Assert.InRange(m.transform.position.x, landed, landed + 1.5f);   // friction: it comes to rest
+        At(m.transform.position.x - 1.5f);
+        Driver.Hold(RightX, PadY, 30);
         Assert.Equal(1, GameUI.s_nKillCount);
         Assert.False(m.gameObject.activeSelf);
         Assert.Equal(6, GameUI.s_nLife);   // 5 + 2, capped

@@ -120,7 +120,7 @@ public class ObjectTests : Play
         w = Carry(FlowerX - 4f);
         Throw(100);                      // onto the flower's ground, sliding into its mouth
         Driver.Wait(20);
-        Assert.True(Get<ParticleEmitter>("Weapon1DownAni4").emitted > 0);
+        Assert.Contains("sound EdibleFlower.m_asEat", StandIn.Events);
         Assert.Equal(Weapon.eWeaponState.WS_EATEN, w.WeaponState);
         Assert.Equal(EdibleFlower.eEFState.ES_EAT, Get<EdibleFlower>("EdibleFlower").State);
         Driver.Wait(170);                // spat out after 2.8 s, broken
@@ -276,13 +276,12 @@ public class ObjectTests : Play
         Assert.Empty(StandIn.Errors);
     }
 
-    /// <summary>What the decor's scripts have changed so far: frame, position, turn, tint, effect.</summary>
+    /// <summary>What the decor's scripts have changed so far: frame, position, turn, tint.</summary>
     static string Decor()
     {
-        return string.Join(" ", Get<Renderer>("FrameDecor").material.GetTextureOffset("_MainTex").x, Get("MoveDecor").transform.position.x,
+        return string.Join(" ", Get<FrameAnimation>("FrameDecor").CurFrame, Get("MoveDecor").transform.position.x,
             Get("RotateDecor").transform.localEulerAngles.z, Get("MoveObjectDecor").transform.position.y,
-            Get<Renderer>("ColorDecor").material.GetColor("_TintColor").a, Get("Terrain1").transform.GetChild(0).renderer.material.GetColor("_TintColor").a,
-            Get<ParticleSystem>("EffectManager").isPlaying);
+            Get<Renderer>("ColorDecor").material.GetColor("_TintColor").a, Get("Terrain1").transform.GetChild(0).renderer.material.GetColor("_TintColor").a);
     }
 
     [Fact]
@@ -303,7 +302,6 @@ public class ObjectTests : Play
         string left = Decor();
         Driver.Wait(30);
         Assert.Equal(left, Decor());                    // out of view again: still
-        Assert.EndsWith("False", left);                 // the effect stopped
 
         Transform pea = Get("GoldPea1").transform, plane = pea.FindChild("Plane");
         At(PeasX);

@@ -6,11 +6,7 @@ using Xunit;
 /// <summary>World select, stage select, cutscenes and the score screen, and the unlock and save rules under them.</summary>
 public class SelectTests : Play
 {
-    public SelectTests()
-    {
-        ToMainMenu();
-        GameData.g_nCurMainLevel = 0; GameData.g_nCurSubLevel = 0;   // a fresh start's values; statics outlive a test
-    }
+    public SelectTests() { ToMainMenu(); }
 
     /// <summary>A stage of world m, slot k, is won with these results and the score screen counts them up.</summary>
     static void Finish(int m, int k, int leftTime = 0, int peas = 0, bool goods = false)

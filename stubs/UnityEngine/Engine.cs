@@ -14,7 +14,6 @@ namespace UnityEngine
         public Rect rect;
         public string texture;
         public string text;
-        public MonoBehaviour owner;
     }
 
     /// <summary>Stand-in-only calls for the host and the tests.</summary>
@@ -30,7 +29,6 @@ namespace UnityEngine
         public static string LoadedLevel { get; internal set; }
         public static bool QuitRequested { get; internal set; }
         public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
-        public static int FrameCount { get; internal set; }
 
         public static void Reset()
         {
@@ -41,14 +39,12 @@ namespace UnityEngine
             Input.s_touches = new Touch[0]; Input.s_keysUp.Clear(); Input.s_keysPressed.Clear();
             Time.Reset();
             Screen.width = 960; Screen.height = 640;
-            Engine.s_pendingLoad = null; LoadedLevel = null; QuitRequested = false; FrameCount = 0;
+            Engine.s_pendingLoad = null; LoadedLevel = null; QuitRequested = false;
             Engine.s_accumulator = 0;
             Random.s_rand = new System.Random();
             Physics.Reset();
         }
 
-        public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
-        public static void Seed(int seed) { Random.s_rand = new System.Random(seed); }
 
         /// <summary>Builds objects with their fields set before any Awake runs, then wakes them.</summary>
         public static void Build(Action build) { Engine.Build(build); }
@@ -229,7 +225,6 @@ namespace UnityEngine
         internal static void Frame()
         {
             DoPendingLoad();
-            StandIn.FrameCount++;
             Input.BeginFrame();
             Time.BeginFrame();
             foreach (MonoBehaviour mb in Behaviours())
@@ -328,8 +323,7 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { s_prefs[key] = value; }
         public static void SetFloat(string key, float value) { s_prefs[key] = value; }
         public static void SetString(string key, string value) { s_prefs[key] = value; }
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int defaultValue) { return s_prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
+        public static int GetInt(string key) { return s_prefs.TryGetValue(key, out object v) && v is int i ? i : 0; }
         public static string GetString(string key) { return s_prefs.TryGetValue(key, out object v) && v is string s ? s : ""; }
         public static bool HasKey(string key) { return s_prefs.ContainsKey(key); }
         public static void DeleteKey(string key) { s_prefs.Remove(key); }

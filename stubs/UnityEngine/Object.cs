@@ -95,9 +95,6 @@ namespace UnityEngine
         }
 
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-        public Renderer renderer { get { return GetComponent<Renderer>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {

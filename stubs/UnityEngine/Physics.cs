@@ -1,6 +1,7 @@
 // Plain stand-in for the Unity engine: colliders, rigidbodies, the character controller and raycasts.
 // Every collider is an axis-aligned box (rotation ignored); bodies stop at solid boxes (one stopped by
-// a free body keeps the speed the two would share, the other is not pushed) and there is no friction.
+// a free body keeps the speed the two would share, the other is not pushed); one resting on a box
+// below loses sideways speed to friction (Unity's default, dynamic 0.6).
 using System;
 using System.Collections.Generic;
 
@@ -8,7 +9,7 @@ namespace UnityEngine
 {
     [Flags]
     public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4, CollidedSides = 1, CollidedAbove = 2, CollidedBelow = 4 }
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Force = 0, Impulse = 1 }
     [Flags]
     public enum RigidbodyConstraints
     {
@@ -61,16 +62,13 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public RigidbodyConstraints constraints { get; set; }
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
         /// <summary>Taken into the velocity at the next fixed step, as Unity does.</summary>
         public void AddForce(Vector3 force, ForceMode mode)
         {
             float m = mass > 0 ? mass : 1f;
             if (mode == ForceMode.Force) m_pending = m_pending + force * (Time.fixedDeltaTime / m);
-            else if (mode == ForceMode.Acceleration) m_pending = m_pending + force * Time.fixedDeltaTime;
-            else if (mode == ForceMode.Impulse) m_pending = m_pending + force / m;
-            else m_pending = m_pending + force;
+            else m_pending = m_pending + force / m;
         }
         /// <summary>At once: a kinematic body goes there; another one moves axis by axis up to the first solid box.</summary>
         public void MovePosition(Vector3 position)
@@ -82,18 +80,14 @@ namespace UnityEngine
 
     public class Collision
     {
-        public Collider collider { get; internal set; }
         public Rigidbody rigidbody { get; internal set; }
         public Transform transform { get; internal set; }
-        public GameObject gameObject { get { return transform == null ? null : transform.gameObject; } }
     }
 
     public class ControllerColliderHit
     {
-        public CharacterController controller { get; internal set; }
         public Collider collider { get; internal set; }
         public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
         public Vector3 normal { get; internal set; }
         public Vector3 point { get; internal set; }
         public Vector3 moveDirection { get; internal set; }
@@ -101,15 +95,12 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Collider collider { get; internal set; }
         public Transform transform { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class Physics
     {
-        const float Eps = 1e-3f, Gravity = -9.81f;
+        const float Eps = 1e-3f, Gravity = -9.81f, Friction = 0.6f;
 
         /// <summary>A live collider with its box as it stands, read once per pass.</summary>
         class Shape
@@ -263,7 +254,7 @@ namespace UnityEngine
                 flags |= a != 1 ? CollisionFlags.Sides : s < 0 ? CollisionFlags.Below : CollisionFlags.Above;
                 Bounds b = cc.bounds;
                 foreach (Collider c in met)
-                    hits.Add(new ControllerColliderHit { controller = cc, collider = c, normal = Along(a, -s), moveDirection = Along(a, s), point = Contact(b, c.bounds, a, s) });
+                    hits.Add(new ControllerColliderHit { collider = c, normal = Along(a, -s), moveDirection = Along(a, s), point = Contact(b, c.bounds, a, s) });
             }
             cc.m_flags = flags;
             foreach (ControllerColliderHit h in hits) Engine.Send(go, "OnControllerColliderHit", h);
@@ -303,6 +294,7 @@ namespace UnityEngine
                 if (rb.useGravity) v.y += Gravity * dt;
                 for (int a = 0; a < 3; a++) if (((int)rb.constraints & (2 << a)) != 0) v = v - Along(a, Get(v, a));
                 List<Collider>[] met = MoveBody(rb, v * dt, all);
+                float slow = met[1].Count > 0 && v.y < 0 ? Friction * -Gravity * dt : 0;   // stopped by a box below
                 for (int a = 0; a < 3; a++)
                     if (met[a].Count > 0)
                     {
@@ -317,6 +309,8 @@ namespace UnityEngine
                         }
                         v = v - Along(a, Get(v, a) - u);
                     }
+                v.x = Math.Sign(v.x) * Math.Max(0, Math.Abs(v.x) - slow);
+                v.z = Math.Sign(v.z) * Math.Max(0, Math.Abs(v.z) - slow);
                 rb.velocity = v;
             }
             Collisions(all);
@@ -394,7 +388,7 @@ namespace UnityEngine
         {
             if (kind == "Trigger") return other;
             Rigidbody rb = Body(other);
-            return new Collision { collider = other, rigidbody = rb, transform = rb != null ? rb.transform : other.transform };
+            return new Collision { rigidbody = rb, transform = rb != null ? rb.transform : other.transform };
         }
 
         /// <summary>The nearest box on the mask's layers the ray enters within distance, triggers included.</summary>
@@ -410,7 +404,7 @@ namespace UnityEngine
                 if (t < 0 || t > distance || t >= best) continue;
                 best = t;
                 Rigidbody rb = Body(sh.c);
-                hitInfo = new RaycastHit { collider = sh.c, transform = rb != null ? rb.transform : sh.c.transform, point = ray.origin + ray.direction * t, distance = t };
+                hitInfo = new RaycastHit { transform = rb != null ? rb.transform : sh.c.transform };
             }
             return best <= distance;
         }

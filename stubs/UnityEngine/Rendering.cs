@@ -19,13 +19,11 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
-        readonly Dictionary<string, Vector2> m_offsets = new Dictionary<string, Vector2>(), m_scales = new Dictionary<string, Vector2>();
         public Texture mainTexture { get; set; }
         public Color GetColor(string name) { return m_colors.TryGetValue(name, out Color c) ? c : new Color(0, 0, 0, 0); }
         public void SetColor(string name, Color c) { m_colors[name] = c; }
-        public void SetTextureOffset(string name, Vector2 v) { m_offsets[name] = v; }
-        public void SetTextureScale(string name, Vector2 v) { m_scales[name] = v; }
-        public Vector2 GetTextureOffset(string name) { return m_offsets.TryGetValue(name, out Vector2 v) ? v : new Vector2(0, 0); }
+        public void SetTextureOffset(string name, Vector2 v) { }
+        public void SetTextureScale(string name, Vector2 v) { }
     }
 
     public class Renderer : Component
@@ -54,7 +52,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic = true;
 
         public static Camera mainCamera
         {
@@ -93,12 +90,12 @@ namespace UnityEngine
         public static int depth { get; set; }
         public static void DrawTexture(Rect position, Texture image)
         {
-            StandIn.Draws.Add(new GuiDraw { depth = depth, rect = position, texture = image == null ? null : image.name, owner = s_owner });
+            StandIn.Draws.Add(new GuiDraw { depth = depth, rect = position, texture = image == null ? null : image.name });
         }
         public static void Label(Rect position, string text) { Label(position, text, null); }
         public static void Label(Rect position, string text, GUIStyle style)
         {
-            StandIn.Draws.Add(new GuiDraw { depth = depth, rect = position, text = text, owner = s_owner });
+            StandIn.Draws.Add(new GuiDraw { depth = depth, rect = position, text = text });
         }
     }
 
@@ -137,23 +134,20 @@ namespace UnityEngine
         public float minSize { get; set; } = 0.1f;
         public float maxSize { get; set; } = 0.1f;
         public Vector3 worldVelocity { get; set; }
-        /// <summary>Stand-in only: particles emitted by Emit() since the last ClearParticles.</summary>
-        public int emitted { get; private set; }
-        public void Emit() { emitted++; }
-        public void ClearParticles() { emitted = 0; }
+        public void Emit() { }
+        public void ClearParticles() { }
     }
 
     public class ParticleSystem : Component
     {
         public bool enableEmission { get; set; } = true;
-        public bool isPlaying { get; private set; } = true;
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 
     public class Animation : Behaviour
     {
-        /// <summary>Stand-in only: the clip's length in seconds, set by the host.</summary>
+        /// <summary>Stand-in only: the clip's length in seconds (no clip is loaded: one second).</summary>
         public float clipLength = 1f;
         double m_start = -1;
         public bool isPlaying { get { return m_start >= 0 && Time.s_scaledTotal - m_start < clipLength; } }

@@ -46,6 +46,7 @@ namespace Host
             // Ground and wall reach back in z past where a dead boss's box lies (its Die() shifts it to z 0.9);
             // Boss5 lands only on its magic rock.
             float x0 = stage.Reserve(Width, false);
+            Stage.Checkpoint("Checkpoint", x0 + 1f);
             stage.Ground(x0, x0 + Width, 0f, world == 5 ? "tag_MagicRock" : "tag_Land").Scale(Width, 2f, 3f);
             Make.Obj("ArenaWall", null, x0 + Width + 0.5f, 6f).Scale(1f, 14f, 3f).AddComponent<BoxCollider>();
 
@@ -75,7 +76,7 @@ namespace Host
             var idle = Frames[n - 1]["m_texIdle"];
             float w = idle.Item1 / 64f, h = idle.Item2 / 64f;
             GameObject go = Make.Obj("Boss" + n, null, x0 + EndX, h * 0.5f, 0, "tag_Boss" + n, LayerMask.NameToLayer("Touch")).Scale(w, h);
-            // Heavy: there is no friction, so the pushes its script gives it (faint, death) would keep it sliding.
+            // Heavy, so the pushes its script gives it (faint, death) move it little.
             go.AddComponent<Rigidbody>().mass = 1000f;
             // Its box reaches from z -0.5 (where thrown weapons fly) to 0.28: once its death shifts the box back
             // (center z 0.9), it clears the hero's depth (-0.5 to 0.5) and he walks into the item.
@@ -176,13 +177,16 @@ namespace Host
         }
 
         /// <summary>
-        /// The weapon point on the hero's side of the arena. It also gets a trigger of its own, which
-        /// the boss's bullets (BossBullet2) fly into to free its parked weapon.
+        /// The weapon point on the hero's side of the arena. It also gets a trigger of its own, from the
+        /// ground up to the point (4 up), which the boss's bullets (BossBullet2) fly into to free its parked weapon.
         /// </summary>
         static WeaponPoint Point(Stage stage, float x0)
         {
             WeaponPoint wp = LevelObjects.WeaponPoint(stage, x0 + StartX);
-            wp.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            BoxCollider box = wp.gameObject.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.center = new Vector3(0, -1.75f, 0);
+            box.size = new Vector3(1f, 4.5f, 1f);
             return wp;
         }
 

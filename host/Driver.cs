@@ -50,24 +50,25 @@ namespace Host
         public static void SavePrefs() { if (s_prefsPath != null) PlayerPrefs.SaveToFile(s_prefsPath); }
 
         static Vector2 ToUnity(float x, float y) { return new Vector2(x, Screen.height - y); }
-        static Touch TouchAt(Vector2 p, Vector2 delta, TouchPhase phase)
+        static Touch TouchAt(Vector2 p, Vector2 delta, TouchPhase phase, int finger = 0)
         {
             Touch t = new Touch();
-            t.position = p; t.deltaPosition = delta; t.phase = phase; t.fingerId = 0; t.tapCount = 1;
+            t.position = p; t.deltaPosition = delta; t.phase = phase; t.fingerId = finger; t.tapCount = 1;
             return t;
         }
 
         /// <summary>A touch that begins, and ends the next frame.</summary>
         public static void Tap(float x, float y) { Hold(x, y, 2); }
 
-        /// <summary>A touch held at one point for n frames (began, stationary, ended).</summary>
-        public static void Hold(float x, float y, int frames)
+        /// <summary>A touch held at one point for n frames (began, stationary, ended); a second finger held at another with it.</summary>
+        public static void Hold(float x, float y, int frames, Vector2? second = null)
         {
             Vector2 p = ToUnity(x, y), none = new Vector2(0, 0);
             for (int i = 0; i < frames; i++)
             {
                 TouchPhase phase = i == 0 ? TouchPhase.Began : (i == frames - 1 ? TouchPhase.Ended : TouchPhase.Stationary);
-                StandIn.SetTouches(TouchAt(p, none, phase));
+                if (second == null) StandIn.SetTouches(TouchAt(p, none, phase));
+                else StandIn.SetTouches(TouchAt(p, none, phase), TouchAt(ToUnity(second.Value.x, second.Value.y), none, phase, 1));
                 StandIn.Step();
             }
             StandIn.SetTouches();
@@ -101,7 +102,7 @@ namespace Host
             switch (p[0].ToLowerInvariant())
             {
                 case "tap": Tap(f(1), f(2)); return "";
-                case "hold": Hold(f(1), f(2), (int)f(3)); return "";
+                case "hold": Hold(f(1), f(2), (int)f(3), p.Length > 5 ? new Vector2(f(4), f(5)) : (Vector2?)null); return "";
                 case "swipe": Swipe(f(1), f(2), f(3), f(4), (int)f(5)); return "";
                 case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true)); return "";
                 case "wait": Wait(p.Length > 1 ? (int)f(1) : 1); return "";
@@ -109,12 +110,12 @@ namespace Host
                 case "find": return Find(p.Length > 1 ? p[1] : "");
                 case "quit": return null;
             }
-            return "unknown command: " + p[0] + " (tap X Y, hold X Y N, swipe X1 Y1 X2 Y2 N, key Escape|Menu, wait N, screen, find NAME, quit)\n";
+            return "unknown command: " + p[0] + " (tap X Y, hold X Y N [X2 Y2], swipe X1 Y1 X2 Y2 N, key Escape|Menu, wait N, screen, find NAME, quit)\n";
         }
 
         static string R(Rect r) { return string.Format(CultureInfo.InvariantCulture, "({0:0},{1:0} {2:0}x{3:0})", r.x, r.y, r.width, r.height); }
 
-        /// <summary>The scene's name, this frame's OnGUI draws by depth, the stage's GUI buttons, TextMesh texts, GUITextures.</summary>
+        /// <summary>The scene's name, this frame's OnGUI draws by depth, the stage's GUI buttons and TextMesh texts a camera sees, GUITextures.</summary>
         public static string DescribeScreen()
         {
             StringBuilder sb = new StringBuilder();
@@ -125,14 +126,14 @@ namespace Host
             foreach (GameObject go in StandIn.Objects)
             {
                 TextMesh tm = go.GetComponent<TextMesh>();
-                if (tm != null && go.activeInHierarchy && tm.offsetZ == 0) sb.AppendLine("  text " + go.name + " \"" + tm.text + "\"");   // offsetZ pushes a text out of view
+                if (tm != null && go.activeInHierarchy && tm.offsetZ == 0 && Scenes.Seen(go.transform)) sb.AppendLine("  text " + go.name + " \"" + tm.text + "\"");   // offsetZ pushes a text out of view
                 GUITexture gt = go.GetComponent<GUITexture>();
                 if (gt != null && go.activeInHierarchy) sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  guitexture {0} {1} alpha {2:0.00}", go.name, gt.texture == null ? null : gt.texture.name, gt.color.a));
             }
             return sb.ToString();
         }
 
-        /// <summary>Active objects whose name holds the given text, with tag, position and state.</summary>
+        /// <summary>Active objects whose name holds the given text, with tag, position, state, and scale and material of a drawn one.</summary>
         public static string Find(string name)
         {
             StringBuilder sb = new StringBuilder();
@@ -143,6 +144,9 @@ namespace Host
                 sb.Append(string.Format(CultureInfo.InvariantCulture, "  {0} [{1}] at ({2:0.00}, {3:0.00}, {4:0.00})", go.name, go.tag, pos.x, pos.y, pos.z));
                 string state = Scenes.State(go);
                 if (!string.IsNullOrEmpty(state)) sb.Append(" " + state);
+                Renderer r = go.GetComponent<Renderer>();
+                Vector3 s = go.transform.localScale;
+                if (r != null) sb.Append(string.Format(CultureInfo.InvariantCulture, " scale ({0:0.00}, {1:0.00}, {2:0.00}) material {3}", s.x, s.y, s.z, r.material.name));
                 sb.AppendLine();
             }
             return sb.Length == 0 ? "  nothing active named " + name + "\n" : sb.ToString();

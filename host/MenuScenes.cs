@@ -47,7 +47,7 @@ namespace Host
 
         /// <summary>
         /// The layout GameObjectActive.SetChildActive switches: an active root tagged MainUI with a
-        /// MainUI child, and an active root tagged SettingUI with its SettingUI child off.
+        /// MainUI child, and an active root tagged SettingUI with its SettingUI child off; and the background.
         /// </summary>
         static void MainMenu()
         {
@@ -58,6 +58,7 @@ namespace Host
             SettingUI setting = settingGo.AddComponent<SettingUI>();
             settingGo.SetActive(false);
             main.m_sSettingUI = setting;
+            Make.Fill(Make.Obj("DrawBG").AddComponent<DrawBG>(), f => (960, 640));   // the full-screen background, behind the rest
             // Five buttons stacked 70 px apart from y 195, three small ones from x 727 79 px apart.
             Make.Fill(main, f => f switch
             {

@@ -340,8 +340,7 @@ namespace Host
 
         /// <summary>
         /// The decor at x: the terrain (two tiles tinted by their manager, each counted in view), an
-        /// effect with a background strip drawn behind it along the top of the screen, and one of
-        /// each animation.
+        /// effect, and one of each animation.
         /// </summary>
         public static void Decor(float x)
         {
@@ -359,10 +358,6 @@ namespace Host
             effect.AddComponent<Renderer>();
             effect.AddComponent<ParticleSystem>().Stop();
             effect.AddComponent<EffectManager>();
-            DrawBG bg = Make.Obj("DrawBG", effect.transform, 0, 0, 5f).AddComponent<DrawBG>();
-            bg.m_bAutoAdapt = false;
-            bg.m_eAV = DrawBG.eAlignV.UP;
-            Make.Fill(bg, n => (640, 200));
 
             FrameAnimation fa = Decor<FrameAnimation>("FrameDecor", x - 1f, 3f);
             fa.m_bOnce = false;
@@ -371,7 +366,7 @@ namespace Host
             ma.m_bPingPongX = true; ma.m_fDisX = 1f;
             Decor<RotateAnimation>("RotateDecor", x + 3f, 3f).m_fRotation = 45f;
             GameObjectMove gm = Decor<GameObjectMove>("MoveObjectDecor", x + 4.5f, 3f);
-            gm.m_fSpeedX = 0; gm.m_fSpeedY = 1f;
+            gm.m_fSpeedX = 0; gm.m_fSpeedY = -1f;   // up first: it goes down while m_bUp at a positive speed
             gm.m_bPingPongY = true; gm.m_fDisY = 1f;
             ColorAnimation ca = Decor<ColorAnimation>("ColorDecor", x + 6f, 3f);
             ca.m_cTint = new Color(1f, 1f, 1f, 0.2f);

@@ -10,8 +10,8 @@ namespace Host
     /// <summary>
     /// What the builders of a stage's level objects, monsters and boss arena need. The stage is laid
     /// out left to right along x on ground whose top is at y = 0: the start (hero, checkpoint, a
-    /// camera zone) from x = -6, then the spans the builders reserve, then the goal. Left of the start
-    /// there is no ground: walking off it falls to the death line.
+    /// camera zone) from x = -6, then the spans the builders reserve, then a zone pinning the camera
+    /// on x and the goal. Left of the start there is no ground: walking off it falls to the death line.
     /// </summary>
     public class Stage
     {
@@ -35,6 +35,12 @@ namespace Host
             if (ground) Ground(x, x + width);
             NextX += width;
             return x;
+        }
+
+        /// <summary>A checkpoint: a trigger the hero passing it takes as his respawn point.</summary>
+        public static void Checkpoint(string name, float x)
+        {
+            Make.Obj(name, null, x, 0.6f, 0, "tag_Point").Scale(1, 2).AddComponent<BoxCollider>().isTrigger = true;
         }
 
         /// <summary>A solid ground box from x0 to x1 whose top is at the given y.</summary>
@@ -71,17 +77,19 @@ namespace Host
             StageParts.Hud(stage);
             StageParts.Hero(stage);
 
-            GameObject point = Make.Obj("StartPoint", null, 0, 0.6f, 0, "tag_Point").Scale(1, 2);
-            point.AddComponent<BoxCollider>().isTrigger = true;
+            Stage.Checkpoint("StartPoint", 0);
 
             GameObject zone = Make.Obj("CameraZone", null, 13f, 2f).Scale(18f, 6f);
             zone.AddComponent<BoxCollider>().isTrigger = true;
             zone.AddComponent<CameraControl>().m_bZoom = true;
 
-            if (slot == 1) { AddStageObjects(stage); AddMonsters(stage); }
+            if (slot == 1) { AddStageObjects(stage); Stage.Checkpoint("Checkpoint", stage.NextX - 1f); AddMonsters(stage); }
             else if (slot == 2) AddBossArena(stage, world);
 
             float end = stage.Reserve(12f);
+            GameObject pin = Make.Obj("CameraPinZone", null, end + 3f, 2f).Scale(4f, 6f);   // pins the camera on x
+            pin.AddComponent<BoxCollider>().isTrigger = true;
+            pin.AddComponent<CameraControl>().m_bX = true;
             if (stage.Goal)
             {
                 GameObject goal = Make.Obj("Goal", null, end + 8f, 1.5f, 0, "tag_Victory").Scale(1, 3);
@@ -96,7 +104,21 @@ namespace Host
             death.AddComponent<DeathLine>();
         }
 
-        /// <summary>Each active GUI button of the scene's button managers with its screen rect, and its graphic's material when named.</summary>
+        /// <summary>Whether a camera of the scene sees the object: in its view on x and y, and ahead of it within Unity's far plane (1000).</summary>
+        public static bool Seen(Transform t)
+        {
+            foreach (GameObject go in StandIn.Objects)
+            {
+                Camera cam = go.GetComponent<Camera>();
+                if (cam == null || !go.activeInHierarchy) continue;
+                Vector3 d = t.position - cam.transform.position, s = t.localScale;
+                float hh = cam.orthographicSize, hw = hh * Screen.width / Screen.height;
+                if (Math.Abs(d.x) < hw + Math.Abs(s.x) * 0.5f && Math.Abs(d.y) < hh + Math.Abs(s.y) * 0.5f && d.z > 0 && d.z < 1000f) return true;
+            }
+            return false;
+        }
+
+        /// <summary>Each active GUI button of the scene's button managers that a camera sees, with its screen rect, and its graphic's material when named.</summary>
         static partial void ListButtons(List<string> into)
         {
             foreach (GameObject go in StandIn.Objects)
@@ -107,7 +129,7 @@ namespace Host
                 float px = Screen.height / (2f * cam.orthographicSize);
                 foreach (Transform b in m.m_ButtonList)
                 {
-                    if (b == null || !b.gameObject.activeInHierarchy) continue;
+                    if (b == null || !b.gameObject.activeInHierarchy || !Seen(b)) continue;
                     Bounds box = b.GetComponent<Collider>().bounds;
                     Vector3 c = cam.transform.position;
                     float x = Screen.width * 0.5f + (box.min.x - c.x) * px, y = Screen.height * 0.5f - (box.max.y - c.y) * px;

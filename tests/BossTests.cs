@@ -43,12 +43,14 @@ public class BossTests : Play
         Hero.position = new Vector3(X0, 0.5f, 0);
         Driver.Hold(RightX, PadY, 30);
         Assert.True(Player.s_bBossPoint && gui.position.z == 1000f && !StageTests.Get("HiddenWall").activeSelf);
+        Assert.DoesNotContain("button", Driver.DescribeScreen());   // the pad is out of the GUI camera's view
         Assert.Equal(SmoothFollow.eSFType.ST_AUTOMOVE, SmoothFollow.s_eSTMoveType);
         Until(() => BossState(boss) == "BELLOW");
         Assert.True(banner.position.z == -985f && Camera.mainCamera.orthographicSize == 2.5f);
         Assert.Contains("sound Boss" + world + ".m_asBellow", StandIn.Events);
         Until(() => !Player.s_bBossPoint);
         Assert.True(gui.position == Vector3.zero && banner.position.z == -1085f);
+        Assert.Contains("button Right", Driver.DescribeScreen());
         Until(() => SmoothFollow.s_eSTMoveType == SmoothFollow.eSFType.ST_ABSOLUTELYSTOP);
         Assert.Equal(X0 + BossArena.Width * 0.5f, Camera.mainCamera.transform.position.x, 2);
         Assert.Equal(BossArena.Width / 3f, Camera.mainCamera.orthographicSize, 2);
@@ -134,9 +136,10 @@ public class BossTests : Play
     public void J19_Boss2_ShootsTheHero_ThrownWeaponsKillIt_DropsItem_Win()
     {
         Boss2 boss = OpenArena<Boss2>(2);
-        Hero.position = new Vector3(X0 + 8f, 0.5f, 0);
-        Until(() => GameUI.s_nLife == 5);   // a shot hits him
+        Hero.position = new Vector3(X0 + 4f, 0.5f, 0);
+        Until(() => GameUI.s_nLife == 5);   // a shot hits him, past the weapon point: it frees a weapon
         Assert.Contains("sound Boss2.m_asShot", StandIn.Events);
+        Assert.Equal(Weapon.eWeaponState.WS_STAND, StageTests.Get("Weapon1").GetComponent<Weapon>().WeaponState);
         while (boss.m_nHP > 0)
         {
             Until(() => BossState(boss) == "IDLE");

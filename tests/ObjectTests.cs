@@ -158,7 +158,7 @@ public class ObjectTests : Play
         Assert.NotEqual(y, group.position.y);   // the group bobs
         Assert.True(GameUI.s_bGoods1 && GameUI.s_bGoods2 && GameUI.s_bGoods3 && GameUI.s_bSpeGoods);
         for (int i = 1; i <= 3; i++)
-            Assert.Equal("m_matGoods", Get<Transform>("Goods").GetChild(i - 1).renderer.material.name);
+            Assert.Contains("material m_matGoods", Driver.Find("Goods" + i));   // the HUD's icon, as `find` shows it
 
         At(Get("Goal").transform.position.x - 3f);
         Driver.Hold(RightX, PadY, 60);
@@ -290,13 +290,15 @@ public class ObjectTests : Play
         string before = Decor();
         Driver.Wait(30);
         Assert.Equal(before, Decor());                  // out of view: still
-        Assert.Contains(StandIn.Draws, d => d.texture == "m_texBG" && d.depth == 32 && d.rect.x == 160 && d.rect.y == 0);   // centred along the top
+        Assert.DoesNotContain(StandIn.Draws, d => d.texture == "m_texBG");   // the background is the main menu's
 
         At(DecorX);
         Driver.Wait(30);
         string seen = Decor();
         string[] a = before.Split(' '), b = seen.Split(' ');
         for (int i = 0; i < a.Length; i++) Assert.NotEqual(a[i], b[i]);   // each one changed
+        Driver.Wait(150);
+        Assert.InRange(Get("MoveObjectDecor").transform.position.y, 1.95f, 4.05f);   // the up/down mover swings about its start
         At(DecorX - 40f);
         Driver.Wait(5);
         string left = Decor();
@@ -311,6 +313,10 @@ public class ObjectTests : Play
         Driver.Wait(60);
         Assert.False(pea.gameObject.activeSelf);
         Assert.Empty(StandIn.Errors);
+
+        StandIn.LoadLevel("MainUI");
+        Driver.Wait(1);
+        Assert.Contains(StandIn.Draws, d => d.texture == "m_texBG" && d.depth == 32 && d.rect.width == 960 && d.rect.height == 640);
     }
 
     [Fact]

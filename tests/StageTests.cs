@@ -65,10 +65,13 @@ public class StageTests : Play
     public void Respawn_IsAtTheLastCheckpointTouched()
     {
         OpenStage();
-        StandIn.Build(() => Make.Obj("Point2", null, -4f, 0.6f, 0, "tag_Point").Scale(1, 2).AddComponent<BoxCollider>().isTrigger = true);
-        Driver.Hold(LeftX, PadY, 90);
+        float x = Get("Checkpoint").transform.position.x;
+        Hero.position = new Vector3(x - 2f, 0.5f, 0);
+        Driver.Hold(RightX, PadY, 40);   // through the checkpoint
+        Hero.position = new Vector3(-4f, 0.5f, 0);
+        Driver.Hold(LeftX, PadY, 90);    // off the start's left edge
         Driver.Wait(100);
-        Assert.Equal(-4f, Hero.position.x, 2);
+        Assert.Equal(x, Hero.position.x, 2);
         Assert.Equal(Player.ePlayerState.STAND, State);
     }
 
@@ -154,9 +157,9 @@ public class StageTests : Play
         Camera cam = Camera.mainCamera;
         Assert.Equal(Hero.position.x, cam.transform.position.x, 2);
         Driver.Wait(30);
-        Driver.Tap(JumpX, PadY);
-        Driver.Wait(20);
-        Assert.True(Hero.position.y > 2f && State == Player.ePlayerState.JUMP);
+        float x0 = Hero.position.x;
+        Driver.Hold(RightX, PadY, 20, new Vector2(JumpX, PadY));   // Right held, Jump with a second finger
+        Assert.True(Hero.position.y > 2f && Hero.position.x > x0 + 1f && State == Player.ePlayerState.JUMP);
         Driver.Wait(60);
         Assert.Equal(0.5f, Hero.position.y, 2);
         Assert.Equal(Player.ePlayerState.STAND, State);
@@ -182,15 +185,15 @@ public class StageTests : Play
     public void CameraZone_PinnedOnX_HoldsTheCameraUntilTheHeroLeaves()
     {
         OpenStage();
-        CameraControl zone = Get("CameraZone").GetComponent<CameraControl>();
-        zone.m_bZoom = false; zone.m_bX = true;
-        Driver.Hold(RightX, PadY, 60);
-        Driver.Wait(30);
-        Assert.Equal(SmoothFollow.eSFType.ST_STOPX, SmoothFollow.s_eSTMoveType);
-        float x = Camera.mainCamera.transform.position.x;
+        float left = Get("CameraPinZone").transform.position.x - 2f;   // the zone's left edge
+        Hero.position = new Vector3(left - 2f, 0.5f, 0);
+        Driver.Wait(90);
         Driver.Hold(RightX, PadY, 40);
-        Assert.Equal(x, Camera.mainCamera.transform.position.x, 2);
-        Driver.Hold(RightX, PadY, 120);   // out of the zone: back to following
+        Assert.Equal(SmoothFollow.eSFType.ST_STOPX, SmoothFollow.s_eSTMoveType);
+        Driver.Hold(RightX, PadY, 15);
+        Assert.True(Hero.position.x > left + 1.5f);
+        Assert.Equal(left, Camera.mainCamera.transform.position.x, 1);
+        Driver.Hold(LeftX, PadY, 90);   // back out of the zone: back to following
         Driver.Wait(90);
         Assert.Equal(SmoothFollow.eSFType.ST_FOLLOW, SmoothFollow.s_eSTMoveType);
         Assert.Equal(Hero.position.x, Camera.mainCamera.transform.position.x, 2);

@@ -133,7 +133,7 @@ namespace Host
             return sb.ToString();
         }
 
-        /// <summary>Active objects whose name holds the given text, with tag, position, state, and scale and material of a drawn one.</summary>
+        /// <summary>Active objects whose name holds the given text, with tag, position, state, and a drawn one's scale and material (when named).</summary>
         public static string Find(string name)
         {
             StringBuilder sb = new StringBuilder();
@@ -146,7 +146,8 @@ namespace Host
                 if (!string.IsNullOrEmpty(state)) sb.Append(" " + state);
                 Renderer r = go.GetComponent<Renderer>();
                 Vector3 s = go.transform.localScale;
-                if (r != null) sb.Append(string.Format(CultureInfo.InvariantCulture, " scale ({0:0.00}, {1:0.00}, {2:0.00}) material {3}", s.x, s.y, s.z, r.material.name));
+                if (r != null) sb.Append(string.Format(CultureInfo.InvariantCulture, " scale ({0:0.00}, {1:0.00}, {2:0.00})", s.x, s.y, s.z));
+                if (r != null && r.material.name != "") sb.Append(" material " + r.material.name);
                 sb.AppendLine();
             }
             return sb.Length == 0 ? "  nothing active named " + name + "\n" : sb.ToString();

@@ -14,8 +14,6 @@ public class BossTests : Play
     /// <summary>The arena's left end (the first span the stage reserves).</summary>
     const float X0 = Stage.StartEnd;
 
-    static Transform Hero { get { return StageTests.Hero; } }
-    static Player.ePlayerState State { get { return StageTests.State; } }
     static string BossState(MonoBehaviour boss)
     {
         return boss.GetType().GetField("m_eBSState", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(boss).ToString();
@@ -39,10 +37,10 @@ public class BossTests : Play
         GameData.g_nCurMainLevel = world - 1; GameData.g_nCurSubLevel = 2;
         StandIn.LoadLevel("Level" + world + "_2UI");
         T boss = GameObject.FindGameObjectWithTag("tag_Boss" + world).GetComponent<T>();
-        Transform gui = StageTests.Get("GUI").transform, banner = StageTests.Get("Banner" + world).transform;
+        Transform gui = Get("GUI").transform, banner = Get("Banner" + world).transform;
         Hero.position = new Vector3(X0, 0.5f, 0);
         Driver.Hold(RightX, PadY, 30);
-        Assert.True(Player.s_bBossPoint && gui.position.z == 1000f && !StageTests.Get("HiddenWall").activeSelf);
+        Assert.True(Player.s_bBossPoint && gui.position.z == 1000f && !Get("HiddenWall").activeSelf);
         Assert.DoesNotContain("button", Driver.DescribeScreen());   // the pad is out of the GUI camera's view
         Assert.Equal(SmoothFollow.eSFType.ST_AUTOMOVE, SmoothFollow.s_eSTMoveType);
         Until(() => BossState(boss) == "BELLOW");
@@ -71,7 +69,7 @@ public class BossTests : Play
     /// <summary>Frees the arena's first weapon at the hero, as its weapon point does; he picks it up.</summary>
     static GameObject Arm()
     {
-        GameObject weapon = StageTests.Get("Weapon1");
+        GameObject weapon = Get("Weapon1");
         weapon.SetActive(true);
         weapon.GetComponent<Weapon>().WeaponState = Weapon.eWeaponState.WS_STAND;
         weapon.transform.position = Hero.position - new Vector3(0, 0, 0.5f);
@@ -139,7 +137,7 @@ public class BossTests : Play
         Hero.position = new Vector3(X0 + 4f, 0.5f, 0);
         Until(() => GameUI.s_nLife == 5);   // a shot hits him, past the weapon point: it frees a weapon
         Assert.Contains("sound Boss2.m_asShot", StandIn.Events);
-        Assert.Equal(Weapon.eWeaponState.WS_STAND, StageTests.Get("Weapon1").GetComponent<Weapon>().WeaponState);
+        Assert.Equal(Weapon.eWeaponState.WS_STAND, Get("Weapon1").GetComponent<Weapon>().WeaponState);
         while (boss.m_nHP > 0)
         {
             Until(() => BossState(boss) == "IDLE");
@@ -176,7 +174,7 @@ public class BossTests : Play
         GameUI.s_nLife = 6;
         WalkIntoItem(boss);
         Assert.True(GameUI.s_nLife == 6 && GameUI.s_nItemCount == 0 && GameUI.s_bSpeGoods);
-        Assert.True(StageTests.Get("WinEffect").activeSelf);
+        Assert.True(Get("WinEffect").activeSelf);
     }
 
     [Fact]

@@ -7,12 +7,9 @@ public class MonsterTests : Play
 {
     public MonsterTests() { ToMainMenu(); }
 
-    static Transform Hero { get { return StageTests.Hero; } }
-    static Monster M(string name) { return StageTests.Get(name).GetComponent<Monster>(); }
-    static GameObject Get(string name) { return StageTests.Get(name); }
+    static Monster M(string name) { return Get(name).GetComponent<Monster>(); }
     static void At(float x) { Hero.position = new Vector3(x, 0.6f, 0); }
     static float X(string name) { return Get(name).transform.position.x; }
-    static Player.ePlayerState State { get { return StageTests.State; } }
     /// <summary>Steps frames until the game's state says done, at most the given number.</summary>
     static void Until(System.Func<bool> done, int frames) { for (int i = 0; i < frames && !done(); i++) Driver.Wait(1); }
 

@@ -8,9 +8,6 @@ public class ObjectTests : Play
 {
     public ObjectTests() { ToMainMenu(); StageTests.OpenStage(); }
 
-    static Transform Hero { get { return StageTests.Hero; } }
-    static Player.ePlayerState State { get { return StageTests.State; } }
-    static GameObject Get(string name) { return StageTests.Get(name); }
     static T Get<T>(string name) where T : Component { return Get(name).GetComponent<T>(); }
 
     // Screen points (960x640, top-left origin) of the pad's buttons.

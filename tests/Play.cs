@@ -19,6 +19,10 @@ public abstract class Play
         Assert.Equal("MainUI", StandIn.LoadedLevel);
     }
 
+    protected static Transform Hero { get { return GameObject.FindGameObjectWithTag("tag_Player").transform; } }
+    protected static Player.ePlayerState State { get { return Hero.GetComponent<Player>().PlayerState; } }
+    protected static GameObject Get(string name) { return StandIn.Objects.First(go => go.name == name); }
+
     protected static bool Drew(string texture) { return StandIn.Draws.Any(d => d.texture == texture); }
     protected static bool Loaded(string scene) { return StandIn.Events.Contains("load " + scene); }
 }

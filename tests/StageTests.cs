@@ -17,9 +17,6 @@ public class StageTests : Play
         Driver.Wait(30);
     }
 
-    internal static Transform Hero { get { return GameObject.FindGameObjectWithTag("tag_Player").transform; } }
-    internal static Player.ePlayerState State { get { return Hero.GetComponent<Player>().PlayerState; } }
-    internal static GameObject Get(string name) { return StandIn.Objects.First(go => go.name == name); }
     static string Text(string name) { return Get(name).GetComponent<TextMesh>().text; }
     static bool Active(string name) { return Get(name).activeInHierarchy; }
 

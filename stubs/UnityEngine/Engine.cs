@@ -246,8 +246,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in frame) if (Live(mb)) Call(mb, "LateUpdate");
             StandIn.Draws.Clear();
             foreach (MonoBehaviour mb in frame)
-                if (Live(mb) && Method(mb.GetType(), "OnGUI") != null) { GUI.depth = 0; GUI.s_owner = mb; Call(mb, "OnGUI"); }
-            GUI.s_owner = null;
+                if (Live(mb) && Method(mb.GetType(), "OnGUI") != null) { GUI.depth = 0; Call(mb, "OnGUI"); }
             Renderer.UpdateVisibility();
             DoPendingLoad();
         }

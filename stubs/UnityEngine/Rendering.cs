@@ -86,7 +86,6 @@ namespace UnityEngine
 
     public static class GUI
     {
-        internal static MonoBehaviour s_owner;
         public static int depth { get; set; }
         public static void DrawTexture(Rect position, Texture image)
         {

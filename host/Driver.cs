@@ -145,9 +145,12 @@ namespace Host
                 string state = Scenes.State(go);
                 if (!string.IsNullOrEmpty(state)) sb.Append(" " + state);
                 Renderer r = go.GetComponent<Renderer>();
-                Vector3 s = go.transform.localScale;
-                if (r != null) sb.Append(string.Format(CultureInfo.InvariantCulture, " scale ({0:0.00}, {1:0.00}, {2:0.00})", s.x, s.y, s.z));
-                if (r != null && r.material.name != "") sb.Append(" material " + r.material.name);
+                if (r != null)
+                {
+                    Vector3 s = go.transform.localScale;
+                    sb.Append(string.Format(CultureInfo.InvariantCulture, " scale ({0:0.00}, {1:0.00}, {2:0.00})", s.x, s.y, s.z));
+                    if (r.material.name != "") sb.Append(" material " + r.material.name);
+                }
                 sb.AppendLine();
             }
             return sb.Length == 0 ? "  nothing active named " + name + "\n" : sb.ToString();

@@ -356,7 +356,7 @@ namespace Host
 
             GameObject effect = Make.Obj("EffectManager", null, x - 3f, 3f);
             effect.AddComponent<Renderer>();
-            effect.AddComponent<ParticleSystem>().Stop();
+            effect.AddComponent<ParticleSystem>();
             effect.AddComponent<EffectManager>();
 
             FrameAnimation fa = Decor<FrameAnimation>("FrameDecor", x - 1f, 3f);

@@ -45,7 +45,6 @@ namespace UnityEngine
             Physics.Reset();
         }
 
-
         /// <summary>Builds objects with their fields set before any Awake runs, then wakes them.</summary>
         public static void Build(Action build) { Engine.Build(build); }
 

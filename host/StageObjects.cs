@@ -366,7 +366,7 @@ namespace Host
             ma.m_bPingPongX = true; ma.m_fDisX = 1f;
             Decor<RotateAnimation>("RotateDecor", x + 3f, 3f).m_fRotation = 45f;
             GameObjectMove gm = Decor<GameObjectMove>("MoveObjectDecor", x + 4.5f, 3f);
-            gm.m_fSpeedX = 0; gm.m_fSpeedY = -1f;   // up first: it goes down while m_bUp at a positive speed
+            gm.m_fSpeedX = 0; gm.m_fSpeedY = 1f;    // down first: m_bUp at a positive speed goes down
             gm.m_bPingPongY = true; gm.m_fDisY = 1f;
             ColorAnimation ca = Decor<ColorAnimation>("ColorDecor", x + 6f, 3f);
             ca.m_cTint = new Color(1f, 1f, 1f, 0.2f);

@@ -174,7 +174,7 @@ public class AboutUI : MonoBehaviour {
 		if(Input.touchCount == 1){
 			Touch finger = Input.GetTouch(0);
 			if(finger.phase == TouchPhase.Moved){
-				m_fLabelX += Input.GetTouch(0).deltaPosition.x;	
+				m_fLabelX += Input.GetTouch(0).deltaPosition.x / GameData.SCREEN_RATIO.x;	
 			}
 		}
 		

@@ -26,7 +26,7 @@ public class Boss5 : MonoBehaviour
 
 	public	float		m_fSpaceTime				= 0.5f;							// 间隔时间
 
-	private eBossState	m_eBSState					= eBossState.IDLE;				// Boss状态
+	private eBossState	m_eBSState					= eBossState.BELLOW;				// Boss状态
 	private bool		s_bEnter					= false; 
 		
 	private bool		m_bAngry					= false;						// 是否进入怒气模式
@@ -910,6 +910,9 @@ public class Boss5 : MonoBehaviour
 		m_tfSelf.localEulerAngles	= new Vector3(0,0,0);
 		m_tfVictory.position		= m_tfPlayer.position ;
 		m_tfVictory.parent			= null;
+		// Slow motion ends here if it still runs: the boss's Update stops once it is turned off.
+		Time.timeScale 			= 1f;
+		Time.fixedDeltaTime		= GameData.g_fDeltaTime;
 		m_tfSelf.gameObject.SetActive(false);
 	}
 

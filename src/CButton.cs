@@ -526,11 +526,9 @@ public class CButton
                                         vecEnd.y = vecEnd.y + m_vecOffset.y;
 										vecEnd.y   = Screen.height - vecEnd.y;
 									
-                                        // In this branch a release counts only if its converted
-                                        // position is exactly equal to the press position. The
-                                        // non-window branch uses the rect and distance test
-                                        // instead.
-                                        if (vecEnd.Equals(m_vecPos))
+                                        // As in the non-window branch, a release counts inside the
+                                        // rect and within m_fMinDis of the press.
+                                        if (m_rectArea.Contains(vecEnd) && Vector2.Distance(m_vecPos, vecEnd) <= m_fMinDis)
                                         {
                                             m_bClick = true;
                                         }
@@ -737,8 +735,7 @@ public class CButton
 										
 										vecEnd.y   = Screen.height - vecEnd.y;
 									
-										// Unlike the window branch, the release is tested with the
-										// rect and m_fMinDis instead of exact equality.
+										// The release is tested with the rect and m_fMinDis.
 										if (m_rectArea.Contains(vecEnd) && Vector2.Distance(m_vecPos, vecEnd) <= m_fMinDis)
 										{
 											m_bClick = true;

@@ -29,6 +29,8 @@ public class CameraControl : MonoBehaviour
 			}
 			// Each pin mode is set only once; while it is already active, entering again leaves
 			// the camera target alone.
+			if (m_bX && m_bY && SmoothFollow.s_eSTMoveType == SmoothFollow.eSFType.ST_STOP)
+				return;
 			if (m_bX && m_bY && SmoothFollow.s_eSTMoveType != SmoothFollow.eSFType.ST_STOP)
 			{
 				SmoothFollow.s_eSTMoveType = SmoothFollow.eSFType.ST_STOP;

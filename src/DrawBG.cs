@@ -75,9 +75,9 @@ public class DrawBG : MonoBehaviour {
                 m_nPosX = (int)((Screen.width - m_texBG.width) * 0.5f);
                 break;
             case eAlignH.RIGHT:
-                // Abs makes a texture wider than the screen start right of the left edge instead
-                // of being right-aligned.
-                m_nPosX = Mathf.Abs(Screen.width - m_texBG.width);
+                // A texture wider than the screen goes negative, so its right edge stays on the
+                // screen's.
+                m_nPosX = Screen.width - m_texBG.width;
                 break;
             case eAlignH.Custom:
                 break;
@@ -95,7 +95,7 @@ public class DrawBG : MonoBehaviour {
                 m_nPosY = (int)((Screen.height - m_texBG.height) * 0.5f);
                 break;
             case eAlignV.DOWN:
-                m_nPosY = Mathf.Abs(Screen.height - m_texBG.height);
+                m_nPosY = Screen.height - m_texBG.height;
                 break;
             case eAlignV.Custom:
                 break;

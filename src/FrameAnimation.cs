@@ -144,7 +144,8 @@ public class FrameAnimation : MonoBehaviour {
 					// twice.
 					m_nCurFrame		=	m_nFrameNum-2;
 					
-					m_fFrameOffset = 1f/m_nMaxFramePerRow * (m_nCurFrame-(m_nMaxFramePerRow*(m_nRowNum-1)));
+					m_nCurRow		=	m_nCurFrame/m_nMaxFramePerRow;
+					m_fFrameOffset = 1f/m_nMaxFramePerRow * (m_nCurFrame%m_nMaxFramePerRow);
 				}else if(m_nCurFrame <= 0){
 					m_bPingPong		=	false;
 					if(m_bOnce){

@@ -80,7 +80,15 @@ public class GUIBtnManager : MonoBehaviour
 									// the list needs a unique name.
 									if(m_ButtonList[j].name == m_rhHit.transform.name)
 									{
+										// A press another finger still holds is let go first.
+										if(m_nIndex != -1 && m_GUIButton[m_nIndex].Move)
+										{
+											m_GUIButton[m_nIndex].Move = false;
+											if(m_ButtonList[m_nIndex].childCount > 0)
+												m_ButtonList[m_nIndex].GetChild(0).localPosition -= new Vector3(0, 0, 0.3125f);
+										}
 										m_nIndex = j;
+										m_nFingerID = Input.GetTouch(i).fingerId;
 										// Area marks that the press began on this button; the
 										// release only counts as a click while it is set.
 										m_GUIButton[m_nIndex].Area = true;
@@ -92,7 +100,7 @@ public class GUIBtnManager : MonoBehaviour
 											if(!m_GUIButton[m_nIndex].Move)
 											{
 												m_GUIButton[m_nIndex].Move = true;
-												if(m_ButtonList[m_nIndex].GetChild(0) != null)
+												if(m_ButtonList[m_nIndex].childCount > 0)
 												{
 													// The first child sinks 0.3125 along local z while
 													// pressed, and every release path subtracts the same
@@ -113,7 +121,8 @@ public class GUIBtnManager : MonoBehaviour
 						}
 						else if(m_nIndex != -1)
 						{
-							if(Input.GetTouch(i).phase == TouchPhase.Ended || Input.GetTouch(i).phase == TouchPhase.Canceled)
+							// Only the finger that pressed the button releases it.
+							if((Input.GetTouch(i).phase == TouchPhase.Ended || Input.GetTouch(i).phase == TouchPhase.Canceled) && Input.GetTouch(i).fingerId == m_nFingerID)
 							{
 								if(m_GUIButton[m_nIndex].Area)
 								{
@@ -142,7 +151,7 @@ public class GUIBtnManager : MonoBehaviour
 									if(m_GUIButton[m_nIndex].Move)
 									{
 										m_GUIButton[m_nIndex].Move = false;
-										if(m_ButtonList[m_nIndex].GetChild(0) != null)
+										if(m_ButtonList[m_nIndex].childCount > 0)
 										{
 											m_ButtonList[m_nIndex].GetChild(0).localPosition -= new Vector3(0, 0, 0.3125f);
 										}
@@ -236,7 +245,7 @@ public class GUIBtnManager : MonoBehaviour
 														if(m_GUIButton[m_nIndex].Move)
 														{
 															m_GUIButton[m_nIndex].Move = false;
-															if(m_ButtonList[m_nIndex].GetChild(0) != null)
+															if(m_ButtonList[m_nIndex].childCount > 0)
 															{
 																m_ButtonList[m_nIndex].GetChild(0).localPosition -= new Vector3(0, 0, 0.3125f);
 															}
@@ -264,7 +273,7 @@ public class GUIBtnManager : MonoBehaviour
 													if(!m_GUIButton[m_nIndex].Move)
 													{
 														m_GUIButton[m_nIndex].Move = true;
-														if(m_ButtonList[m_nIndex].GetChild(0) != null)
+														if(m_ButtonList[m_nIndex].childCount > 0)
 														{
 															m_ButtonList[m_nIndex].GetChild(0).localPosition += new Vector3(0, 0, 0.3125f);
 														}
@@ -301,7 +310,7 @@ public class GUIBtnManager : MonoBehaviour
 														if(m_GUIButton[m_nIndex].Move)
 														{
 															m_GUIButton[m_nIndex].Move = false;
-															if(m_ButtonList[m_nIndex].GetChild(0) != null)
+															if(m_ButtonList[m_nIndex].childCount > 0)
 															{
 																m_ButtonList[m_nIndex].GetChild(0).localPosition -= new Vector3(0, 0, 0.3125f);
 															}
@@ -325,7 +334,7 @@ public class GUIBtnManager : MonoBehaviour
 													if(!m_GUIButton[m_nIndex].Move)
 													{
 														m_GUIButton[m_nIndex].Move = true;
-														if(m_ButtonList[m_nIndex].GetChild(0) != null)
+														if(m_ButtonList[m_nIndex].childCount > 0)
 														{
 															m_ButtonList[m_nIndex].GetChild(0).localPosition += new Vector3(0, 0, 0.3125f);
 														}
@@ -359,7 +368,7 @@ public class GUIBtnManager : MonoBehaviour
 											if(m_GUIButton[m_nIndex].Move)
 											{
 												m_GUIButton[m_nIndex].Move = false;
-												if(m_ButtonList[m_nIndex].GetChild(0) != null)
+												if(m_ButtonList[m_nIndex].childCount > 0)
 												{
 													m_ButtonList[m_nIndex].GetChild(0).localPosition -= new Vector3(0, 0, 0.3125f);
 												}
@@ -411,7 +420,7 @@ public class GUIBtnManager : MonoBehaviour
 										if(m_GUIButton[m_nIndex].Move)
 										{
 											m_GUIButton[m_nIndex].Move = false;
-											if(m_ButtonList[m_nIndex].GetChild(0) != null)
+											if(m_ButtonList[m_nIndex].childCount > 0)
 											{
 												m_ButtonList[m_nIndex].GetChild(0).localPosition -= new Vector3(0, 0, 0.3125f);
 											}

@@ -110,7 +110,7 @@ public class GameObjectMove : MonoBehaviour {
 		if(m_bPingPongY) {
 			if(m_bUp == true) {
 				Vector3 vPos = m_tfSelf.position;
-				if(vPos.y - m_fPosY > m_fDisY) {
+				if(m_fPosY - vPos.y > m_fDisY) {
 					m_bUp = false;
 					if(m_bDelayY && m_bStopY) {
 						m_bPingPongY	= false;
@@ -122,7 +122,7 @@ public class GameObjectMove : MonoBehaviour {
 					}
 				}
 			} else {
-				if(m_fPosY - m_tfSelf.position.y > m_fDisY) {
+				if(m_tfSelf.position.y - m_fPosY > m_fDisY) {
 					m_bUp = true;
 					if(m_bDelayY && m_bStopY) {
 						m_bPingPongY	= false;

@@ -143,6 +143,12 @@ public class JetZone2 : MonoBehaviour {
 	void OnBecameInvisible()
 	{
 		this.enabled = false;
+		if (GameData.g_bSound && m_asShake.isPlaying) {
+			m_asShake.Stop();
+		}
+		if (GameData.g_bSound && m_asFall.isPlaying) {
+			m_asFall.Stop();
+		}
 		m_bActive = false;
 		if (m_tfJet != null) {
 			m_tfJet.gameObject.SetActive(false);

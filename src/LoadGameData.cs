@@ -55,7 +55,7 @@ public class LoadGameData : MonoBehaviour
                 PlayerPrefs.SetInt(str[0], System.Convert.ToInt32(str[1]));
                 break;
             case "f":
-                PlayerPrefs.SetFloat(str[0], System.Convert.ToSingle(str[1]));
+                PlayerPrefs.SetFloat(str[0], System.Convert.ToSingle(str[1], System.Globalization.CultureInfo.InvariantCulture));
                 break;
             case "b":
                 PlayerPrefs.SetString(str[0], str[1]);
@@ -102,7 +102,7 @@ public class LoadGameData : MonoBehaviour
                                 PlayerPrefs.SetInt(str[0], System.Convert.ToInt32(str[1]));
                                 break;
                             case "f":
-                                PlayerPrefs.SetFloat(str[0], System.Convert.ToSingle(str[1]));
+                                PlayerPrefs.SetFloat(str[0], System.Convert.ToSingle(str[1], System.Globalization.CultureInfo.InvariantCulture));
                                 break;
                             case "b":
                                 PlayerPrefs.SetString(str[0], str[1]);
@@ -121,7 +121,7 @@ public class LoadGameData : MonoBehaviour
                             PlayerPrefs.SetInt(str[0], System.Convert.ToInt32(str[1]));
                             break;
                         case "f":
-                            PlayerPrefs.SetFloat(str[0], System.Convert.ToSingle(str[1]));
+                            PlayerPrefs.SetFloat(str[0], System.Convert.ToSingle(str[1], System.Globalization.CultureInfo.InvariantCulture));
                             break;
                         case "b":
                             PlayerPrefs.SetString(str[0], str[1]);

@@ -76,8 +76,6 @@ public class PlayCG : MonoBehaviour {
 					m_nIndex++;
 				}else if( m_nIndex == m_texCG.Length - 1 )
 				{
-					// Runs every frame while the last play is finished, until the level change
-					// takes effect.
 					EnterNextLevel();
 				}
 			}
@@ -96,6 +94,9 @@ public class PlayCG : MonoBehaviour {
 
 	void EnterNextLevel()
 	{
+		// Runs once: the last picture's end and a touch in the same frame both call it.
+		if( !enabled ) return;
+		enabled = false;
 		GameData.g_asBtnEnter.Play();
 		
 		bool bEnter = false;

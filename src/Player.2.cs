@@ -1984,13 +1984,12 @@ public partial class Player : MonoBehaviour
                         }
                     }
 
-                    // Unlike JUMP, this applies only below 0.1, and it lerps from the current
-                    // speed. Lerp(a, t, t) with t of 0 or 1 gives 0 or 1, so the result is 0 or
-                    // m_fMaxJumpWalkSpeed times m_fCarryPower.
+                    // Unlike JUMP, this applies only below 0.1. Lerp(0, t, t) with t of 0 or 1
+                    // gives 0 or 1, so the result is 0 or m_fMaxJumpWalkSpeed times m_fCarryPower.
                     if (Mathf.Abs(m_fCurSpeed) < 0.1f)
                     {
                         float fInterp = (bWalking == false) ? 0.0f : 1.0f;
-                        m_fCurSpeed = Mathf.Lerp(m_fCurSpeed, fInterp, fInterp);
+                        m_fCurSpeed = Mathf.Lerp(0, fInterp, fInterp);
                         m_fCurSpeed *= m_fMaxJumpWalkSpeed * m_fCarryPower;
                     }
                 }

@@ -72,9 +72,9 @@ public partial class Player : MonoBehaviour
 			// Random.Range with ints excludes the maximum, so this picks 0 to frame count minus
 			// one, and only a pick of 1 starts IDLE on its second frame. With one frame the pick
 			// is always 0.
-			int nFrameNum = Random.Range(0, m_nCurFrameNum);
+			int nFrameNum = Random.Range(0, m_texIdle.width / TEX_PLAYER_WIDTH);
 			if(nFrameNum == 1)
-				m_fFrameOffset = 1f / m_nCurFrameNum;
+				m_fFrameOffset = 1f / (m_texIdle.width / TEX_PLAYER_WIDTH);
 		
             if(m_bAutoMove)
                 m_bAutoMove = false;
@@ -448,8 +448,7 @@ public partial class Player : MonoBehaviour
 
         m_fFrameStartTime = Time.timeSinceLevelLoad;
         // The order matters: GetAnimationTex updates m_nCurFrameNum, which the scale on the next
-        // line and the IDLE offset use. The IDLE offset is computed earlier from the previous
-        // sheet's frame count.
+        // line uses. The IDLE offset is computed earlier from the idle sheet's own frame count.
         m_tfAnimation.renderer.material.mainTexture = GetAnimationTex(ePSState);
         m_tfAnimation.renderer.material.SetTextureOffset("_MainTex", new Vector2(m_fFrameOffset, 0));
         // Shows one frame's width of the sheet. With 4 frames the scale is 0.25.
@@ -721,7 +720,7 @@ public partial class Player : MonoBehaviour
             return;
         
         // Pressing against a wall drops horizontal speed before the jump.
-        if(m_cfCollision == CollisionFlags.Sides || m_cfCollision == CollisionFlags.CollidedSides)
+        if((m_cfCollision & CollisionFlags.Sides) != 0)
             m_fCurSpeed = 0f;
         
         // Jumps only when grounded, allowed, and the button was pressed within m_fTimeout.

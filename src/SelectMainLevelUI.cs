@@ -212,7 +212,7 @@ public class SelectMainLevelUI : MonoBehaviour {
 
 		if (Input.touchCount == 1) {	// single touch
 			if (Input.GetTouch(0).phase == TouchPhase.Moved) {
-				Move (Input.GetTouch(0).deltaPosition.x);
+				Move (Input.GetTouch(0).deltaPosition.x / GameData.SCREEN_RATIO.x);
 			}
 			else if (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled) {
 				Homing();

@@ -467,7 +467,7 @@ public class SelectSubLevelUI : MonoBehaviour
 		{
 			if(Input.GetTouch(0).phase == TouchPhase.Moved )
 			{	
-				Move(Input.GetTouch(0).deltaPosition.x);
+				Move(Input.GetTouch(0).deltaPosition.x / GameData.SCREEN_RATIO.x);
 			}
 		}
 		

@@ -320,7 +320,7 @@ public class Teacher : MonoBehaviour
 			{
 				// The texture swap happens while edge-on so the change is not seen; the -90 jump
 				// keeps this to one frame per half turn.
-				if( (m_fRotation >= 89 && m_fRotation <= 91) || (m_fRotation >= -91 && m_fRotation <= -89) )
+				if( m_fRotation == -90 )
 				{
 					if(m_tfTip.renderer.material.mainTexture == m_texTip1)
 					{

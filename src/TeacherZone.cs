@@ -80,14 +80,14 @@ public class TeacherZone : MonoBehaviour
 
 		if(m_bStart)
 		{
-			// Arrival is tested on x only, within 0.1 units.
-			if( Mathf.Abs(m_tfGlove.position.x - m_vecPoint.x) <= 0.1f)
+			// Arrival: the glove has reached or passed the point along its slide. It waits there
+			// while the player stays; an exit, during the slide or after, parks it on arrival and
+			// lets the next entry start again.
+			if( Vector3.Dot(m_vecPoint - m_tfGlove.position, m_vecDis) <= 0f)
 			{
-				m_bStart = false;
-				// An exit during the slide is held until the glove arrives, and then the glove is
-				// parked.
 				if(m_bEnd)
 				{
+					m_bStart = false;
 					m_bEnd = false;
 					m_tfGlove.position = new Vector3(0, 0, 100);
 				}
@@ -123,8 +123,8 @@ public class TeacherZone : MonoBehaviour
 				return;
 		}
 
-		// m_bStart blocks a restart while the glove is still moving, since OnTriggerStay fires
-		// every physics step.
+		// m_bStart blocks a restart until the glove is parked after an exit, since
+		// OnTriggerStay fires every physics step.
 		if(collider.tag == "tag_Player" && !m_bStart)
 		{
 			m_bStart = true;

@@ -88,9 +88,16 @@ public class BossTests : Play
 
     static void Throw(Transform boss) { Throw(boss, Arm()); }
 
-    /// <summary>Once the boss's slow motion is over, the hero walks into its item.</summary>
-    static void WalkIntoItem(MonoBehaviour boss)
+    /// <summary>Once the boss's slow motion is over, the hero walks into its item; or he is put on it while it lasts, and it ends.</summary>
+    static void WalkIntoItem(MonoBehaviour boss, bool inSlowMotion = false)
     {
+        if (inSlowMotion)
+        {
+            Assert.True(Time.timeScale < 1f);
+            Hero.position = boss.transform.FindChild("Item").position;
+            Driver.Wait(3);
+            Assert.True(Time.timeScale == 1f && Time.fixedDeltaTime == GameData.g_fDeltaTime);
+        }
         Until(() => Time.timeScale == 1f, 120);
         Hero.position = new Vector3(boss.transform.position.x - 2.5f, 0.5f, 0);
         Driver.Hold(RightX, PadY, 60);
@@ -102,12 +109,12 @@ public class BossTests : Play
     /// The boss lies dead (one kill counted) with its item out; the hero walks into the item: Die() gives a
     /// life and the special goods, the boss goes and the hero wins; the score screen follows and saves the goods.
     /// </summary>
-    static void EatItemAndWin(MonoBehaviour boss, int world)
+    static void EatItemAndWin(MonoBehaviour boss, int world, bool inSlowMotion = false)
     {
         Assert.Equal("ITEM", BossState(boss));
         Assert.True(GameUI.s_nKillCount == 1 && boss.transform.FindChild("Item").gameObject.activeSelf);
         GameUI.s_nLife = 4;
-        WalkIntoItem(boss);
+        WalkIntoItem(boss, inSlowMotion);
         Assert.True(GameUI.s_nLife == 5 && GameUI.s_nItemCount == 1 && GameUI.s_bSpeGoods);
         Driver.Wait(130);
         Assert.Equal("ScoreUI", StandIn.LoadedLevel);
@@ -189,7 +196,7 @@ public class BossTests : Play
             Until(() => BossState(boss) == "IDLE");
             Throw(boss.transform);
         }
-        EatItemAndWin(boss, 3);
+        EatItemAndWin(boss, 3, inSlowMotion: true);   // picked up within its second of slow motion
     }
 
     [Fact]

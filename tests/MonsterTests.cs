@@ -61,6 +61,7 @@ public class MonsterTests : Play
     {
         StageTests.OpenStage();
         Transform sign = Get("TeacherPad").transform, tip = sign.FindChild("Tip"), arrow = sign.FindChild("AniTip");
+        sign.GetComponent<Teacher>().m_bChange = true;   // its board changes picture as it turns edge-on
         Assert.False(Get("TeacherTouch").activeSelf);     // the touch mode's sign hides while the pad is on
         float small = tip.localScale.x;
         At(X("WeaponPoint") - 0.5f);  // by the sign and the weapon point
@@ -68,6 +69,8 @@ public class MonsterTests : Play
         Assert.True(tip.localScale.x > 100 * small);
         Assert.True(arrow.gameObject.activeSelf);
         Assert.Equal(Get("Weapon1").transform.position.x, arrow.position.x);
+        Driver.Wait(60);              // half a turn: the other picture
+        Assert.Equal("m_texTip2", tip.GetComponent<Renderer>().material.mainTexture.name);
         Driver.Tap(JumpX, PadY);      // a jump attack frees the weapon; it falls on him and he carries it
         Driver.Wait(12);
         Driver.Tap(ActX, PadY);
@@ -82,6 +85,14 @@ public class MonsterTests : Play
         Assert.InRange(glove.position.x, t - 7f, t);      // from him toward the tracker
         Driver.Wait(40);
         Assert.True(spider.position.y < 5f);
+        Driver.Wait(60);              // arrived: it waits at the point while he stays
+        Assert.InRange(glove.position.x, Get("Point").transform.position.x - 0.1f, Get("Point").transform.position.x + 0.1f);
+        At(t - 11f);                  // out of the zone: parked; back in, it slides again from him
+        Driver.Wait(5);
+        Assert.Equal(100f, glove.position.z);
+        At(t - 8f);
+        Driver.Wait(10);
+        Assert.InRange(glove.position.x, t - 8f, t - 6f);
         Assert.Empty(StandIn.Errors);
     }
 

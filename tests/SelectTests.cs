@@ -81,6 +81,17 @@ public class SelectTests : Play
         StandIn.LoadLevel("Level5_3UI");
         Driver.Tap(480, 320);                                // a tap skips
         Assert.Equal("SelectSubLevelUI", StandIn.LoadedLevel);
+
+        GameData.g_sldSub[2][2].m_bEndCG = true;             // a world 3 ending on a cutscene: its last picture ends as a touch begins
+        GameData.g_nCurMainLevel = 2; GameData.g_nCurSubLevel = 2;
+        StandIn.LoadLevel("Level3_2UI");
+        Material last = Get("Picture2").GetComponent<Renderer>().material;
+        for (int i = 0; i < 600 && (last.mainTexture == null || last.mainTexture.name != "m_texCG[2]"); i++) Driver.Wait(1);
+        Get("CG").GetComponent<Animation>().Stop();
+        Driver.Tap(480, 320);
+        Assert.Equal((3, 0), (GameData.g_nCurMainLevel, GameData.g_nCurSubLevel));   // the level changes once
+        Assert.Equal("False", PlayerPrefs.GetString("SubUnlock4_1"));
+        Assert.Equal("Level4_0UI", StandIn.LoadedLevel);
     }
 
     [Fact]

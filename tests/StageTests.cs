@@ -18,6 +18,14 @@ public class StageTests : Play
     }
 
     static string Text(string name) { return Get(name).GetComponent<TextMesh>().text; }
+
+    /// <summary>One finger's touch at a screen point (top-left origin).</summary>
+    static Touch Finger(int id, float x, float y, TouchPhase phase)
+    {
+        Touch t = new Touch();
+        t.fingerId = id; t.position = new Vector2(x, Screen.height - y); t.phase = phase;
+        return t;
+    }
     static bool Active(string name) { return Get(name).activeInHierarchy; }
 
     // Screen points (960x640, top-left origin) of the stage's buttons.
@@ -98,8 +106,16 @@ public class StageTests : Play
         Vector3 at = Hero.position;
         Driver.Hold(800, 530, 30);   // the walk zone is hidden with the HUD; nothing moves
         Assert.Equal(at, Hero.position);
-        Driver.Tap(MidX, 186);        // Resume
+        GUIBtnManager buttons = Get("PauseButtons").GetComponent<GUIBtnManager>();
+        buttons.m_eBSStyle = GUIBtnManager.eButtonStyle.UP;   // buttons that click on release
+        StandIn.SetTouches(Finger(0, MidX, 186, TouchPhase.Began)); StandIn.Step();   // Resume held, a second finger down elsewhere and up first
+        StandIn.SetTouches(Finger(0, MidX, 186, TouchPhase.Stationary), Finger(1, 100, 600, TouchPhase.Began)); StandIn.Step();
+        StandIn.SetTouches(Finger(0, MidX, 186, TouchPhase.Stationary), Finger(1, 100, 600, TouchPhase.Ended)); StandIn.Step();
+        Assert.True(GameUI.s_bPause);
+        StandIn.SetTouches(Finger(0, MidX, 186, TouchPhase.Ended)); StandIn.Step();   // Resume's own finger lifts: it clicks
+        StandIn.SetTouches(); StandIn.Step();
         Assert.True(!GameUI.s_bPause && Time.timeScale == 1 && Active("GameUI") && !Active("PauseUI"));
+        buttons.m_eBSStyle = GUIBtnManager.eButtonStyle.DOWN;
 
         Driver.Key(KeyCode.Menu);
         Assert.True(GameUI.s_bPause);
@@ -194,5 +210,12 @@ public class StageTests : Play
         Driver.Wait(90);
         Assert.Equal(SmoothFollow.eSFType.ST_FOLLOW, SmoothFollow.s_eSTMoveType);
         Assert.Equal(Hero.position.x, Camera.mainCamera.transform.position.x, 2);
+
+        Get("CameraPinZone").GetComponent<CameraControl>().m_bY = true;   // a both-axes box, entered while another one pins both
+        SmoothFollow.s_eSTMoveType = SmoothFollow.eSFType.ST_STOP;
+        Hero.position = new Vector3(left - 1f, 0.5f, 0);
+        Driver.Hold(RightX, PadY, 40);
+        Assert.True(Hero.position.x > left + 0.5f);
+        Assert.Equal(SmoothFollow.eSFType.ST_STOP, SmoothFollow.s_eSTMoveType);
     }
 }

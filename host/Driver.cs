@@ -49,8 +49,8 @@ namespace Host
 
         public static void SavePrefs() { if (s_prefsPath != null) PlayerPrefs.SaveToFile(s_prefsPath); }
 
-        static Vector2 ToUnity(float x, float y) { return new Vector2(x, Screen.height - y); }
-        static Touch TouchAt(Vector2 p, Vector2 delta, TouchPhase phase, int finger = 0)
+        public static Vector2 ToUnity(float x, float y) { return new Vector2(x, Screen.height - y); }
+        public static Touch TouchAt(Vector2 p, Vector2 delta, TouchPhase phase, int finger = 0)
         {
             Touch t = new Touch();
             t.position = p; t.deltaPosition = delta; t.phase = phase; t.fingerId = finger; t.tapCount = 1;

@@ -29,8 +29,6 @@ public class CameraControl : MonoBehaviour
 			}
 			// Each pin mode is set only once; while it is already active, entering again leaves
 			// the camera target alone.
-			if (m_bX && m_bY && SmoothFollow.s_eSTMoveType == SmoothFollow.eSFType.ST_STOP)
-				return;
 			if (m_bX && m_bY && SmoothFollow.s_eSTMoveType != SmoothFollow.eSFType.ST_STOP)
 			{
 				SmoothFollow.s_eSTMoveType = SmoothFollow.eSFType.ST_STOP;
@@ -66,9 +64,10 @@ public class CameraControl : MonoBehaviour
 					SmoothFollow.s_fPosY         = SmoothFollow.s_tfSelf.position.y;
 					SmoothFollow.s_bImprove      = true;
 				}
-				// Pinning both axes takes priority over the single-axis modes.
-				return;
 			}
+			// Pinning both axes takes priority over the single-axis modes.
+			if (m_bX && m_bY)
+				return;
 			if (m_bX && SmoothFollow.s_eSTMoveType != SmoothFollow.eSFType.ST_STOPX)
 			{
 				SmoothFollow.s_eSTMoveType = SmoothFollow.eSFType.ST_STOPX;

@@ -86,7 +86,8 @@ public class MonsterTests : Play
         Driver.Wait(40);
         Assert.True(spider.position.y < 5f);
         Driver.Wait(60);              // arrived: it waits at the point while he stays
-        Assert.InRange(glove.position.x, Get("Point").transform.position.x - 0.1f, Get("Point").transform.position.x + 0.1f);
+        float point = Get("Point").transform.position.x;
+        Assert.InRange(glove.position.x, point - 0.1f, point + 0.1f);
         At(t - 11f);                  // out of the zone: parked; back in, it slides again from him
         Driver.Wait(5);
         Assert.Equal(100f, glove.position.z);

@@ -20,12 +20,7 @@ public class StageTests : Play
     static string Text(string name) { return Get(name).GetComponent<TextMesh>().text; }
 
     /// <summary>One finger's touch at a screen point (top-left origin).</summary>
-    static Touch Finger(int id, float x, float y, TouchPhase phase)
-    {
-        Touch t = new Touch();
-        t.fingerId = id; t.position = new Vector2(x, Screen.height - y); t.phase = phase;
-        return t;
-    }
+    static Touch Finger(int id, float x, float y, TouchPhase phase) { return Driver.TouchAt(Driver.ToUnity(x, y), new Vector2(0, 0), phase, id); }
     static bool Active(string name) { return Get(name).activeInHierarchy; }
 
     // Screen points (960x640, top-left origin) of the stage's buttons.

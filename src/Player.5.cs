@@ -72,9 +72,10 @@ public partial class Player : MonoBehaviour
 			// Random.Range with ints excludes the maximum, so this picks 0 to frame count minus
 			// one, and only a pick of 1 starts IDLE on its second frame. With one frame the pick
 			// is always 0.
-			int nFrameNum = Random.Range(0, m_texIdle.width / TEX_PLAYER_WIDTH);
+			int nIdleFrameNum = m_texIdle.width / TEX_PLAYER_WIDTH;
+			int nFrameNum = Random.Range(0, nIdleFrameNum);
 			if(nFrameNum == 1)
-				m_fFrameOffset = 1f / (m_texIdle.width / TEX_PLAYER_WIDTH);
+				m_fFrameOffset = 1f / nIdleFrameNum;
 		
             if(m_bAutoMove)
                 m_bAutoMove = false;

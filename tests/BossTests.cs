@@ -4,7 +4,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The five boss arenas (J19), each from its boss point to the win, and Boss2's own rules.</summary>
+/// <summary>The five boss arenas, each from its boss point to the win, and Boss2's own rules.</summary>
 public class BossTests : Play
 {
     public BossTests() { ToMainMenu(); }
@@ -123,7 +123,7 @@ public class BossTests : Play
     }
 
     [Fact]
-    public void J19_Boss1_ChargesAndFaintsAtTheWall_StompedWhileFaint_DiesDropsItem_Win()
+    public void Boss1_ChargesAndFaintsAtTheWall_StompedWhileFaint_DiesDropsItem_Win()
     {
         Boss1 boss = OpenArena<Boss1>(1);
         Hero.position = new Vector3(X0 + 10f, 0.5f, 0);   // in its way: its charge hurts him and it roars
@@ -138,7 +138,7 @@ public class BossTests : Play
     }
 
     [Fact]
-    public void J19_Boss2_ShootsTheHero_ThrownWeaponsKillIt_DropsItem_Win()
+    public void Boss2_ShootsTheHero_ThrownWeaponsKillIt_DropsItem_Win()
     {
         Boss2 boss = OpenArena<Boss2>(2);
         Hero.position = new Vector3(X0 + 4f, 0.5f, 0);
@@ -185,7 +185,7 @@ public class BossTests : Play
     }
 
     [Fact]
-    public void J19_Boss3_VolleysFromAboveHitTheHero_ItsWeaponThrownKillsIt_DropsItem_Win()
+    public void Boss3_VolleysFromAboveHitTheHero_ItsWeaponThrownKillsIt_DropsItem_Win()
     {
         Boss3 boss = OpenArena<Boss3>(3);
         Hero.position = new Vector3(X0 + 12f, 0.5f, 0);   // under the camera, where the volley's middle shot aims
@@ -200,7 +200,7 @@ public class BossTests : Play
     }
 
     [Fact]
-    public void J19_Boss4_JetsHurtTheHero_StompedWhileResting_DiesDropsItem_Win()
+    public void Boss4_JetsHurtTheHero_StompedWhileResting_DiesDropsItem_Win()
     {
         Boss4 boss = OpenArena<Boss4>(4);
         Hero.position = new Vector3(X0 + 9f, 0.5f, 0);   // over one of its jets
@@ -215,7 +215,7 @@ public class BossTests : Play
     }
 
     [Fact]
-    public void J19_Boss5_JumpsRushesAndSwipesTheHero_DashedWhileCoolingDown_DiesDropsItem_Win()
+    public void Boss5_JumpsRushesAndSwipesTheHero_DashedWhileCoolingDown_DiesDropsItem_Win()
     {
         Boss5 boss = OpenArena<Boss5>(5);
         Hero.position = new Vector3(X0 + 10f, 0.5f, 0);   // between its walls

@@ -4,7 +4,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The start and the menus (J1-J4), and the data-file rules the boot scene rests on.</summary>
+/// <summary>The start and the menus, and the data-file rules the boot scene rests on.</summary>
 public class MenuTests : Play
 {
     /// <summary>Taps the middle of a texture drawn this frame.</summary>
@@ -18,7 +18,7 @@ public class MenuTests : Play
     static bool Active(string name) { return StandIn.Objects.Any(go => go.name == name && go.activeInHierarchy); }
 
     [Fact]
-    public void J1_Start_SplashFadesThenBootSeedsPrefsAndFillsGameData()
+    public void Start_SplashFadesThenBootSeedsPrefsAndFillsGameData()
     {
         FadeInAndFadeOut fade = StandIn.Objects.Single(go => go.name == "Splash").GetComponent<FadeInAndFadeOut>();
         Driver.Wait(60);
@@ -40,7 +40,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J2_MainMenu_PlayLinksAndQuit()
+    public void MainMenu_PlayLinksAndQuit()
     {
         ToMainMenu();
         foreach (string b in new[] { "m_texBtnMore", "m_texBtnTwitter", "m_texBtnFacebook", "m_texBtnSina" }) TapOn(b);
@@ -60,7 +60,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J3_Settings_SwitchesSavedAppliedAndKeptOverARestart()
+    public void Settings_SwitchesSavedAppliedAndKeptOverARestart()
     {
         string prefs = Path.GetTempFileName();
         try
@@ -96,7 +96,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J4_About_CreditsScrollLogosOpenAddressesBackReturns()
+    public void About_CreditsScrollLogosOpenAddressesBackReturns()
     {
         ToMainMenu();
         TapOn("m_texBtnAbout");

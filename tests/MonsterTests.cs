@@ -2,7 +2,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Monsters and tips on world 1's first stage (J18, J20), and the rules under them.</summary>
+/// <summary>Monsters and tips on world 1's first stage, and the rules under them.</summary>
 public class MonsterTests : Play
 {
     public MonsterTests() { ToMainMenu(); }
@@ -17,7 +17,7 @@ public class MonsterTests : Play
     const float RightX = 235, ActX = 725, JumpX = 875, PadY = 545;
 
     [Fact]
-    public void J18_Monsters_SleepPatrolChaseShoot_DashKillsDropsALife_FlowerSwallows_ClownPops()
+    public void Monsters_SleepPatrolChaseShoot_DashKillsDropsALife_FlowerSwallows_ClownPops()
     {
         StageTests.OpenStage();
         Monster walker = M("Walker"), tracker = M("Tracker");
@@ -57,7 +57,7 @@ public class MonsterTests : Play
     }
 
     [Fact]
-    public void J20_Tips_SignGrowsNear_ArrowOnTheWeaponTillCarried_GloveSlides_SpiderDrops()
+    public void Tips_SignGrowsNear_ArrowOnTheWeaponTillCarried_GloveSlides_SpiderDrops()
     {
         StageTests.OpenStage();
         Transform sign = Get("TeacherPad").transform, tip = sign.FindChild("Tip"), arrow = sign.FindChild("AniTip");

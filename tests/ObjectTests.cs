@@ -3,7 +3,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The level objects of a slot-1 stage (J13-J17, J21), and the rules under them.</summary>
+/// <summary>The level objects of a slot-1 stage, and the rules under them.</summary>
 public class ObjectTests : Play
 {
     public ObjectTests() { ToMainMenu(); StageTests.OpenStage(); }
@@ -57,7 +57,7 @@ public class ObjectTests : Play
     static void Throw(float dy = 0) { Driver.Swipe(300, 300, 700, 300 + dy, 4); }
 
     [Fact]
-    public void J13_DashBreaksABox_JumpAttackInTheZoneFreesTheWeapon()
+    public void DashBreaksABox_JumpAttackInTheZoneFreesTheWeapon()
     {
         At(BoxX - 3f);
         Driver.Hold(RightX, PadY, 6);   // facing the box
@@ -82,7 +82,7 @@ public class ObjectTests : Play
     }
 
     [Fact]
-    public void J14_WeaponCarriedAndThrown_BreaksBoxAndCrush_SinksInMud_FlowerEatsIt_TapThrows()
+    public void WeaponCarriedAndThrown_BreaksBoxAndCrush_SinksInMud_FlowerEatsIt_TapThrows()
     {
         Weapon w = FreeWeapon();
         Driver.Hold(LeftX, PadY, 12);   // walk into it: picked up
@@ -144,7 +144,7 @@ public class ObjectTests : Play
     }
 
     [Fact]
-    public void J15_PeasAndGoods_CountOnTheHud_ReachTheScoreScreen()
+    public void PeasAndGoods_CountOnTheHud_ReachTheScoreScreen()
     {
         Transform group = Get("GoldPeaManager").transform;
         float y = group.position.y;
@@ -168,7 +168,7 @@ public class ObjectTests : Play
     }
 
     [Fact]
-    public void J16_MudSinksTheHero_JetHurts_FlowerSwallowsAndSpits_LightningStrikes()
+    public void MudSinksTheHero_JetHurts_FlowerSwallowsAndSpits_LightningStrikes()
     {
         At(MudX);
         Driver.Wait(240);
@@ -209,7 +209,7 @@ public class ObjectTests : Play
     }
 
     [Fact]
-    public void J17_SpringBounces_BarsCarrySinkAndTilt_RottenBarCrumbles_WaterMovesAndWaits()
+    public void SpringBounces_BarsCarrySinkAndTilt_RottenBarCrumbles_WaterMovesAndWaits()
     {
         At(SpringX - 1.5f);
         Driver.Tap(JumpX, PadY);           // up onto the pad
@@ -282,7 +282,7 @@ public class ObjectTests : Play
     }
 
     [Fact]
-    public void J21_DecorChangesOnlyInView_BackgroundDraws_PickupsFlyOffAndHide()
+    public void DecorChangesOnlyInView_BackgroundDraws_PickupsFlyOffAndHide()
     {
         string before = Decor();
         Driver.Wait(30);

@@ -19,7 +19,7 @@ public class SelectTests : Play
     }
 
     [Fact]
-    public void J5_WorldSelect_DragSnaps_LockedIgnored_FirstTapStartsTheOpening()
+    public void WorldSelect_DragSnaps_LockedIgnored_FirstTapStartsTheOpening()
     {
         StandIn.LoadLevel("SelectMainLevelUI");
         Driver.Swipe(700, 300, 400, 300, 10);
@@ -45,7 +45,7 @@ public class SelectTests : Play
     }
 
     [Fact]
-    public void J6_StageSelect_ShowsScoresAndGoods_StartsOnlyUnlockedStages()
+    public void StageSelect_ShowsScoresAndGoods_StartsOnlyUnlockedStages()
     {
         GameData.g_sldSub[0][0].m_bUnlock = GameData.g_sldSub[0][1].m_bUnlock = true;
         GameData.g_sldSub[0][1].m_nScore = 760;
@@ -68,7 +68,7 @@ public class SelectTests : Play
     }
 
     [Fact]
-    public void J7_Cutscenes_OpeningUnlocksStage1_LastWorldsEndingReturnsToStageSelect()
+    public void Cutscenes_OpeningUnlocksStage1_LastWorldsEndingReturnsToStageSelect()
     {
         StandIn.LoadLevel("Level1_0UI");
         Driver.Wait(150);
@@ -95,7 +95,7 @@ public class SelectTests : Play
     }
 
     [Fact]
-    public void J8_ScoreScreen_CountsUp_SavesResultsAndRecord_ThenUnlocksTheNextStage()
+    public void ScoreScreen_CountsUp_SavesResultsAndRecord_ThenUnlocksTheNextStage()
     {
         Finish(0, 1, leftTime: 3, peas: 2, goods: true);
         Assert.Equal(3, PlayerPrefs.GetInt("SubLeftTime1_1"));

@@ -3,7 +3,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// <summary>A stage's HUD, rules, pause, settings and hero movement (J9-J12), and the rules under them.</summary>
+/// <summary>A stage's HUD, rules, pause, settings and hero movement, and the rules under them.</summary>
 public class StageTests : Play
 {
     public StageTests() { ToMainMenu(); }
@@ -27,7 +27,7 @@ public class StageTests : Play
     const float LeftX = 85, RightX = 235, PadY = 545, JumpX = 875, PauseX = 912, PauseY = 48, MidX = 480;
 
     [Fact]
-    public void J9_Hud_DeathLineCostsALife_GameOverTapRestarts_GoalWins()
+    public void Hud_DeathLineCostsALife_GameOverTapRestarts_GoalWins()
     {
         OpenStage();
         Assert.Equal(":0", Text("GPCount"));
@@ -91,7 +91,7 @@ public class StageTests : Play
     }
 
     [Fact]
-    public void J10_Pause_ResumeRetrySettingsMainMenu_TouchMode()
+    public void Pause_ResumeRetrySettingsMainMenu_TouchMode()
     {
         OpenStage(pad: false);
         Driver.Tap(PauseX, PauseY);
@@ -136,7 +136,7 @@ public class StageTests : Play
     }
 
     [Fact]
-    public void J11_StageSettings_SwitchesSaveAndMute_BackReturnsToPause()
+    public void StageSettings_SwitchesSaveAndMute_BackReturnsToPause()
     {
         OpenStage();
         Driver.Key(KeyCode.Menu);
@@ -156,7 +156,7 @@ public class StageTests : Play
     }
 
     [Fact]
-    public void J12_HeroWalksJumpsLands_CameraFollowsAndZooms_PadAndTouchZones()
+    public void HeroWalksJumpsLands_CameraFollowsAndZooms_PadAndTouchZones()
     {
         OpenStage();
         Assert.Equal(Player.ePlayerState.STAND, State);

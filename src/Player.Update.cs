@@ -2470,7 +2470,7 @@ public partial class Player : MonoBehaviour
         if (m_tfCurActiveBar != null)
         {
             Vector3 vecNewGlob = m_tfCurActiveBar.TransformPoint(m_vecActiveLocalBarPos);
-            Vector3 bal = vecNewGlob - m_vecActiveGlobalBarPos;
+            Vector3 vecBarMove = vecNewGlob - m_vecActiveGlobalBarPos;
 
             // The platform's horizontal speed is added to the move. The tiny offset keeps the
             // value from being exactly zero. For example, 0.05 units in 0.02 seconds gives 2.5
@@ -2488,7 +2488,7 @@ public partial class Player : MonoBehaviour
             {
                 // The vertical motion of the platform is applied straight to the hero's position,
                 // except when eaten. z is forced to 0.
-                m_tfSelf.position = new Vector3(m_tfSelf.position.x, m_tfSelf.position.y + bal.y, 0.0f);
+                m_tfSelf.position = new Vector3(m_tfSelf.position.x, m_tfSelf.position.y + vecBarMove.y, 0.0f);
             }
         }
         else

@@ -439,11 +439,9 @@ public partial class Player : MonoBehaviour {
 				}
 				else if(hit.transform.tag == "tag_Water1")
 				{
-					Texture tex = m_texWaterAtkAniV1;
 					// The water splash texture is set for each water tag before the effect is
 					// shown, because one splash object serves all five water kinds.
-					m_tfAtkAnimationVWater.renderer.material.mainTexture = tex;
-					if(tex) m_tfAtkAnimationVWater.renderer.material.mainTexture = m_texWaterAtkAniV1;
+					m_tfAtkAnimationVWater.renderer.material.mainTexture = m_texWaterAtkAniV1;
 
 					m_tfAtkAnimationVWater.position = new Vector3( m_tfSelf.position.x, m_tfSelf.position.y + 0.75f, m_tfSelf.position.z + 0.01f );
 					m_tfAtkAnimationVWater.gameObject.SetActive( true );
@@ -454,18 +452,14 @@ public partial class Player : MonoBehaviour {
 				
 					SmoothFollow.Jitter(false, false);
 
-					tex = m_texWaterTail1;
-					m_tfAtkDownAni3.renderer.material.mainTexture = tex;
-					if(tex) m_tfAtkDownAni3.renderer.material.mainTexture = m_texWaterTail1;
+					m_tfAtkDownAni3.renderer.material.mainTexture = m_texWaterTail1;
 
 					m_tfAtkDownAni3.position = new Vector3( m_tfAtkDownAni3.position.x, hit.point.y, m_tfAtkDownAni3.position.z );
 					m_tfAtkDownAni3.particleEmitter.Emit(); 
 				}
 				else if(hit.transform.tag == "tag_Water2")
 				{
-					Texture tex = m_texWaterAtkAniV2;
-					m_tfAtkAnimationVWater.renderer.material.mainTexture = tex;
-					if(tex) m_tfAtkAnimationVWater.renderer.material.mainTexture = m_texWaterAtkAniV2;
+					m_tfAtkAnimationVWater.renderer.material.mainTexture = m_texWaterAtkAniV2;
 
 					m_tfAtkAnimationVWater.position = new Vector3( m_tfSelf.position.x, m_tfSelf.position.y + 0.75f, m_tfSelf.position.z + 0.01f );
 					m_tfAtkAnimationVWater.gameObject.SetActive( true );
@@ -474,18 +468,14 @@ public partial class Player : MonoBehaviour {
 				
 					SmoothFollow.Jitter(false, false);
 
-					tex = m_texWaterTail2;
-					m_tfAtkDownAni3.renderer.material.mainTexture = tex;
-					if(tex) m_tfAtkDownAni3.renderer.material.mainTexture = m_texWaterTail2;
+					m_tfAtkDownAni3.renderer.material.mainTexture = m_texWaterTail2;
 
 					m_tfAtkDownAni3.position = new Vector3( m_tfAtkDownAni3.position.x, hit.point.y, m_tfAtkDownAni3.position.z );
 					m_tfAtkDownAni3.particleEmitter.Emit(); 
 				}
 				else if(hit.transform.tag == "tag_Water3")
 				{
-					Texture tex = m_texWaterAtkAniV3;
-					m_tfAtkAnimationVWater.renderer.material.mainTexture = tex;
-					if(tex) m_tfAtkAnimationVWater.renderer.material.mainTexture = m_texWaterAtkAniV3;
+					m_tfAtkAnimationVWater.renderer.material.mainTexture = m_texWaterAtkAniV3;
 
 					m_tfAtkAnimationVWater.position = new Vector3( m_tfSelf.position.x, m_tfSelf.position.y + 0.75f, m_tfSelf.position.z + 0.01f );
 					m_tfAtkAnimationVWater.gameObject.SetActive( true );
@@ -494,18 +484,14 @@ public partial class Player : MonoBehaviour {
 				
 					SmoothFollow.Jitter(false, false);
 
-					tex = m_texWaterTail3;
-					m_tfAtkDownAni3.renderer.material.mainTexture = tex;
-					if(tex) m_tfAtkDownAni3.renderer.material.mainTexture = m_texWaterTail3;
+					m_tfAtkDownAni3.renderer.material.mainTexture = m_texWaterTail3;
 
 					m_tfAtkDownAni3.position = new Vector3( m_tfAtkDownAni3.position.x, hit.point.y, m_tfAtkDownAni3.position.z );
 					m_tfAtkDownAni3.particleEmitter.Emit(); 
 				}
 				else if(hit.transform.tag == "tag_Water4")
 				{
-					Texture tex = m_texWaterAtkAniV4;
-					m_tfAtkAnimationVWater.renderer.material.mainTexture = tex;
-					if(tex) m_tfAtkAnimationVWater.renderer.material.mainTexture = m_texWaterAtkAniV4;
+					m_tfAtkAnimationVWater.renderer.material.mainTexture = m_texWaterAtkAniV4;
 
 					m_tfAtkAnimationVWater.position = new Vector3( m_tfSelf.position.x, m_tfSelf.position.y + 0.75f, m_tfSelf.position.z + 0.01f );
 					m_tfAtkAnimationVWater.gameObject.SetActive( true );
@@ -514,18 +500,14 @@ public partial class Player : MonoBehaviour {
 				
 					SmoothFollow.Jitter(false, false);
 
-					tex = m_texWaterTail4;
-					m_tfAtkDownAni3.renderer.material.mainTexture = tex;
-					if(tex) m_tfAtkDownAni3.renderer.material.mainTexture = m_texWaterTail4;
+					m_tfAtkDownAni3.renderer.material.mainTexture = m_texWaterTail4;
 
 					m_tfAtkDownAni3.position = new Vector3( m_tfAtkDownAni3.position.x, hit.point.y, m_tfAtkDownAni3.position.z );
 					m_tfAtkDownAni3.particleEmitter.Emit(); 
 				}
 				else if(hit.transform.tag == "tag_Water5")
 				{
-					Texture tex = m_texWaterAtkAniV5;
-					m_tfAtkAnimationVWater.renderer.material.mainTexture = tex;
-					if(tex) m_tfAtkAnimationVWater.renderer.material.mainTexture = m_texWaterAtkAniV5;
+					m_tfAtkAnimationVWater.renderer.material.mainTexture = m_texWaterAtkAniV5;
 
 					m_tfAtkAnimationVWater.position = new Vector3( m_tfSelf.position.x, m_tfSelf.position.y + 0.75f, m_tfSelf.position.z + 0.01f );
 					m_tfAtkAnimationVWater.gameObject.SetActive( true );
@@ -534,9 +516,7 @@ public partial class Player : MonoBehaviour {
 				
 					SmoothFollow.Jitter(false, false);
 
-					tex = m_texWaterTail5;
-					m_tfAtkDownAni3.renderer.material.mainTexture = tex;
-					if(tex) m_tfAtkDownAni3.renderer.material.mainTexture = m_texWaterTail5;
+					m_tfAtkDownAni3.renderer.material.mainTexture = m_texWaterTail5;
 
 					m_tfAtkDownAni3.position = new Vector3( m_tfAtkDownAni3.position.x, hit.point.y, m_tfAtkDownAni3.position.z );
 					m_tfAtkDownAni3.particleEmitter.Emit(); 
@@ -742,9 +722,7 @@ public partial class Player : MonoBehaviour {
 
 						// The water texture is swapped on the one shared ripple emitter, so each
 						// water kind shows its own ripple.
-						Texture tex = m_texWaterTail1;
-						m_tfJumpDownAni3.renderer.material.mainTexture = tex;
-						if(tex) m_tfJumpDownAni3.renderer.material.mainTexture = m_texWaterTail1;
+						m_tfJumpDownAni3.renderer.material.mainTexture = m_texWaterTail1;
 
 						m_tfJumpDownAni3.position = new Vector3( m_tfJumpDownAni3.position.x, hit.point.y, m_tfJumpDownAni3.position.z );
 						m_tfJumpDownAni3.particleEmitter.Emit();
@@ -753,9 +731,7 @@ public partial class Player : MonoBehaviour {
 					{
 						if( GameData.g_bSound ){ m_asOnWater.Play(); }
 
-						Texture tex = m_texWaterTail2;
-						m_tfJumpDownAni3.renderer.material.mainTexture = tex;
-						if(tex) m_tfJumpDownAni3.renderer.material.mainTexture = m_texWaterTail2;
+						m_tfJumpDownAni3.renderer.material.mainTexture = m_texWaterTail2;
 
 						m_tfJumpDownAni3.position = new Vector3( m_tfJumpDownAni3.position.x, hit.point.y, m_tfJumpDownAni3.position.z );
 						m_tfJumpDownAni3.particleEmitter.Emit();
@@ -764,9 +740,7 @@ public partial class Player : MonoBehaviour {
 					{
 						if( GameData.g_bSound ){ m_asOnWater.Play(); }
 
-						Texture tex = m_texWaterTail3;
-						m_tfJumpDownAni3.renderer.material.mainTexture = tex;
-						if(tex) m_tfJumpDownAni3.renderer.material.mainTexture = m_texWaterTail3;
+						m_tfJumpDownAni3.renderer.material.mainTexture = m_texWaterTail3;
 
 						m_tfJumpDownAni3.position = new Vector3( m_tfJumpDownAni3.position.x, hit.point.y, m_tfJumpDownAni3.position.z );
 						m_tfJumpDownAni3.particleEmitter.Emit();
@@ -775,9 +749,7 @@ public partial class Player : MonoBehaviour {
 					{
 						if( GameData.g_bSound ){ m_asOnWater.Play(); }
 
-						Texture tex = m_texWaterTail4;
-						m_tfJumpDownAni3.renderer.material.mainTexture = tex;
-						if(tex) m_tfJumpDownAni3.renderer.material.mainTexture = m_texWaterTail4;
+						m_tfJumpDownAni3.renderer.material.mainTexture = m_texWaterTail4;
 
 						m_tfJumpDownAni3.position = new Vector3( m_tfJumpDownAni3.position.x, hit.point.y, m_tfJumpDownAni3.position.z );
 						m_tfJumpDownAni3.particleEmitter.Emit();
@@ -786,9 +758,7 @@ public partial class Player : MonoBehaviour {
 					{
 						if( GameData.g_bSound ){ m_asOnWater.Play(); }
 
-						Texture tex = m_texWaterTail5;
-						m_tfJumpDownAni3.renderer.material.mainTexture = tex;
-						if(tex) m_tfJumpDownAni3.renderer.material.mainTexture = m_texWaterTail5;
+						m_tfJumpDownAni3.renderer.material.mainTexture = m_texWaterTail5;
 
 						m_tfJumpDownAni3.position = new Vector3( m_tfJumpDownAni3.position.x, hit.point.y, m_tfJumpDownAni3.position.z );
 						m_tfJumpDownAni3.particleEmitter.Emit();

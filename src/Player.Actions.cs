@@ -585,12 +585,12 @@ public partial class Player : MonoBehaviour
             ++m_nLoopCount;
         }
     }
-    #region UpdateSmoothedDirection
+    #region UpdateSmoothedSpeed
     /// <summary>
     /// Lerp factor is smoothing times deltaTime. A factor of 1 or more reaches the target in one
     /// frame. With bMove false the target is 0, so speed eases down to a stop.
     /// </summary>
-    private void UpdateSmoothedDirection(bool bMove, float fSpeed)
+    private void UpdateSmoothedSpeed(bool bMove, float fSpeed)
     {
         float fSpeedSmoothing = m_fSpeedSmoothing * Time.deltaTime;
         

@@ -857,7 +857,7 @@ public partial class Player : MonoBehaviour
 
                 // Eases m_fCurSpeed toward the given top speed while walking, or toward zero
                 // otherwise.
-                UpdateSmoothedDirection(bWalking, m_fWalkSpeed);
+                UpdateSmoothedSpeed(bWalking, m_fWalkSpeed);
 
                 if (m_asWalk.isPlaying == false && GameData.g_bSound == true)
                 {
@@ -1363,7 +1363,7 @@ public partial class Player : MonoBehaviour
                 }
 
                 // The dash always eases toward m_fMaxAtkSpeed, as if input were held.
-                UpdateSmoothedDirection(true, m_fMaxAtkSpeed);
+                UpdateSmoothedSpeed(true, m_fMaxAtkSpeed);
                 if (m_asWalk.isPlaying == false && GameData.g_bSound == true)
                 {
                     m_asWalk.Play();
@@ -1852,7 +1852,7 @@ public partial class Player : MonoBehaviour
                         }
                     }
 
-                    UpdateSmoothedDirection(bWalking, m_fWalkSpeed * m_fCarryPower);
+                    UpdateSmoothedSpeed(bWalking, m_fWalkSpeed * m_fCarryPower);
 
                     if (m_asWalk.isPlaying == false && GameData.g_bSound == true)
                     {

@@ -5,7 +5,7 @@ public class Monster : MonoBehaviour
     //初始化变-----------------------------------------------
     private bool m_bFirst = true;
     //隐藏距离
-    private float m_fDoNothingDistant = 15f;
+    private float m_fDoNothingDistance = 15f;
     //HP/AP/增加的生命值
     public int m_nHP = 1;
     public int m_nAP = 1;
@@ -236,7 +236,7 @@ public class Monster : MonoBehaviour
         }
 
         //隐藏看不见的怪物的插件
-        if (Mathf.Abs(m_tfSelf.position.x - m_tfPlayer.position.x) > m_fDoNothingDistant)
+        if (Mathf.Abs(m_tfSelf.position.x - m_tfPlayer.position.x) > m_fDoNothingDistance)
         {
             if (enabled)
             {

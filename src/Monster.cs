@@ -641,7 +641,7 @@ public class Monster : MonoBehaviour
                     //判断物体的边界Or子弹
                     if (!m_bFly)
                     {
-                        // Only contacts centred within 48% of half... within plus or minus 48% of
+                        // Only contacts centred within plus or minus 48% of
                         // the collider height from its centre count as walls, so the floor and
                         // objects above do not turn walkers.
                         if (collision.transform.position.y > m_tfSelf.collider.bounds.center.y - m_tfSelf.collider.bounds.size.y * 0.48f

@@ -240,7 +240,7 @@ public class Weapon : MonoBehaviour
 				{
 					m_tfSelf.rigidbody.mass = 0.0000001f;
 				}
-				Vector3 vecTemp = new Vector3(0f, 0f, 0f);
+				Vector3 vecZero = new Vector3(0f, 0f, 0f);
 				// Moves the item to the player at z 0.7 and pushes the child sprites to small
 				// positive z, which changes their draw order against the player while carried.
 				m_tfSelf.position = new Vector3(m_tfPlayer.position.x, m_tfPlayer.position.y, 0.7f);
@@ -248,9 +248,9 @@ public class Weapon : MonoBehaviour
 				m_tfTex.position = new Vector3(m_tfTex.position.x, m_tfTex.position.y, 0.009f);
 				m_tfEffect.position = new Vector3(m_tfEffect.position.x, m_tfEffect.position.y, 0.0095f);
 				
-				m_tfSelf.eulerAngles = vecTemp;
-				m_tfSelf.rigidbody.velocity = vecTemp;
-				m_tfSelf.rigidbody.angularVelocity = vecTemp;
+				m_tfSelf.eulerAngles = vecZero;
+				m_tfSelf.rigidbody.velocity = vecZero;
+				m_tfSelf.rigidbody.angularVelocity = vecZero;
 			}
 			break;
 		case eWeaponState.WS_MOVE:

@@ -72,13 +72,13 @@ public class MonsterBullet : MonoBehaviour {
 			Destroyed();
 		}
 		else if(collider.tag == "tag_Weapon") {
-			Weapon tfWeapon = collider.transform.GetComponent<Weapon>();
+			Weapon weapon = collider.transform.GetComponent<Weapon>();
 			// A thrown weapon is cancelled only while standing or attacking; the bullet is hidden
 			// either way.
-			if((tfWeapon.WeaponState == Weapon.eWeaponState.WS_STAND) || (tfWeapon.WeaponState == Weapon.eWeaponState.WS_ATTACK))
+			if((weapon.WeaponState == Weapon.eWeaponState.WS_STAND) || (weapon.WeaponState == Weapon.eWeaponState.WS_ATTACK))
 			{
 				collider.transform.gameObject.rigidbody.velocity = new Vector3(0, 0, 0);
-				tfWeapon.Destroyed();
+				weapon.Destroyed();
 			}
 
 			Destroyed();

@@ -59,8 +59,8 @@ public class Settle : MonoBehaviour
 						s_player.m_bFirstHurt = true;
 						if (s_player.PlayerWeapon != null)
 						{
-							Weapon Wp = s_player.PlayerWeapon.GetComponent<Weapon>();
-							Wp.Destroyed();
+							Weapon weapon = s_player.PlayerWeapon.GetComponent<Weapon>();
+							weapon.Destroyed();
 							s_player.PlayerWeapon = null;
 						}
 					}

@@ -598,7 +598,7 @@ public class Boss4 : MonoBehaviour
 		
 		// The scale must be set after GetAnimationTex, because that call recomputes m_nCurFrameNum
 		// for the new texture.
-		m_tfAnimation.renderer.material.SetTextureScale("_MainTex", new Vector2(1.0f/(float)m_nCurFrameNum,1.0f));
+		m_tfAnimation.renderer.material.SetTextureScale("_MainTex", new Vector2(1.0f/m_nCurFrameNum,1.0f));
 	}
 	
 	Texture2D GetAnimationTex(eBossState eBSState)
@@ -683,11 +683,11 @@ public class Boss4 : MonoBehaviour
 		{
 			// The offset advances one frame width per step. With 4 frames it moves by 0.25 each
 			// time the frame time has passed.
-			m_fFrameOffset +=  1.0f / (float)m_nCurFrameNum;
+			m_fFrameOffset +=  1.0f / m_nCurFrameNum;
 			m_fFrameStartTime = Time.timeSinceLevelLoad;
 		}
 		// 当当前帧数超过规定的偏移帧数时，重新开始该循环动画(暂时没有处理是否要求是循环动画)
-		if (m_fFrameOffset > 1.0f / (float)m_nCurFrameNum * (m_nCurFrameNum-1) + 0.0000001f) 
+		if (m_fFrameOffset > 1.0f / m_nCurFrameNum * (m_nCurFrameNum-1) + 0.0000001f) 
 		{
 			m_fFrameOffset = 0;
 			// 当循环动画为某动画状态下的第n圈时，产生新动画

@@ -27,7 +27,7 @@ public class Boss5 : MonoBehaviour
 	public	float		m_fSpaceTime				= 0.5f;							// 间隔时间
 
 	private eBossState	m_eBSState					= eBossState.BELLOW;				// Boss状态
-	private bool		s_bEnter					= false; 
+	private bool		m_bEnter					= false; 
 		
 	private bool		m_bAngry					= false;						// 是否进入怒气模式
 	private float		m_fStartTime				= 0.0f;							// 开始时间
@@ -256,7 +256,7 @@ public class Boss5 : MonoBehaviour
 		if(SmoothFollow.s_bBossEnter){
 			SmoothFollow.s_bBossEnter	= false;
 			m_bPause			= false;
-			s_bEnter			= true;
+			m_bEnter			= true;
 			m_tfBanner.position	= new Vector3(m_tfBanner.position.x , m_tfBanner.position.y , -985);
 			SetState(eBossState.BELLOW);
 		}
@@ -296,8 +296,8 @@ public class Boss5 : MonoBehaviour
 			// The roar plays its sheet twice, then gives the GUI back, moves the banner to z =
 			// -1085 and hands control back to the camera.
 			if(m_nLoopCount > 1){
-				if(s_bEnter){
-					s_bEnter					= false;
+				if(m_bEnter){
+					m_bEnter					= false;
 					m_tfGUI.position				= new Vector3(0 , 0, 0);
 					m_tfBanner.position			= new Vector3(m_tfBanner.position.x , m_tfBanner.position.y , -1085);
 					Player.s_bBossPoint			= false;

@@ -125,7 +125,7 @@ public class Boss5 : MonoBehaviour
 	private float		m_fCoolDownStartTime		= 0;
 	public static bool 	s_bAtkPlayer				= false;						// 是否攻击到玩家
 
-	float				m_fPlayerPosX				= 0.0f;
+	float				m_fRushTargetX				= 0.0f;
 
 
 	public bool TouchPlayer {
@@ -416,7 +416,7 @@ public class Boss5 : MonoBehaviour
 			// It attacks once it is within 0.1 of that point or within m_fAtkDistance of the
 			// player.
 			if(m_bAngry && m_bSecondAtk){
-				if(Mathf.Abs(m_fPlayerPosX - m_tfSelf.position.x) > 0.1f){
+				if(Mathf.Abs(m_fRushTargetX - m_tfSelf.position.x) > 0.1f){
 					if(Mathf.Abs(m_tfPlayer.position.x - m_tfSelf.position.x) > m_fAtkDistance){
 						if(m_eDDirection == eDirection.LEFT){
 							m_tfSelf.rigidbody.MovePosition( 
@@ -438,13 +438,13 @@ public class Boss5 : MonoBehaviour
 				}
 			}
 			else{
-				if(Mathf.Abs(m_tfSelf.position.x - m_fPlayerPosX) > m_fAtkDistance){
+				if(Mathf.Abs(m_tfSelf.position.x - m_fRushTargetX) > m_fAtkDistance){
 					if(Mathf.Abs(m_tfSelf.position.x - m_tfPlayer.position.x) > m_fAtkDistance){
 						// The product is negative when the player and the target X both lie on the
 						// same side of the boss. So the rush keeps going only while the target is
 						// still ahead and the player is still out of reach. Passing either one
 						// triggers ATTACK.
-						if((m_tfPlayer.position.x - m_tfSelf.position.x) * (m_tfSelf.position.x - m_fPlayerPosX)  < 0){
+						if((m_tfPlayer.position.x - m_tfSelf.position.x) * (m_tfSelf.position.x - m_fRushTargetX)  < 0){
 							if(m_eDDirection == eDirection.LEFT){
 								m_tfSelf.rigidbody.MovePosition( 
 									m_tfSelf.rigidbody.position	+ Vector3.left 	* m_fRushSpeed	* Time.deltaTime
@@ -639,10 +639,10 @@ public class Boss5 : MonoBehaviour
 			// than at the player.
 			if(m_bAngry && m_bSecondAtk){
 				if(m_eDDirection == eDirection.LEFT){
-					m_fPlayerPosX	= m_tfSelf.position.x - m_fSecondAtkDis;
+					m_fRushTargetX	= m_tfSelf.position.x - m_fSecondAtkDis;
 				}
 				else if(m_eDDirection == eDirection.RIGHT){
-					m_fPlayerPosX	= m_tfSelf.position.x + m_fSecondAtkDis;
+					m_fRushTargetX	= m_tfSelf.position.x + m_fSecondAtkDis;
 				}
 			}
 			else{
@@ -651,7 +651,7 @@ public class Boss5 : MonoBehaviour
 				}
 				// The player's X is recorded once when the rush starts. The rush then commits to
 				// that spot.
-				m_fPlayerPosX	= m_tfPlayer.position.x;
+				m_fRushTargetX	= m_tfPlayer.position.x;
 			}
 			if(!m_tfTail.particleEmitter.emit){
 				m_tfTail.particleEmitter.emit	= true;

@@ -541,13 +541,13 @@ public class CButton
 								{
 									m_bDownDrag = false;
 									
-									Vector2 vecDraging = Input.GetTouch(i).position;
+									Vector2 vecDragging = Input.GetTouch(i).position;
 									
-                                    vecDraging.x = vecDraging.x - m_vecOffset.x;
-                                    vecDraging.y = vecDraging.y + m_vecOffset.y;
-                                    vecDraging.y     = Screen.height - vecDraging.y;
+                                    vecDragging.x = vecDragging.x - m_vecOffset.x;
+                                    vecDragging.y = vecDragging.y + m_vecOffset.y;
+                                    vecDragging.y     = Screen.height - vecDragging.y;
 									
-									if (m_rectArea.Contains(vecDraging) && Vector2.Distance(m_vecPos, vecDraging) <= m_fMinDis)
+									if (m_rectArea.Contains(vecDragging) && Vector2.Distance(m_vecPos, vecDragging) <= m_fMinDis)
 									{
 										m_bClick = true;
 									}
@@ -749,10 +749,10 @@ public class CButton
 								{
 									m_bDownDrag = false;
 									
-									Vector2 vecDraging = Input.GetTouch(i).position;
-									vecDraging.y     = Screen.height - vecDraging.y;
+									Vector2 vecDragging = Input.GetTouch(i).position;
+									vecDragging.y     = Screen.height - vecDragging.y;
 									
-									if (m_rectArea.Contains(vecDraging) && Vector2.Distance(m_vecPos, vecDraging) <= m_fMinDis)
+									if (m_rectArea.Contains(vecDragging) && Vector2.Distance(m_vecPos, vecDragging) <= m_fMinDis)
 									{
 										m_bClick = true;
 									}

@@ -154,13 +154,13 @@ public class LoadGameData : MonoBehaviour
         GameData.g_asBtnReturn.mute = !GameData.g_bSound;
         GameData.g_asBtnDragUI.mute = !GameData.g_bSound;
         GameData.g_bVirtualDPad = System.Convert.ToBoolean(PlayerPrefs.GetString("VirtualDPad"));
-        int nTemp = PlayerPrefs.GetInt("MainCount");
-        GameData.g_nMainLevelCount = nTemp;
-        GameData.g_mldMain = new CMainLevelData[nTemp];
-        GameData.g_sldSub = new CSubLevelData[nTemp][];
+        int nMainCount = PlayerPrefs.GetInt("MainCount");
+        GameData.g_nMainLevelCount = nMainCount;
+        GameData.g_mldMain = new CMainLevelData[nMainCount];
+        GameData.g_sldSub = new CSubLevelData[nMainCount][];
         // Keys are 1-based per main level, e.g. level index 0 reads MainUnlock1, MainSubCount1,
         // MainScore1.
-        for (int i = 0; i < nTemp; i++)
+        for (int i = 0; i < nMainCount; i++)
         {
             GameData.g_mldMain[i] = new CMainLevelData();
             m_strTemp = "MainUnlock" + (i + 1).ToString();

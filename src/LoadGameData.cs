@@ -170,7 +170,7 @@ public class LoadGameData : MonoBehaviour
             m_strTemp = "MainScore" + (i + 1).ToString();
             GameData.g_mldMain[i].m_nScore = PlayerPrefs.GetInt(m_strTemp);
             int n = 1;
-            bool b1, b2;
+            bool bHasCG, bHasEndCG;
             GameData.g_sldSub[i] =  new CSubLevelData[GameData.g_mldMain[i].m_nSubCount];
             for (int j = 0; j < GameData.g_mldMain[i].m_nSubCount; j++)
             {
@@ -180,16 +180,16 @@ public class LoadGameData : MonoBehaviour
                 // cutscene, whose unlock is read under the next playable-stage number n, as
                 // ScoreUI writes it.
                 m_strTemp = "SubCG" + (i + 1).ToString() + "_" + 0.ToString();
-                b1 = PlayerPrefs.HasKey(m_strTemp);
+                bHasCG = PlayerPrefs.HasKey(m_strTemp);
                 m_strTemp = "SubEndCG" + (i + 1).ToString() + "_" + 0.ToString();
-                b2 = PlayerPrefs.HasKey(m_strTemp);
-                if (j == 0 && b1 != false)
+                bHasEndCG = PlayerPrefs.HasKey(m_strTemp);
+                if (j == 0 && bHasCG != false)
                 {
                     GameData.g_sldSub[i][0].m_bCG = true;
                     m_strTemp = "SubUnlock" + (i + 1).ToString() + "_" + 0.ToString();
                     GameData.g_sldSub[i][0].m_bUnlock = System.Convert.ToBoolean(PlayerPrefs.GetString(m_strTemp));
                 }
-                else if (j == GameData.g_mldMain[i].m_nSubCount - 1 && b2 != false)
+                else if (j == GameData.g_mldMain[i].m_nSubCount - 1 && bHasEndCG != false)
                 {
                     GameData.g_sldSub[i][j].m_bEndCG = true;
                     m_strTemp = "SubUnlock" + (i + 1).ToString() + "_" + n.ToString();

@@ -88,15 +88,15 @@ public class LoadGameData : MonoBehaviour
             // int only if the key is missing, "uf" overwrites with a float, and "d" deletes the
             // key. A first field shorter than two letters throws on Substring(1, 1), except for d,
             // which reads only the first letter.
-            string str1 = str[2].ToLower();
-            string str2 = "";
-            switch (str1.Substring(0, 1))
+            string strType = str[2].ToLower();
+            string strValueType = "";
+            switch (strType.Substring(0, 1))
             {
                 case "a":
                     if (!PlayerPrefs.HasKey(str[0]))
                     {
-                        str2 = str1.Substring(1, 1);
-                        switch (str2)
+                        strValueType = strType.Substring(1, 1);
+                        switch (strValueType)
                         {
                             case "n":
                                 PlayerPrefs.SetInt(str[0], System.Convert.ToInt32(str[1]));
@@ -114,8 +114,8 @@ public class LoadGameData : MonoBehaviour
                     }
                     break;
                 case "u":
-                    str2 = str1.Substring(1, 1);
-                    switch (str2)
+                    strValueType = strType.Substring(1, 1);
+                    switch (strValueType)
                     {
                         case "n":
                             PlayerPrefs.SetInt(str[0], System.Convert.ToInt32(str[1]));

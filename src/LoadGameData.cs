@@ -48,20 +48,20 @@ public class LoadGameData : MonoBehaviour
         strLine = m_srData.ReadLine();
         while (strLine != null)
         {
-            string[] str = Regex.Split(strLine, "<===>");
-            switch (str[2])
+            string[] strFields = Regex.Split(strLine, "<===>");
+            switch (strFields[2])
             {
             case "n":
-                PlayerPrefs.SetInt(str[0], System.Convert.ToInt32(str[1]));
+                PlayerPrefs.SetInt(strFields[0], System.Convert.ToInt32(strFields[1]));
                 break;
             case "f":
-                PlayerPrefs.SetFloat(str[0], System.Convert.ToSingle(str[1], System.Globalization.CultureInfo.InvariantCulture));
+                PlayerPrefs.SetFloat(strFields[0], System.Convert.ToSingle(strFields[1], System.Globalization.CultureInfo.InvariantCulture));
                 break;
             case "b":
-                PlayerPrefs.SetString(str[0], str[1]);
+                PlayerPrefs.SetString(strFields[0], strFields[1]);
                 break;
             case "s":
-                PlayerPrefs.SetString(str[0], str[1]);
+                PlayerPrefs.SetString(strFields[0], strFields[1]);
                 break;
             }
             strLine = m_srData.ReadLine();
@@ -83,32 +83,32 @@ public class LoadGameData : MonoBehaviour
         strLine = m_srData.ReadLine();
         while (strLine != null)
         {
-            string[] str = Regex.Split(strLine, "<===>");
+            string[] strFields = Regex.Split(strLine, "<===>");
             // The type field is two letters, an action then a value type. For example "an" adds an
             // int only if the key is missing, "uf" overwrites with a float, and "d" deletes the
             // key. A first field shorter than two letters throws on Substring(1, 1), except for d,
             // which reads only the first letter.
-            string strType = str[2].ToLower();
+            string strType = strFields[2].ToLower();
             string strValueType = "";
             switch (strType.Substring(0, 1))
             {
                 case "a":
-                    if (!PlayerPrefs.HasKey(str[0]))
+                    if (!PlayerPrefs.HasKey(strFields[0]))
                     {
                         strValueType = strType.Substring(1, 1);
                         switch (strValueType)
                         {
                             case "n":
-                                PlayerPrefs.SetInt(str[0], System.Convert.ToInt32(str[1]));
+                                PlayerPrefs.SetInt(strFields[0], System.Convert.ToInt32(strFields[1]));
                                 break;
                             case "f":
-                                PlayerPrefs.SetFloat(str[0], System.Convert.ToSingle(str[1], System.Globalization.CultureInfo.InvariantCulture));
+                                PlayerPrefs.SetFloat(strFields[0], System.Convert.ToSingle(strFields[1], System.Globalization.CultureInfo.InvariantCulture));
                                 break;
                             case "b":
-                                PlayerPrefs.SetString(str[0], str[1]);
+                                PlayerPrefs.SetString(strFields[0], strFields[1]);
                                 break;
                             case "s":
-                                PlayerPrefs.SetString(str[0], str[1]);
+                                PlayerPrefs.SetString(strFields[0], strFields[1]);
                                 break;
                         }
                     }
@@ -118,23 +118,23 @@ public class LoadGameData : MonoBehaviour
                     switch (strValueType)
                     {
                         case "n":
-                            PlayerPrefs.SetInt(str[0], System.Convert.ToInt32(str[1]));
+                            PlayerPrefs.SetInt(strFields[0], System.Convert.ToInt32(strFields[1]));
                             break;
                         case "f":
-                            PlayerPrefs.SetFloat(str[0], System.Convert.ToSingle(str[1], System.Globalization.CultureInfo.InvariantCulture));
+                            PlayerPrefs.SetFloat(strFields[0], System.Convert.ToSingle(strFields[1], System.Globalization.CultureInfo.InvariantCulture));
                             break;
                         case "b":
-                            PlayerPrefs.SetString(str[0], str[1]);
+                            PlayerPrefs.SetString(strFields[0], strFields[1]);
                             break;
                         case "s":
-                            PlayerPrefs.SetString(str[0], str[1]);
+                            PlayerPrefs.SetString(strFields[0], strFields[1]);
                             break;
                     }
                     break;
                 case "d":
-                    if (PlayerPrefs.HasKey(str[0]))
+                    if (PlayerPrefs.HasKey(strFields[0]))
                     {
-                        PlayerPrefs.DeleteKey(str[0]);
+                        PlayerPrefs.DeleteKey(strFields[0]);
                     }
                     break;
             }

@@ -24,8 +24,8 @@ public class FadeInAndFadeOut : MonoBehaviour {
 	void Awake(){
 		// Scale and position leave the logo centred by its pixel size against the current screen
 		// size.
-		float	width	=	1 - (float)m_texLogo[m_nIndex].width/(float)Screen.width;
-		float	height	=	1 - (float)m_texLogo[m_nIndex].height/(float)Screen.height;
+		float	width	=	1 - (float)m_texLogo[m_nIndex].width/Screen.width;
+		float	height	=	1 - (float)m_texLogo[m_nIndex].height/Screen.height;
 		this.guiTexture.transform.localScale	=	new Vector3(width,height,0);
 		this.guiTexture.transform.position	=	new Vector3(width * 0.5f,height * 0.5f,0);
 	}

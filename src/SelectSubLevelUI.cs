@@ -524,8 +524,8 @@ public class SelectSubLevelUI : MonoBehaviour
 			if (GameData.g_sldSub[m_nCurMainLevel][0].m_fPosX > m_arrayPos[i])
 			{
 				m_nIndex = i-1;
-				int nx = (int)(m_arrayPos[i]+ 240);
-				if (GameData.g_sldSub[m_nCurMainLevel][0].m_fPosX > nx)
+				int nHome = m_arrayPos[i]+ 240;
+				if (GameData.g_sldSub[m_nCurMainLevel][0].m_fPosX > nHome)
 				{
 					m_nDir = 1;
 				}

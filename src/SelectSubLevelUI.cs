@@ -490,18 +490,18 @@ public class SelectSubLevelUI : MonoBehaviour
 		// delta, so it cannot overshoot the first or last card.
 		if(GameData.g_sldSub[m_nCurMainLevel][0].m_fPosX + fDeltaX > MAX_LEFT)
 		{
-			float fMove1 = MAX_LEFT - GameData.g_sldSub[m_nCurMainLevel][0].m_fPosX;
+			float fMoveX = MAX_LEFT - GameData.g_sldSub[m_nCurMainLevel][0].m_fPosX;
 			for(int i = 0; i < GameData.g_mldMain[m_nCurMainLevel].m_nSubCount; i++)
 			{
-				GameData.g_sldSub[m_nCurMainLevel][i].m_fPosX += fMove1;
+				GameData.g_sldSub[m_nCurMainLevel][i].m_fPosX += fMoveX;
 			}
 		}
 		else if(GameData.g_sldSub[m_nCurMainLevel][0].m_fPosX + fDeltaX < MIN_RIGHT)
 		{
-			float fMove2 = MIN_RIGHT - GameData.g_sldSub[m_nCurMainLevel][0].m_fPosX;
+			float fMoveX = MIN_RIGHT - GameData.g_sldSub[m_nCurMainLevel][0].m_fPosX;
 			for(int i = 0; i < GameData.g_mldMain[m_nCurMainLevel].m_nSubCount; i++)
 			{
-				GameData.g_sldSub[m_nCurMainLevel][i].m_fPosX += fMove2;
+				GameData.g_sldSub[m_nCurMainLevel][i].m_fPosX += fMoveX;
 			}
 		}
 		else

@@ -351,17 +351,17 @@ public class SelectSubLevelUI : MonoBehaviour
 			m_btnGame[i].Area = m_rectBtn[i];
 		}
 		
-		foreach(CButton k in m_arrayBtn)
+		foreach(CButton btn in m_arrayBtn)
 		{
-			k.OnGUI();
+			btn.OnGUI();
 		}
 	}
 	
 	void Update()
 	{
-		foreach(CButton k in m_arrayBtn)
+		foreach(CButton btn in m_arrayBtn)
 		{
-			k.Update();
+			btn.Update();
 		}
 		
 		// Back is checked first, so a back press in the same frame wins over any stage tap.

@@ -186,11 +186,11 @@ public class AboutUI : MonoBehaviour {
 		// Example: post 2 sits at m_fLabelX + 517 + 336 + 402, then everything is scaled by
 		// SCREEN_RATIO.x.
 		for(int i=0;i<MAX_LABEL;i++){
-			int nTempW	=	0;
+			int nPrevW	=	0;
 			for(int j=0;j<i;j++){
-				nTempW	+=	m_nLabelW[j];
+				nPrevW	+=	m_nLabelW[j];
 			}
-			m_rectPost[i].x = ((m_fLabelX + 517) + nTempW) * GameData.SCREEN_RATIO.x;
+			m_rectPost[i].x = ((m_fLabelX + 517) + nPrevW) * GameData.SCREEN_RATIO.x;
 			if(i == 0){continue;}
 			// Staff column i-1 lines up with post i, matching the one-column offset set in Awake.
 			m_rectStaff[i-1].x	=	m_rectPost[i].x;

@@ -12,14 +12,14 @@ public class GameObjectActive
 
         foreach (GameObject go in goUI)
         {
-            Transform t;
+            Transform tfChild;
             for (int c = 0; c < go.gameObject.transform.GetChildCount(); c++)
             {
-                t = go.gameObject.transform.GetChild(c);
+                tfChild = go.gameObject.transform.GetChild(c);
                 // A tagged parent may also be switched here.
-                if (t.gameObject.tag == strTag)
+                if (tfChild.gameObject.tag == strTag)
                 {
-                    t.gameObject.SetActive(bActive);
+                    tfChild.gameObject.SetActive(bActive);
                 }
             }
         }

@@ -15,7 +15,7 @@ public class GameSettingUI : MonoBehaviour
 	void Awake()
 	{
 		// The background is stretched horizontally by the aspect ratio unless it is exactly 1.5.
-		if(GameData.ASPECT_RATIO > 1.5f||GameData.ASPECT_RATIO < 1.5f)m_tfBG.localScale = new Vector3(GameData.ASPECT_RATIO,1,1);;
+		if(GameData.ASPECT_RATIO > 1.5f||GameData.ASPECT_RATIO < 1.5f)m_tfBG.localScale = new Vector3(GameData.ASPECT_RATIO,1,1);
 		// The switches default to the on material, so only off settings are applied at startup.
 		if(!GameData.g_bMusic)
 		{

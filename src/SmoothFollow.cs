@@ -164,12 +164,12 @@ public class SmoothFollow : MonoBehaviour
                             }
                         }
 
-                        Vector3 vec1 = s_tfSelf.localEulerAngles;
+                        Vector3 vecAngle = s_tfSelf.localEulerAngles;
                         // The tolerance window is needed because float steps rarely land exactly;
                         // the clamps above make both values exact, so this fires on the frame both
                         // finish. s_bBossEnter is set here only and never cleared in this class.
                         if((s_tfSelf.camera.orthographicSize >= 2.4999f && s_tfSelf.camera.orthographicSize <= 2.5001f)
-                            && (vec1.z >= 29.9999f && vec1.z <= 30.0001f))
+                            && (vecAngle.z >= 29.9999f && vecAngle.z <= 30.0001f))
                         {
                             s_bBossEnter = true;
                         }
@@ -198,10 +198,10 @@ public class SmoothFollow : MonoBehaviour
                             }
                         }
 
-                        Vector3 vec1 = s_tfSelf.localEulerAngles;
+                        Vector3 vecAngle = s_tfSelf.localEulerAngles;
                         // Accepts z near 360 as well as near 0 for the same wrap reason.
                         if((s_tfSelf.camera.orthographicSize >= s_fZoomScale - 0.0001f && s_tfSelf.camera.orthographicSize <= s_fZoomScale + 0.0001f)
-                            && (vec1.z >= 359.9999f || vec1.z <= 0.0001f))
+                            && (vecAngle.z >= 359.9999f || vecAngle.z <= 0.0001f))
                         {
                             m_bMoveBack = true;
                         }

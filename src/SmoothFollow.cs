@@ -504,9 +504,9 @@ public class SmoothFollow : MonoBehaviour
                 {
                     if(s_bImprove)
                     {
-                        // bXOver becomes false once x has snapped; s_bImprove clears only when
+                        // bXPending becomes false once x has snapped; s_bImprove clears only when
                         // both axes have snapped in the same frame.
-                        bool bXOver = true;
+                        bool bXPending = true;
                         if(s_fPosX - s_tfSelf.position.x > 0.3f)
                         {
                             s_tfSelf.Translate(Vector3.right * Time.deltaTime * 8);
@@ -526,7 +526,7 @@ public class SmoothFollow : MonoBehaviour
                         else
                         {
                             s_tfSelf.position = new Vector3(s_fPosX, s_tfSelf.position.y, s_tfSelf.position.z);
-                            bXOver = false;
+                            bXPending = false;
                         }
 
                         if(s_fPosY - s_tfSelf.position.y > 0.3f)
@@ -548,7 +548,7 @@ public class SmoothFollow : MonoBehaviour
                         else
                         {
                             s_tfSelf.position = new Vector3(s_tfSelf.position.x, s_fPosY, s_tfSelf.position.z);
-                            if(!bXOver)
+                            if(!bXPending)
                                 s_bImprove = false;
                         }
                     }

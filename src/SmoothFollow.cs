@@ -128,8 +128,7 @@ public class SmoothFollow : MonoBehaviour
                         // Phase one pans toward the boss (one unit above it) at a fixed 8 units
                         // per second using only x and y; it stops as soon as the camera is no
                         // longer left of the boss.
-                        Vector3 vecBossPos = m_tfBoss.position;
-                        if(vecBossPos.x > s_tfSelf.position.x)
+                        if(m_tfBoss.position.x > s_tfSelf.position.x)
                         {
                             s_tfSelf.Translate(((Vector2)(new Vector3(
                                 m_tfBoss.position.x,
@@ -153,12 +152,10 @@ public class SmoothFollow : MonoBehaviour
                         }
                         // Tilts toward 30 degrees at 48 degrees per second; from 0 this takes
                         // about 0.625 seconds, and the overshoot is clamped to 30.
-                        Vector3 vecNowAngle = s_tfSelf.localEulerAngles;
-                        if(vecNowAngle.z < 30f)
+                        if(s_tfSelf.localEulerAngles.z < 30f)
                         {
                             s_tfSelf.localEulerAngles += new Vector3(0f, 0f, 48f) * Time.deltaTime;
-                            Vector3 vecZAngle = s_tfSelf.localEulerAngles;
-                            if(vecZAngle.z > 30f)
+                            if(s_tfSelf.localEulerAngles.z > 30f)
                             {
                                 s_tfSelf.localEulerAngles = new Vector3(0f, 0f, 30f);
                             }
@@ -184,8 +181,7 @@ public class SmoothFollow : MonoBehaviour
                             if(s_tfSelf.camera.orthographicSize > s_fZoomScale)
                                 s_tfSelf.camera.orthographicSize = s_fZoomScale;
                         }
-                        Vector3 vecNowAngle = s_tfSelf.localEulerAngles;
-                        if(vecNowAngle.z > 0f)
+                        if(s_tfSelf.localEulerAngles.z > 0f)
                         {
                             s_tfSelf.localEulerAngles -= new Vector3(0f, 0f, 48f) * Time.deltaTime;
                             Vector3 vecZAngle = s_tfSelf.localEulerAngles;

@@ -153,7 +153,7 @@ public class Teacher : MonoBehaviour
 		{
 			// The tiny epsilon lets an offset of exactly 0.5 still play; the next step to 1.0
 			// wraps back to 0.
-			if(m_fFrameOffset > 0.5f + (float)0.0000001)//超出帧数从第一帧重播
+			if(m_fFrameOffset > 0.5f + 0.0000001f)//超出帧数从第一帧重播
 			{
 				m_fFrameOffset = 0;
 			}

@@ -55,9 +55,9 @@ public class TeacherZone : MonoBehaviour
 				m_bEnd = false;
 
 			// Parking the glove at z = 100 hides it without deactivating it.
-			Vector3 vecTemp = new Vector3(0, 0, 100);
-			if(m_tfGlove.position != vecTemp)
-				m_tfGlove.position = vecTemp;
+			Vector3 vecParked = new Vector3(0, 0, 100);
+			if(m_tfGlove.position != vecParked)
+				m_tfGlove.position = vecParked;
 			return;
 		}
 

@@ -79,7 +79,7 @@ public class FrameAnimation : MonoBehaviour {
 		}
 		// Texture v grows upward, so row 0 of the sheet is the top strip: offset
 		// (rows-1-row)/rows.
-		m_tfSelf.renderer.material.SetTextureOffset("_MainTex",new Vector2(m_fFrameOffset,(float)(m_nRowNum-(m_nCurRow)-1)/(float)(m_nRowNum)));
+		m_tfSelf.renderer.material.SetTextureOffset("_MainTex",new Vector2(m_fFrameOffset,(float)(m_nRowNum-(m_nCurRow)-1)/m_nRowNum));
 		
 		// The tiny epsilon keeps a frame from advancing twice when the elapsed time equals the
 		// spacing.
@@ -134,7 +134,7 @@ public class FrameAnimation : MonoBehaviour {
 					m_fFrameOffset = 0;
 					m_nCurFrame = 0;
 					m_nCurRow = 0;
-					m_tfSelf.renderer.material.SetTextureOffset("_MainTex",new Vector2(m_fFrameOffset,(float)(m_nRowNum-(m_nCurRow)-1)/(float)(m_nRowNum)));
+					m_tfSelf.renderer.material.SetTextureOffset("_MainTex",new Vector2(m_fFrameOffset,(float)(m_nRowNum-(m_nCurRow)-1)/m_nRowNum));
 				}
 				break;
 			case eAnimationLoop.LOOP_PINGPONG:
@@ -153,7 +153,7 @@ public class FrameAnimation : MonoBehaviour {
 					}
 					m_fFrameOffset	=	0;
 					m_nCurRow		=	0;
-					m_tfSelf.renderer.material.SetTextureOffset("_MainTex",new Vector2(m_fFrameOffset,(float)(m_nRowNum-(m_nCurRow)-1)/(float)(m_nRowNum)));
+					m_tfSelf.renderer.material.SetTextureOffset("_MainTex",new Vector2(m_fFrameOffset,(float)(m_nRowNum-(m_nCurRow)-1)/m_nRowNum));
 				}
 				
 				break;

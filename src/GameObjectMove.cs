@@ -76,8 +76,7 @@ public class GameObjectMove : MonoBehaviour {
 					}
 				}
 			} else {
-				Vector3 vPos = m_tfSelf.position;
-				if(vPos.x - m_fPosX > m_fDisX) {
+				if(m_tfSelf.position.x - m_fPosX > m_fDisX) {
 					m_bLeft = true;
 					if(m_bDelayX && m_bStopX) {
 						m_bPingPongX	= false;
@@ -109,8 +108,7 @@ public class GameObjectMove : MonoBehaviour {
 		
 		if(m_bPingPongY) {
 			if(m_bUp == true) {
-				Vector3 vPos = m_tfSelf.position;
-				if(m_fPosY - vPos.y > m_fDisY) {
+				if(m_fPosY - m_tfSelf.position.y > m_fDisY) {
 					m_bUp = false;
 					if(m_bDelayY && m_bStopY) {
 						m_bPingPongY	= false;

@@ -125,11 +125,11 @@ public class GradientTexture : MonoBehaviour
 		}
 	}
 	
-	private float CalDelta( float fA, float fB )
+	private float CalDelta( float fScaleDelta, float fOtherScaleDelta )
 	{
 		float fResult = Time.deltaTime * m_fDelta;
 		
-		if( fA > fB )
+		if( fScaleDelta > fOtherScaleDelta )
 		{
 			fResult *= m_fScale;
 		}

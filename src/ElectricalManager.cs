@@ -39,15 +39,15 @@ public class ElectricalManager : MonoBehaviour
                 }
                 // Strikes land within 1.4 orthographic half-heights either side of the camera's x,
                 // and 13 units below it.
-                float fTemp = SmoothFollow.s_tfSelf.camera.orthographicSize * 1.4f;
-                m_fPosX = SmoothFollow.s_tfSelf.position.x + Random.Range(-fTemp, fTemp);
+                float fSpread = SmoothFollow.s_tfSelf.camera.orthographicSize * 1.4f;
+                m_fPosX = SmoothFollow.s_tfSelf.position.x + Random.Range(-fSpread, fSpread);
                 // The int overload of Random.Range gives -1..4. A zero depth is moved to 0.5.
-                float fTemp1 = Random.Range(-1, 5);
-                if (fTemp1 > -0.0001f && fTemp1 < 0.0001f)
+                float fDepth = Random.Range(-1, 5);
+                if (fDepth > -0.0001f && fDepth < 0.0001f)
                 {
-                    fTemp1 = 0.5f;
+                    fDepth = 0.5f;
                 }
-                m_tfElectrical[i].position = new Vector3(m_fPosX, SmoothFollow.s_tfSelf.position.y - 13f, fTemp1);
+                m_tfElectrical[i].position = new Vector3(m_fPosX, SmoothFollow.s_tfSelf.position.y - 13f, fDepth);
                 m_tfElectrical[i].gameObject.SetActive(true);
                 m_fHoldTime[i] = Random.Range(m_fHoldTimeMin, m_fHoldTimeMax);
                 m_fTime[i] = Time.timeSinceLevelLoad;

@@ -18,7 +18,7 @@ public class JetZone1 : MonoBehaviour {
 		}
 	}
 
-	float m_fCurHeight;
+	float m_fStartHeight;
 	float m_fTime;
 
 	public Transform m_tfJet;
@@ -29,7 +29,7 @@ public class JetZone1 : MonoBehaviour {
 	public AudioSource m_asExplode;
 
 	void Awake(){
-		m_fCurHeight = m_tfJet.position.y;
+		m_fStartHeight = m_tfJet.position.y;
 		m_tfTail = m_tfJet.GetChild(0);
 		m_tfEndAni.gameObject.SetActive(false);
 		m_tfJet.gameObject.SetActive(false);
@@ -40,7 +40,7 @@ public class JetZone1 : MonoBehaviour {
 			if (m_tfJet.gameObject.activeSelf) {
 				// Explodes either after rising m_fMaxHeight above the start height or when Collide
 				// was set from outside.
-				if (m_tfJet.position.y - m_fCurHeight > m_fMaxHeight || m_bCollide) {
+				if (m_tfJet.position.y - m_fStartHeight > m_fMaxHeight || m_bCollide) {
 					if (m_bCollide) {
 						m_bCollide = false;
 					}
@@ -53,7 +53,7 @@ public class JetZone1 : MonoBehaviour {
 					m_tfEndAni.position = m_tfJet.position;
 					// Moves the jet back to its launch height before hiding it, so the next launch
 					// starts from the bottom.
-					m_tfJet.position = new Vector3(m_tfJet.position.x, m_fCurHeight, m_tfJet.position.z);
+					m_tfJet.position = new Vector3(m_tfJet.position.x, m_fStartHeight, m_tfJet.position.z);
 					if (m_tfTail != null) {
 						m_tfTail.particleEmitter.emit = false;
 					}
@@ -84,7 +84,7 @@ public class JetZone1 : MonoBehaviour {
 		this.enabled = true;
 		m_bActive = true;
 		m_tfJet.gameObject.SetActive(true);
-		m_tfJet.position = new Vector3(m_tfJet.position.x, m_fCurHeight, m_tfJet.position.z);
+		m_tfJet.position = new Vector3(m_tfJet.position.x, m_fStartHeight, m_tfJet.position.z);
 	}
 
 	void OnBecameInvisible()

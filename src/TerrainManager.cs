@@ -113,10 +113,10 @@ public class TerrainManager : MonoBehaviour {
 			}
 		}
 
-		foreach( Transform i in m_tfTex )
+		foreach( Transform tfTex in m_tfTex )
 		{
 			// Writes "_TintColor", so the shader must have that property.
-			i.renderer.material.SetColor( "_TintColor" , m_cTint );
+			tfTex.renderer.material.SetColor( "_TintColor" , m_cTint );
 		}
 	}
 }

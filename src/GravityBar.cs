@@ -19,10 +19,10 @@ public class GravityBar : MonoBehaviour {
 	private bool	m_bCollide;
 	private bool	m_bBack;
 	/// <summary>
-	/// m_fTempDis is the distance below the start where the return switches from speeding up to
+	/// m_fBrakeDis is the distance below the start where the return switches from speeding up to
 	/// slowing down.
 	/// </summary>
-	private float   m_fTempDis = 5, m_fCurSpeed;
+	private float   m_fBrakeDis = 5, m_fCurSpeed;
 	private int 	m_nCount;
 	
 	private Transform 		m_tfSelf;
@@ -52,14 +52,14 @@ public class GravityBar : MonoBehaviour {
 					}
 				}
 				
-				if(m_fPosY - m_tfSelf.position.y > m_fTempDis) {
+				if(m_fPosY - m_tfSelf.position.y > m_fBrakeDis) {
 					if(m_fCurSpeed < m_fSpeed) {
 						m_fCurSpeed += m_fAcceleration * Time.deltaTime;
 					}
 					if(m_fCurSpeed > m_fSpeed) {
 						m_fCurSpeed = m_fSpeed;
 					}
-				} else if(m_fPosY - m_tfSelf.position.y > 0 && m_fPosY - m_tfSelf.position.y <= m_fTempDis) {
+				} else if(m_fPosY - m_tfSelf.position.y > 0 && m_fPosY - m_tfSelf.position.y <= m_fBrakeDis) {
 					// Speed never drops below 0.1, so the bar always reaches its start height.
 					if(m_fCurSpeed > 0.1f) {
 						m_fCurSpeed -= m_fAcceleration * Time.deltaTime;
@@ -93,13 +93,13 @@ public class GravityBar : MonoBehaviour {
 								m_fCurSpeed = 0;
 								m_bCollide 	= false;
 								m_bBack 	= true;
-								m_fTempDis	= m_fPosY - m_tfSelf.position.y;
+								m_fBrakeDis	= m_fPosY - m_tfSelf.position.y;
 								// A deep drop brakes over m_fAccDis; a shallow one brakes over its
 								// second half.
-								if(m_fTempDis >= m_fAccDis * 2) {
-									m_fTempDis = m_fAccDis;
+								if(m_fBrakeDis >= m_fAccDis * 2) {
+									m_fBrakeDis = m_fAccDis;
 								} else {
-									m_fTempDis *= 0.5f;
+									m_fBrakeDis *= 0.5f;
 								}
 							}
 						}
@@ -130,11 +130,11 @@ public class GravityBar : MonoBehaviour {
 						m_fCurSpeed = 0;
 						m_bCollide 	= false;
 						m_bBack 	= true;
-						m_fTempDis	= m_fPosY - m_tfSelf.position.y;
-						if(m_fTempDis > m_fAccDis * 2) {
-							m_fTempDis = m_fAccDis;
+						m_fBrakeDis	= m_fPosY - m_tfSelf.position.y;
+						if(m_fBrakeDis > m_fAccDis * 2) {
+							m_fBrakeDis = m_fAccDis;
 						} else {
-							m_fTempDis *= 0.5f;
+							m_fBrakeDis *= 0.5f;
 						}
 					}
 				}

@@ -10,25 +10,25 @@ public class BrokenBridgeMNG : MonoBehaviour {
 	/// Each piece runs its own Destroyed; null slots in the arrays are skipped.
 	/// </summary>
 	public void Break() {
-		foreach(Box tfBox in m_BoxSection) {
-			if(tfBox != null) {
-				tfBox.Destroyed();
+		foreach(Box box in m_BoxSection) {
+			if(box != null) {
+				box.Destroyed();
 			}
 		}
 		
-		foreach(Crush tfCrush in m_CrushSection) {
-			if(tfCrush != null) {
-				tfCrush.Destroyed();
+		foreach(Crush crush in m_CrushSection) {
+			if(crush != null) {
+				crush.Destroyed();
 			}
 		}
 		
-		foreach(RottenBar tfRot in m_RottenSection) {
-			if(tfRot != null) {
+		foreach(RottenBar rottenBar in m_RottenSection) {
+			if(rottenBar != null) {
 				// Re-enabled first, as RottenBar may be disabled while off screen.
-				if(!tfRot.enabled) {
-					tfRot.enabled = true;
+				if(!rottenBar.enabled) {
+					rottenBar.enabled = true;
 				}
-				tfRot.Destroyed();
+				rottenBar.Destroyed();
 			}
 		}
 	}

@@ -308,7 +308,7 @@ namespace Host
 
             // Lives, goods, gold peas and the countdown along the top; GAME OVER kept out of view.
             ui.m_tfLife = Make.Obj("Life", hud).transform;
-            for (int i = 0; i < GameData.MAX_PLYAER_LIFE; i++) Graphic("Life" + (i + 1), ui.m_tfLife, 16 + i * 44, 16, 40, 40);
+            for (int i = 0; i < GameData.MAX_PLAYER_LIFE; i++) Graphic("Life" + (i + 1), ui.m_tfLife, 16 + i * 44, 16, 40, 40);
             ui.m_tfGoods = Make.Obj("Goods", hud).transform;
             for (int i = 0; i < 3; i++) Graphic("Goods" + (i + 1), ui.m_tfGoods, 400 + i * 56, 16, 48, 48);
             ui.m_tfGPAndTime = Graphic("GPAndTime", hud, 620, 16, 48, 96).transform;

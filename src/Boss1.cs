@@ -581,11 +581,11 @@ public class Boss1 : MonoBehaviour {
 			m_asEatItem.Play ();
 		
 		// Life is capped at 6; the item is only counted when life was below the cap.
-		if(GameUI.s_nLife < GameData.MAX_PLYAER_LIFE)
+		if(GameUI.s_nLife < GameData.MAX_PLAYER_LIFE)
 		{
 			GameUI.s_nLife += m_nAddLife;
-			if(GameUI.s_nLife > GameData.MAX_PLYAER_LIFE)
-				GameUI.s_nLife = GameData.MAX_PLYAER_LIFE;
+			if(GameUI.s_nLife > GameData.MAX_PLAYER_LIFE)
+				GameUI.s_nLife = GameData.MAX_PLAYER_LIFE;
 			GameUI.s_bLifeChange = true;
 			GameUI.s_nItemCount ++;
 		}

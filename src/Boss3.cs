@@ -766,13 +766,13 @@ public class Boss3 : MonoBehaviour
 
         // Lives are capped at 6. Picking up the item at full life does not count toward the item
         // total.
-        if (GameUI.s_nLife < GameData.MAX_PLYAER_LIFE)
+        if (GameUI.s_nLife < GameData.MAX_PLAYER_LIFE)
         {
             // 增加飞船的生命值
             GameUI.s_nLife += m_nAddLife;
-            if (GameUI.s_nLife > GameData.MAX_PLYAER_LIFE)
+            if (GameUI.s_nLife > GameData.MAX_PLAYER_LIFE)
             {
-                GameUI.s_nLife = GameData.MAX_PLYAER_LIFE;
+                GameUI.s_nLife = GameData.MAX_PLAYER_LIFE;
             }
             // 进行刷新，显示增加后的生命值
             GameUI.s_bLifeChange = true;

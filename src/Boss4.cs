@@ -725,12 +725,12 @@ public class Boss4 : MonoBehaviour
 		}
 		// Life goes up only below the cap of 6 and is clamped to 6. At full life the item gives
 		// nothing and is not counted.
-		if (GameUI.s_nLife < GameData.MAX_PLYAER_LIFE)
+		if (GameUI.s_nLife < GameData.MAX_PLAYER_LIFE)
 		{
 			GameUI.s_nLife += m_nAddLife;
-			if (GameUI.s_nLife > GameData.MAX_PLYAER_LIFE)
+			if (GameUI.s_nLife > GameData.MAX_PLAYER_LIFE)
 			{
-				GameUI.s_nLife = GameData.MAX_PLYAER_LIFE;
+				GameUI.s_nLife = GameData.MAX_PLAYER_LIFE;
 			}
 			GameUI.s_bLifeChange = true;
 			GameUI.s_nItemCount++;

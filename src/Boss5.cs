@@ -899,10 +899,10 @@ public class Boss5 : MonoBehaviour
 		if(GameData.g_bSound){
 			m_asEatItem.Play();
 		}
-		if(GameUI.s_nLife < GameData.MAX_PLYAER_LIFE){
+		if(GameUI.s_nLife < GameData.MAX_PLAYER_LIFE){
 			GameUI.s_nLife 		+= m_nAddLife;
-			if(GameUI.s_nLife > GameData.MAX_PLYAER_LIFE){
-				GameUI.s_nLife = GameData.MAX_PLYAER_LIFE;
+			if(GameUI.s_nLife > GameData.MAX_PLAYER_LIFE){
+				GameUI.s_nLife = GameData.MAX_PLAYER_LIFE;
 			}
 			GameUI.s_bLifeChange		= true;
 			GameUI.s_nItemCount 		+= 1;

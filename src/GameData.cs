@@ -37,7 +37,7 @@ public class CSubLevelData
 }
 public class GameData
 {
-    public const int MAX_PLYAER_LIFE = 6;
+    public const int MAX_PLAYER_LIFE = 6;
     public static bool g_bLite = true;
     /// <summary>
     /// Static initializers read Screen on first access of GameData; the values are ratios against a

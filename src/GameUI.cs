@@ -25,7 +25,7 @@ public class GameUI : MonoBehaviour
 	/// s_nLife ranges from 0 to 6. The life display below has one case per value, so a value
 	/// outside that range leaves the icons unchanged.
 	/// </summary>
-	public static int s_nLife = GameData.MAX_PLYAER_LIFE, s_nLeftTime = 0, s_nGPCount = 0, s_nKillCount = 0, s_nItemCount = 0, s_nScore = 0;
+	public static int s_nLife = GameData.MAX_PLAYER_LIFE, s_nLeftTime = 0, s_nGPCount = 0, s_nKillCount = 0, s_nItemCount = 0, s_nScore = 0;
 	
 	private float m_fCountTime = 0f;
 	
@@ -370,7 +370,7 @@ public class GameUI : MonoBehaviour
 		s_bGameOver = false;
 		s_bGoods1 = false;       s_bGoods2 = false;       s_bGoods3 = false;
 		s_bSpeGoods = false;
-		s_nLife = GameData.MAX_PLYAER_LIFE;       s_nLeftTime = GameData.g_sldSub[GameData.g_nCurMainLevel][GameData.g_nCurSubLevel].m_nLimitTime;
+		s_nLife = GameData.MAX_PLAYER_LIFE;       s_nLeftTime = GameData.g_sldSub[GameData.g_nCurMainLevel][GameData.g_nCurSubLevel].m_nLimitTime;
 		s_nGPCount = 0;       s_nKillCount = 0;      s_nItemCount = 0;        s_nScore = 0;
 		SmoothFollow.s_eSTMoveType = SmoothFollow.eSFType.ST_FOLLOW;
 		Time.timeScale = 1f;

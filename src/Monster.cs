@@ -1545,12 +1545,12 @@ public class Monster : MonoBehaviour
             
             // Life grows by m_nAddLife up to a cap of 6; at 6 or more nothing is added and the
             // pickup is not counted.
-            if (GameUI.s_nLife < GameData.MAX_PLYAER_LIFE)
+            if (GameUI.s_nLife < GameData.MAX_PLAYER_LIFE)
             {
                 GameUI.s_nLife += m_nAddLife;
-                if (GameUI.s_nLife > GameData.MAX_PLYAER_LIFE)
+                if (GameUI.s_nLife > GameData.MAX_PLAYER_LIFE)
                 {
-                    GameUI.s_nLife = GameData.MAX_PLYAER_LIFE;
+                    GameUI.s_nLife = GameData.MAX_PLAYER_LIFE;
                 }
                 GameUI.s_bLifeChange = true;
                 GameUI.s_nItemCount++;

@@ -114,7 +114,7 @@ public class Box : MonoBehaviour {
 			if(m_tfActive.tag == "tag_Gravity") {
 				GravityBar gravity = m_tfActive.transform.GetComponent<GravityBar>();
 				// The gravity bar must drop this box or it keeps moving and counting it.
-				gravity.RemveObject(m_tfSelf);
+				gravity.RemoveObject(m_tfSelf);
 			}
 			else if(m_tfActive.tag == "tag_Seesaw") {
 				SeesawBar seesaw = m_tfActive.transform.GetComponent<SeesawBar>();

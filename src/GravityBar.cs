@@ -213,7 +213,7 @@ public class GravityBar : MonoBehaviour {
 		}
 	}
 	
-	public void RemveObject(Transform tfOther) {
+	public void RemoveObject(Transform tfOther) {
 		m_arrayOther.Remove(tfOther);
 		m_nCount--;
 		if(m_nCount < 0) {

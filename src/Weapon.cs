@@ -1063,7 +1063,7 @@ public class Weapon : MonoBehaviour
 			if (m_tfActive.tag == "tag_Gravity")
 			{
 				GravityBar gb = m_tfActive.transform.GetComponent<GravityBar>();
-				gb.RemveObject(m_tfSelf);
+				gb.RemoveObject(m_tfSelf);
 			}
 			else if (m_tfActive.tag == "tag_Seesaw")
 			{

@@ -20,6 +20,6 @@ public class Jet2 : MonoBehaviour {
 	
 	void OnBecameInvisible() {
 		// Leaving the view tells the zone it is off screen.
-		m_jetZone.InScerrn = false;
+		m_jetZone.InScreen = false;
 	}
 }

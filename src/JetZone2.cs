@@ -19,7 +19,7 @@ public class JetZone2 : MonoBehaviour {
 	}
 	
 	bool m_bInScreen = true;
-	public bool InScerrn {
+	public bool InScreen {
 		get {
 			return m_bInScreen;
 		}

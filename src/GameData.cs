@@ -68,7 +68,7 @@ public class GameData
     }
     public static CMainLevelData[] g_mldMain;//玩法数据
     /// <summary>
-    /// Jagged array, presumably indexed by main level and then sub level.
+    /// Jagged array, indexed by main level and then sub level.
     /// </summary>
     public static CSubLevelData[][] g_sldSub;//关数据
     public static AudioSource g_asMscUI;//界面主音乐
